@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+
+namespace CraftingDead
+{
+	public partial class CPoiGenerator
+	{
+		private CWorld world;
+		private Dictionary<string, CSerializedPoi> poiCache;
+
+		public CPoiGenerator(CWorld pWorld)
+		{
+			var poiNames = CConfigTerrain.GetAllPoiNames();
+			world = pWorld;
+			poiCache = new Dictionary<string, CSerializedPoi>(poiNames.Length);
+			foreach (var name in poiNames)
+			{
+				UpdatePoi(name);
+			}
+		}
+
+		public void UpdatePoi(string pPoiName)
+		{
+			UpdatePoi(pPoiName, CStorage.LoadPoi(pPoiName));
+		}
+
+		public void UpdatePoi(string pPoiName, CSerializedPoi pPoiData)
+		{
+			poiCache[pPoiName] = pPoiData;
+		}
+
+		public bool GeneratePoi(CWorld pWorld, CPosition3 pBlockPosition, string pPoiName)
+		{
+			SPoiPosInfo info;
+			return GeneratePoi(pWorld, pBlockPosition, pPoiName, out info);
+		}
+
+		public bool SetPoi(CPosition3 pPosition, string poi, out SPoiPosInfo limits)
+		{
+			if(GeneratePoi(world, pPosition, poi, out limits))
+			{
+				// Equal min and max limits mean the placed point of interest has no extent, so the
+				// placement counts as failed.
+				if(limits.limitMin.x == limits.limitMax.x && limits.limitMin.y == limits.limitMax.y)
+				{
+					return false;
+				}
+				else
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		public void LoadMap(string pName)
+		{
+			var infoController = CInGameController.Instance;
+			foreach(var keyValue in infoController.world.currentChunks)
+			{
+				// Old chunks are disabled before loading so the loaded map does not overlap
+				// terrain that is still visible.
+				keyValue.Value.Disable();
+			}
+			CCraftingDead.Instance.storage.LoadWorld(pName, false);
+
+			int sizeX = infoController.world.EditorMapSize.x;
+			int sizeZ = infoController.world.EditorMapSize.z;
+			int sizeY = infoController.world.EditorMapSize.y;
+
+			CPosition3 start = CWorld.GetClosestChunkPosition(-sizeX, 0, -sizeZ);
+			CPosition3 end = CWorld.GetClosestChunkPosition(sizeX, 0, sizeZ);
+
+			for (int x = start.x; x <= end.x; x += 10)
+			{
+				for (int z = start.z; z <= end.z; z += 10)
+				{
+					infoController.levelGenerator.GeneratePlainVerticalChunks(x, z, sizeY);
+				}
+			}
+			infoController.levelGenerator.SetEditorHelpers();
+		}
+
+		public void LoadPoi(string pName)
+		{
+			var infoController = CInGameController.Instance;
+			int visibility = infoController.levelGenerator.chunksVisibility;
+			foreach(KeyValuePair<CPosition3, CChunk> pair in infoController.world.currentChunks)
+			{
+				CChunk chunk = pair.Value;
+
+				// The ground fill is clamped to the range -visibility..visibility around the
+				// origin; it writes at local x,z and row 0.
+				int extremeLToGenerate = Math.Abs((chunk.position.x < -visibility) ? chunk.position.x + visibility : 0);
+				int totalChunkLength = Math.Abs((chunk.position.x + 10 <= visibility) ? 10 : extremeLToGenerate + (visibility - chunk.position.x));
+				
+				int extremeHToGenerate = Math.Abs((chunk.position.z < -visibility) ? chunk.position.z + visibility : 0);
+				int totalChunkHeight = Math.Abs((chunk.position.z + 10 <= visibility) ? 10 : extremeHToGenerate + (visibility - chunk.position.z));
+
+				for (int x = extremeLToGenerate; x < totalChunkLength; x++)
+				{
+					for (int z = extremeHToGenerate; z < totalChunkHeight; z++)
+					{
+						var block = chunk.GetBlock(x, 0, z);
+						// Any block other than grass, and any empty cell, is replaced with ground
+						// so the point of interest rests on a full floor.
+						if(block == null || block.type != EBlockType.Grass)
+						{
+							infoController.world.CreateBlock(EBlockType.Ground, x, 0, z, SDirectionInfo.defaultDirection, ESource.PoiGenerator);
+						}
+					}
+				}
+		
+				//Vycisteni
+				for (int x = 0; x < 10; x++)
+				{
+					for (int z = 0; z < 10; z++)
+					{
+						for (int y = 0; y < 10; y++)
+						{
+							// The floor row is kept only for chunks at height 0; everything above
+							// it, and whole higher chunks, are cleared.
+							if(y == 0)
+							{
+								if ((int)pair.Value.transform.position.y == 0)
+								{
+									continue;
+								}
+							}
+
+							if (chunk.GetBlock(x, y, z) != null)
+							{
+								chunk.RemoveBlock(new CPosition3(x, y, z), ESource.PoiGenerator);
+							}
+						}
+					}
+				}
+			}
+
+			// The point of interest is placed at the origin after the area has been cleared.
+			GeneratePoi(infoController.world, CPosition3.zero, pName);
+		}
+
+	}
+}

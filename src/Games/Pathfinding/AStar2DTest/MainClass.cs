@@ -1,0 +1,98 @@
+using System;
+using Games.Pathfinding.AStarTest;
+using System.Collections;
+
+namespace Games.Pathfinding.AStar2DTest
+{
+	/// <summary>
+	/// Console test that runs a path search on a fixed 10 by 10 grid and prints the result.
+	/// </summary>
+	class MainClass
+	{
+
+		public MainClass()
+		{
+		}
+
+		public static int Z
+		{
+			get;
+			set;
+		}
+
+		public static int Height
+		{
+			get;
+			set;
+		}
+
+		/// <summary>
+		/// Returns 1 when a character fits at (x, y): one of the two blocks below Z must be solid
+		/// and the Height cells from Z upward must be empty; otherwise -1.
+		/// </summary>
+		public static int GetMap(int x, int y)
+		{
+			if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, Z - 1), true) == null && SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, Z - 2), true) == null) {
+				return -1;
+			}
+
+			for (int i = Z; i < Z + Height; i++) {
+				if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, i), true) != null) {
+					return -1;
+				}
+			}
+
+			return 1;
+		}
+
+		public static void PrintSolution(ArrayList ASolution)
+		{
+			for (int y = 0; y < 10; y++) {
+				for (int x = 0; x < 10; x++) {
+					bool S = false;
+
+					// A cell is marked S if any node in the solution has the same state as a fresh
+					// node built at (x, y).
+					foreach (AStarNode2D N in ASolution) {
+						AStarNode2D Test = new AStarNode2D(null, null, 0, x, y);
+						S = N.IsSameState(Test);
+						if (S) {
+							break;	
+						}
+					}
+
+					if (S) {
+						Console.Write("S ");
+					}
+					else if (GetMap(x, y) == -1) {
+						Console.Write("X ");
+					}
+					else {
+						Console.Write(". ");
+					}
+				}
+
+				Console.WriteLine(String.Empty);
+			}
+		}
+
+		[STAThread]
+		static void Main(string[] args)
+		{
+			Console.WriteLine("Starting...");
+			AStar AStar = new AStar();
+
+			// Goal at (9, 9) and start at (0, 0) are opposite corners of the 10 by 10 printed
+			// grid.
+			AStarNode2D GoalNode = new AStarNode2D(null, null, 0, 9, 9);
+			AStarNode2D StartNode = new AStarNode2D(null, GoalNode, 0, 0, 0);
+
+			StartNode.GoalNode = GoalNode;
+
+			AStar.FindPath(StartNode, GoalNode);
+			PrintSolution(AStar.Solution);
+			Console.ReadLine();
+
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace SolvoTix
+{
+	/// <summary>
+	/// Holds no fields or logic.
+	/// </summary>
+	public class CCameraFps : MonoBehaviour
+	{
+	}
+}
