@@ -1,0 +1,20 @@
+// Stands in for the SolvoTix library's missing CSolvoTix, written from its caller CUIMainMenu
+// (the rate button opens GetGooglePlayURL()).
+using UnityEngine;
+
+namespace SolvoTix
+{
+	/// <summary>
+	/// Facts about the running app.
+	/// </summary>
+	public static class CSolvoTix
+	{
+		/// <summary>
+		/// The Google Play store page of this app (by its bundle identifier).
+		/// </summary>
+		public static string GetGooglePlayURL()
+		{
+			return "https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier;
+		}
+	}
+}

@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.Audio: AudioMixer keeps exposed parameters so SetFloat/GetFloat round-trip.
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio
+{
+	/// <summary>A mixer asset with named exposed float parameters (e.g. "MasterVolume").</summary>
+	public partial class AudioMixer : Object
+	{
+		private readonly Dictionary<string, float> mParameters = new Dictionary<string, float>();
+
+		/// <summary>Stores the parameter's value.</summary>
+		public bool SetFloat(string pName, float pValue)
+		{
+			mParameters[pName] = pValue;
+			return true;
+		}
+
+		/// <summary>The value last set (false and 0 when never set).</summary>
+		public bool GetFloat(string pName, out float pValue)
+		{
+			return mParameters.TryGetValue(pName, out pValue);
+		}
+
+		public bool ClearFloat(string pName)
+		{
+			return mParameters.Remove(pName);
+		}
+	}
+
+	/// <summary>A group of a mixer that sources route to.</summary>
+	public partial class AudioMixerGroup : Object
+	{
+		public AudioMixer audioMixer { get; set; }
+	}
+
+	/// <summary>A stored mixer state.</summary>
+	public partial class AudioMixerSnapshot : Object
+	{
+		public AudioMixer audioMixer { get; set; }
+	}
+}

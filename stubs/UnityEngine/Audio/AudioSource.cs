@@ -1,0 +1,96 @@
+// Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener: nothing is heard; play/stop calls are logged.
+namespace UnityEngine
+{
+	/// <summary>
+	/// A sound emitter. Settings are stored; Play/PlayOneShot/Stop/Pause/UnPause log "Audio: play &lt;clip&gt;" etc.
+	/// isPlaying is always false (a headless sound ends at once), so callers reuse their sources.
+	/// </summary>
+	public partial class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		/// <summary>0 = 2D, 1 = fully 3D.</summary>
+		public float spatialBlend { get; set; }
+		public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public int priority { get; set; } = 128;
+		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
+
+		/// <summary>Always false: headless sounds end as soon as they start.</summary>
+		public bool isPlaying
+		{
+			get { return false; }
+		}
+
+		private static string ClipName(AudioClip pClip)
+		{
+			return pClip == null ? "<none>" : pClip.name;
+		}
+
+		public void Play()
+		{
+			Debug.Write("", "Audio: play " + ClipName(clip));
+		}
+
+		public void PlayOneShot(AudioClip pClip)
+		{
+			Debug.Write("", "Audio: play " + ClipName(pClip));
+		}
+
+		public void PlayOneShot(AudioClip pClip, float pVolumeScale)
+		{
+			Debug.Write("", "Audio: play " + ClipName(pClip));
+		}
+
+		public void Stop()
+		{
+			Debug.Write("", "Audio: stop " + ClipName(clip));
+		}
+
+		public void Pause()
+		{
+			Debug.Write("", "Audio: pause " + ClipName(clip));
+		}
+
+		public void UnPause()
+		{
+			Debug.Write("", "Audio: unpause " + ClipName(clip));
+		}
+
+		/// <summary>Plays the clip when the source becomes live with playOnAwake set, as Unity does.</summary>
+		internal override void OnEngineEnable()
+		{
+			if (playOnAwake && clip != null)
+			{
+				Play();
+			}
+		}
+	}
+
+	/// <summary>How a 3D sound fades with distance (stored only).</summary>
+	public enum AudioRolloffMode
+	{
+		Logarithmic = 0,
+		Linear = 1,
+		Custom = 2
+	}
+
+	/// <summary>A sound asset; only its name and length matter headless.</summary>
+	public partial class AudioClip : Object
+	{
+		/// <summary>Length in seconds (0 unless set by whoever makes the clip).</summary>
+		public float length { get; set; }
+	}
+
+	/// <summary>The ear of the scene; the global volume and pause flag are stored.</summary>
+	public partial class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+}

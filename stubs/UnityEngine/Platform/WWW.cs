@@ -1,0 +1,117 @@
+// Stand-in for UnityEngine.WWW: a real HTTP GET (System.Net.Http) on a background task; yield it to wait until done.
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	/// <summary>Downloads a URL in the background; isDone, error, text, bytes and texture as in Unity.</summary>
+	public partial class WWW : CustomYieldInstruction, IDisposable
+	{
+		private static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+
+		private volatile bool mDone;
+		private byte[] mBytes;
+		private string mError;
+		private Texture2D mTexture;
+
+		/// <summary>Starts the download (http, https or file URLs).</summary>
+		public WWW(string pUrl)
+		{
+			url = pUrl;
+			Task.Run(() => Download(pUrl));
+		}
+
+		private async Task Download(string pUrl)
+		{
+			try
+			{
+				Uri uri = new Uri(pUrl);
+				if (uri.IsFile)
+				{
+					mBytes = File.ReadAllBytes(uri.LocalPath);
+				}
+				else
+				{
+					using (HttpResponseMessage response = await sClient.GetAsync(uri).ConfigureAwait(false))
+					{
+						mBytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+						if (!response.IsSuccessStatusCode)
+						{
+							mError = (int)response.StatusCode + " " + response.ReasonPhrase;
+						}
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				mError = e.Message;
+				mBytes = new byte[0];
+			}
+			finally
+			{
+				mDone = true;
+			}
+		}
+
+		public string url { get; private set; }
+
+		public bool isDone
+		{
+			get { return mDone; }
+		}
+
+		public float progress
+		{
+			get { return mDone ? 1f : 0f; }
+		}
+
+		/// <summary>Null on success, else the failure (e.g. no network).</summary>
+		public string error
+		{
+			get { return mDone ? mError : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return mDone ? mBytes : new byte[0]; }
+		}
+
+		/// <summary>The body decoded as UTF-8.</summary>
+		public string text
+		{
+			get { return mDone && mBytes != null ? Encoding.UTF8.GetString(mBytes) : ""; }
+		}
+
+		/// <summary>The body as a texture (PNG decoded; an unreadable image gives an 8x8 blank texture, as Unity's placeholder).</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				if (mTexture == null)
+				{
+					mTexture = new Texture2D(8, 8);
+					if (mDone && mBytes != null)
+					{
+						mTexture.LoadImage(mBytes);
+					}
+				}
+				return mTexture;
+			}
+		}
+
+		/// <summary>Waits while the download runs.</summary>
+		public override bool keepWaiting
+		{
+			get { return !mDone; }
+		}
+
+		public void Dispose()
+		{
+			mBytes = null;
+			mTexture = null;
+		}
+	}
+}
