@@ -152,7 +152,7 @@ namespace CraftingDead
                 {
                     try
                     {
-                        _sprite = CInGameController.Instance.spriteCache.GetSprite(spriteRect);
+                        _sprite = CInGameController.Instance.spriteCache.GetSprite(spriteRect, SpriteMeshType.FullRect);
                     }
                     catch (Exception e)
                     {

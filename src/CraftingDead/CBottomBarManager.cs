@@ -133,7 +133,7 @@ namespace CraftingDead
             {
                 // Outside building mode the bar shows icons without counts and never empties
                 // slots.
-                if (CInGameController.Instance.gameMode != EGameModes.BuildingMode)
+                if (CInGameController.Instance.gameMode != CCraftingDead.EGameMode.SurvivalMode)
                 {
                     barItemImages[pItemIndex].sprite = CConfigBlocks.GetBlockSprite(blockType);
                     barItemCounters[pItemIndex].text = string.Empty;

@@ -108,7 +108,7 @@ namespace CraftingDead
     public void LoadVerticalChunks(int pChunkPosX, int pChunkPosZ, CBitField64 pChunksMap)
     {
       // A zero map cannot say which chunks exist, so every chunk up to the world height is queued.
-      if ((long) pChunksMap == 0L)
+      if ((ulong) pChunksMap == 0UL)
         this.LoadVerticalChunksOld(pChunkPosX, pChunkPosZ);
       else
         this.LoadVerticalChunksNew(pChunkPosX, pChunkPosZ, pChunksMap);

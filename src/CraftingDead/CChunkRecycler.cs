@@ -36,10 +36,10 @@ namespace CraftingDead
 			chunksToRemove = new List<CChunk>();
 
 			ActualChunkGenerator = biomeController.Init(
-				sampleSpace: 150,
-				flipBiomeSurroundings: 15,
-				biomeType: CScriptableSingleton<CConfigDebug>.Instance.biome.enabled ? CScriptableSingleton<CConfigDebug>.Instance.biome.type : EBiomeType.Field,
-				scale: 0.003f
+				pMinimalNumChunks: 150,
+				pMinimalBiomeSize: 15,
+				pBiomeType: CScriptableSingleton<CConfigDebug>.Instance.biome.enabled ? CScriptableSingleton<CConfigDebug>.Instance.biome.type : EBiomeType.Field,
+				pChanceToBiotopChange: 0.003f
 				);
 
 			CAssert.AutoCheck(this);

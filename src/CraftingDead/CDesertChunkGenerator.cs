@@ -130,7 +130,7 @@ namespace CraftingDead
               {
                 // Both branches give Sand. The test is kept in the same form as the other
                 // landscapes, where it picks between two types.
-                EBlockType pBlockType = height > topY || (UnityEngine.Object) world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != (UnityEngine.Object) null ? EBlockType.Sand : EBlockType.Sand;
+                EBlockType pBlockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Sand : EBlockType.Sand;
                 world.CreateBlock(pBlockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
               }
             }

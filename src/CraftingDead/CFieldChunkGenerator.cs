@@ -119,7 +119,7 @@ namespace CraftingDead
               {
                 // A column cut off by the chunk top, or one that already has a block above it,
                 // gets plain Ground. Grass goes only on an open surface.
-                EBlockType pBlockType = height > topY || (UnityEngine.Object) world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != (UnityEngine.Object) null ? EBlockType.Ground : EBlockType.Grass;
+                EBlockType pBlockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Ground : EBlockType.Grass;
                 world.CreateBlock(pBlockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
               }
             }

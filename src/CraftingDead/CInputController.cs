@@ -1,4 +1,5 @@
 namespace CraftingDead {
+    using SolvoTix;
     using UnityEngine;
     using UnityEngine.SceneManagement;
 

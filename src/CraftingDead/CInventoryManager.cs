@@ -105,7 +105,7 @@ namespace CraftingDead
                 return;
             }
 
-            if (CInGameController.Instance.gameMode != EGameModes.BuildingMode)
+            if (CInGameController.Instance.gameMode != CCraftingDead.EGameMode.SurvivalMode)
             {
                 return;
             }
@@ -142,7 +142,7 @@ namespace CraftingDead
 
         public void RemoveItem(EBlockType pType, int pAmount = 1)
         {
-            if (CInGameController.Instance.gameMode != EGameModes.BuildingMode)
+            if (CInGameController.Instance.gameMode != CCraftingDead.EGameMode.SurvivalMode)
             {
                 return;
             }

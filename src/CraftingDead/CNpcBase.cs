@@ -228,7 +228,7 @@ namespace CraftingDead
 			meshRenderer.material.color = meshColor;
 
 			// Spike damage is enabled only in story and creative modes.
-			canGetDamage = gameController.gameMode == CCraftingDead.EGameMode.Story || gameController.gameMode == CCraftingDead.EGameMode.CreativeMode;
+			canGetDamage = gameController.gameMode == CCraftingDead.EGameMode.SurvivalMode || gameController.gameMode == CCraftingDead.EGameMode.CreativeMode;
 
 
 			transform.rotation = Quaternion.identity;

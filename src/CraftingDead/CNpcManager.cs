@@ -222,7 +222,7 @@ namespace CraftingDead
                 {
                     return GenerateRandomNPC(ENpcCategory.Friendly, pPosition, pCheckDistances, pCheckDownBlocks, pFixHeight);
                 }
-                case CCraftingDead.EGameMode.Survival:
+                case CCraftingDead.EGameMode.SurvivalMode:
                 {
                     ENpcType type = GetRandomNPC(possibleNpcsToGenerate);
                     return GenerateNPC(type, pPosition, randomHorizontalRotation, CVector3.zero, pCheckDistances, pCheckDownBlocks, pFixHeight);
@@ -527,7 +527,7 @@ namespace CraftingDead
 
         public void OnDayStart()
         {
-            if (world.gameMode == CCraftingDead.EGameMode.Survival)
+            if (world.gameMode == CCraftingDead.EGameMode.SurvivalMode)
             {
                 waveManager.HideEnemies();
 
@@ -541,7 +541,7 @@ namespace CraftingDead
 
         public void OnNightStart()
         {
-            if (world.gameMode == CCraftingDead.EGameMode.Survival)
+            if (world.gameMode == CCraftingDead.EGameMode.SurvivalMode)
             {
                 waveManager.SpawnEnemies();
 

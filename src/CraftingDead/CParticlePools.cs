@@ -30,7 +30,7 @@ namespace CraftingDead {
         }
     }
 
-    public class CObjectsPoolId : CPoolIdBase {
+    public partial class CObjectsPoolId : CPoolIdBase {
         [SerializeField]
         private EBlockType poolId;
 

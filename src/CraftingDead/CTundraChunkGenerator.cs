@@ -116,7 +116,7 @@ namespace CraftingDead
               {
                 // A column capped at the chunk top, or one with a block above it, gets Ground, so
                 // snow ground shows only on an exposed top.
-                EBlockType pBlockType = height > topY || (UnityEngine.Object) world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != (UnityEngine.Object) null ? EBlockType.Ground : EBlockType.SnowGround;
+                EBlockType pBlockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Ground : EBlockType.SnowGround;
                 world.CreateBlock(pBlockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
               }
             }

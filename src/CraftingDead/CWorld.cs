@@ -263,7 +263,7 @@ namespace CraftingDead
                 });
             }
 
-            CDebug.Log("Loaded world " + this.worldName + ", version: " + this.version, ", binnary saves: " + this.SupportBinnarySave);
+            CDebug.Log("Loaded world " + this.worldName + ", version: " + this.version + ", binnary saves: " + this.SupportBinnarySave);
         }
 	
         /// <summary>

@@ -20,22 +20,15 @@ namespace UnityEngine.Audio
 		{
 			return mParameters.TryGetValue(pName, out pValue);
 		}
-
-		public bool ClearFloat(string pName)
-		{
-			return mParameters.Remove(pName);
-		}
 	}
 
-	/// <summary>A group of a mixer that sources route to.</summary>
+	/// <summary>A group of a mixer that sources route to (asset only headless).</summary>
 	public partial class AudioMixerGroup : Object
 	{
-		public AudioMixer audioMixer { get; set; }
 	}
 
-	/// <summary>A stored mixer state.</summary>
+	/// <summary>A stored mixer state (asset only headless).</summary>
 	public partial class AudioMixerSnapshot : Object
 	{
-		public AudioMixer audioMixer { get; set; }
 	}
 }

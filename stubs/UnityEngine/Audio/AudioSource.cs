@@ -11,15 +11,12 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		/// <summary>0 = 2D, 1 = fully 3D.</summary>
 		public float spatialBlend { get; set; }
 		public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-		public int priority { get; set; } = 128;
-		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		/// <summary>Always false: headless sounds end as soon as they start.</summary>
 		public bool isPlaying
@@ -80,17 +77,13 @@ namespace UnityEngine
 		Custom = 2
 	}
 
-	/// <summary>A sound asset; only its name and length matter headless.</summary>
+	/// <summary>A sound asset; only its name matters headless.</summary>
 	public partial class AudioClip : Object
 	{
-		/// <summary>Length in seconds (0 unless set by whoever makes the clip).</summary>
-		public float length { get; set; }
 	}
 
-	/// <summary>The ear of the scene; the global volume and pause flag are stored.</summary>
+	/// <summary>The ear of the scene (a camera carries it); nothing to hear headless.</summary>
 	public partial class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -116,13 +116,18 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>Copy of a non-GameObject asset (ScriptableObject, Texture, Material...): same type, fields copied, name + "(Clone)".</summary>
+		/// <summary>Copy of a non-GameObject asset (ScriptableObject, Texture, Material...): same type, fields copied, name + "(Clone)"; a ScriptableObject then gets Awake/OnEnable.</summary>
 		private static Object CloneAsset(Object pOriginal, Dictionary<object, object> pMap)
 		{
 			Object clone = (Object)CreateObject(pOriginal.GetType());
 			pMap[pOriginal] = clone;
 			CopyFields(pOriginal, clone, pMap);
 			clone.SetObjectName(pOriginal.name + "(Clone)");
+			ScriptableObject so = clone as ScriptableObject;
+			if (so != null)
+			{
+				so.SendLoadMessages();
+			}
 			return clone;
 		}
 
@@ -163,7 +168,7 @@ namespace UnityEngine
 				bool engine = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized)
+					if (IsNonSerialized(f))
 					{
 						continue;
 					}
@@ -179,10 +184,16 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>True for fields marked [NonSerialized].</summary>
+		internal static bool IsNonSerialized(FieldInfo pField)
+		{
+			return pField.IsDefined(typeof(NonSerializedAttribute), false);
+		}
+
 		/// <summary>Unity's rule for script fields: instance, not readonly, public or [SerializeField], of a serializable type.</summary>
 		internal static bool IsUnitySerialized(FieldInfo pField)
 		{
-			if (pField.IsStatic || pField.IsInitOnly || pField.IsLiteral || pField.IsNotSerialized)
+			if (pField.IsStatic || pField.IsInitOnly || pField.IsLiteral || IsNonSerialized(pField))
 			{
 				return false;
 			}
@@ -382,7 +393,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsNotSerialized)
+					if (!IsNonSerialized(f))
 					{
 						f.SetValue(copy, CopyEngineValue(f.GetValue(pValue), pMap, pDepth + 1));
 					}

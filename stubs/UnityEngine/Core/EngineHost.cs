@@ -97,15 +97,7 @@ namespace UnityEngine
 				RunPendingStarts();
 
 				// 2. FixedUpdate, then physics.
-				Time.sInFixedStep = true;
-				try
-				{
-					CallOnLive("FixedUpdate");
-				}
-				finally
-				{
-					Time.sInFixedStep = false;
-				}
+				CallOnLive(0);
 				Action<float> fixedStepped = FixedStepped;
 				if (fixedStepped != null)
 				{
@@ -114,7 +106,7 @@ namespace UnityEngine
 				RunPendingStarts();
 
 				// 3. Update.
-				CallOnLive("Update");
+				CallOnLive(1);
 
 				// 4. Coroutines.
 				RunCoroutines(false);
@@ -127,7 +119,7 @@ namespace UnityEngine
 				}
 
 				// 6. LateUpdate, then end-of-frame waits.
-				CallOnLive("LateUpdate");
+				CallOnLive(2);
 				RunCoroutines(true);
 
 				// 7. Destroy queue and a pending scene load.
@@ -584,13 +576,31 @@ namespace UnityEngine
 			Debug.LogException(pException);
 		}
 
-		private static void CallOnLive(string pName)
+		private static readonly string[] sLoopNames = { "FixedUpdate", "Update", "LateUpdate" };
+
+		/// <summary>Calls FixedUpdate (0), Update (1) or LateUpdate (2) on every started, live behaviour that has it.</summary>
+		private static void CallOnLive(int pLoop)
 		{
 			foreach (MonoBehaviour mb in sBehaviours.ToArray())
 			{
-				if (mb.mRegistered && mb.mLive && mb.mStarted && mb.IsAlive && FindMethod(mb.GetType(), pName, 0) != null)
+				if (!mb.mRegistered || !mb.mLive || !mb.mStarted || !mb.IsAlive)
 				{
-					CallMessage(mb, pName);
+					continue;
+				}
+				MethodInfo[] loop = mb.mLoopMethods;
+				if (loop == null)
+				{
+					Type t = mb.GetType();
+					loop = new MethodInfo[sLoopNames.Length];
+					for (int i = 0; i < loop.Length; i++)
+					{
+						loop[i] = FindMethod(t, sLoopNames[i], 0);
+					}
+					mb.mLoopMethods = loop;
+				}
+				if (loop[pLoop] != null)
+				{
+					Invoke(loop[pLoop], mb, null);
 				}
 			}
 		}
@@ -768,7 +778,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		
 	}
 }

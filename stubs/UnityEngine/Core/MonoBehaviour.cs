@@ -17,6 +17,9 @@ namespace UnityEngine
 		/// <summary>Registered in the host's behaviour list.</summary>
 		[NonSerialized]
 		internal bool mRegistered;
+		/// <summary>FixedUpdate, Update and LateUpdate of this type (null when absent), looked up once.</summary>
+		[NonSerialized]
+		internal MethodInfo[] mLoopMethods;
 
 		internal override void EngineAwake()
 		{

@@ -6,17 +6,17 @@ namespace UnityEngine
 	/// <summary>Game time. Each frame lasts EngineHost.FrameTime (scaled by timeScale for time/deltaTime).</summary>
 	public static partial class Time
 	{
-		private static float sTime;
-		private static float sUnscaledTime;
+		// Kept in double so long runs do not drift.
+		private static double sTime;
+		private static double sUnscaledTime;
 		private static int sFrameCount;
 		private static float sTimeScale = 1f;
 		private static readonly Stopwatch sClock = Stopwatch.StartNew();
-		internal static bool sInFixedStep;
 
 		/// <summary>Scaled game time at the start of this frame.</summary>
 		public static float time
 		{
-			get { return sTime; }
+			get { return (float)sTime; }
 		}
 
 		/// <summary>Scaled duration of the current frame.</summary>
@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		public static float unscaledTime
 		{
-			get { return sUnscaledTime; }
+			get { return (float)sUnscaledTime; }
 		}
 
 		/// <summary>Real seconds since start (or the last EngineHost.Reset); keeps running within a frame.</summary>
@@ -62,18 +62,17 @@ namespace UnityEngine
 
 		internal static void Advance(float pFrameTime)
 		{
-			sTime += pFrameTime * sTimeScale;
+			sTime += (double)pFrameTime * sTimeScale;
 			sUnscaledTime += pFrameTime;
 			sFrameCount++;
 		}
 
 		internal static void ResetClock()
 		{
-			sTime = 0f;
-			sUnscaledTime = 0f;
+			sTime = 0;
+			sUnscaledTime = 0;
 			sFrameCount = 0;
 			sTimeScale = 1f;
-			sInFixedStep = false;
 			sClock.Restart();
 		}
 	}

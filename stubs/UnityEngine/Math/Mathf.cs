@@ -13,7 +13,7 @@ namespace UnityEngine
 
 		public static float Sin(float pF) { return (float)Math.Sin(pF); }
 		public static float Cos(float pF) { return (float)Math.Cos(pF); }
-		public static float Atan(float pF) { return (float)Math.Atan(pF); }
+		public static float Atan2(float pY, float pX) { return (float)Math.Atan2(pY, pX); }
 		public static float Sqrt(float pF) { return (float)Math.Sqrt(pF); }
 		public static float Abs(float pF) { return Math.Abs(pF); }
 		public static int Abs(int pValue) { return Math.Abs(pValue); }

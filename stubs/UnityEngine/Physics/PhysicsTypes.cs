@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Ray, RaycastHit, LayerMask, Collision, ContactPoint and the physics
 // enums (QueryTriggerInteraction, ForceMode, RigidbodyConstraints, CollisionDetectionMode,
-// RigidbodyInterpolation, CollisionFlags).
+// RigidbodyInterpolation).
 using System;
 using System.Collections.Generic;
 

@@ -12,13 +12,8 @@ namespace UnityEngine
 	{
 		private readonly string mDescription;
 
-		public AndroidJavaObject(string pClassName, params object[] pArgs)
-		{
-			mDescription = "AndroidJavaObject(" + pClassName + ")";
-		}
-
 		/// <summary>For subclasses: sets the text used in log lines.</summary>
-		protected AndroidJavaObject(string pDescription, bool pIsClass)
+		protected AndroidJavaObject(string pDescription)
 		{
 			mDescription = pDescription;
 		}
@@ -38,11 +33,6 @@ namespace UnityEngine
 			Debug.Write("", line.ToString());
 		}
 
-		public void Call(string pMethodName, params object[] pArgs)
-		{
-			LogCall("Call", pMethodName, pArgs);
-		}
-
 		public TReturnType Call<TReturnType>(string pMethodName, params object[] pArgs)
 		{
 			LogCall("Call", pMethodName, pArgs);
@@ -57,18 +47,6 @@ namespace UnityEngine
 			{
 				EngineHost.QuitRequested = true;
 			}
-		}
-
-		public TReturnType CallStatic<TReturnType>(string pMethodName, params object[] pArgs)
-		{
-			LogCall("CallStatic", pMethodName, pArgs);
-			return default(TReturnType);
-		}
-
-		public TFieldType Get<TFieldType>(string pFieldName)
-		{
-			LogCall("Get", pFieldName, null);
-			return default(TFieldType);
 		}
 
 		public TFieldType GetStatic<TFieldType>(string pFieldName)
@@ -86,7 +64,7 @@ namespace UnityEngine
 	/// <summary>A Java class, for static calls: logged as "AndroidJavaClass(class).CallStatic(method, args)".</summary>
 	public partial class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string pClassName) : base("AndroidJavaClass(" + pClassName + ")", true)
+		public AndroidJavaClass(string pClassName) : base("AndroidJavaClass(" + pClassName + ")")
 		{
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths (persistent data from PERSISTENT_DATA_PATH), language, platform, Quit and OpenURL.
+// Stand-in for UnityEngine.Application: paths (persistent data from PERSISTENT_DATA_PATH), language, version, Quit and OpenURL.
 using System;
 using System.IO;
 
@@ -73,43 +73,10 @@ namespace UnityEngine
 			get { return "com.crazy.craft"; }
 		}
 
-		/// <summary>The player runs as an Android device (the game's target).</summary>
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		/// <summary>Stored only (frames run when the host says).</summary>
-		public static int targetFrameRate { get; set; } = -1;
-
-		/// <summary>Stored only.</summary>
-		public static bool runInBackground { get; set; }
-
 		/// <summary>Asks the host to end: sets EngineHost.QuitRequested.</summary>
 		public static void Quit()
 		{
-			Debug.Log("Application.Quit");
 			EngineHost.QuitRequested = true;
-		}
-
-		public static void Quit(int pExitCode)
-		{
-			Quit();
 		}
 
 		/// <summary>Logs "OpenURL: &lt;url&gt;".</summary>
@@ -117,20 +84,6 @@ namespace UnityEngine
 		{
 			Debug.Write("", "OpenURL: " + pUrl);
 		}
-	}
-
-	/// <summary>Platforms the player can run on.</summary>
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
 	}
 
 	/// <summary>Operating system languages, as in Unity (same order and values).</summary>
@@ -154,6 +107,7 @@ namespace UnityEngine
 		German = 15,
 		Greek = 16,
 		Hebrew = 17,
+		Hungarian = 18,
 		Icelandic = 19,
 		Indonesian = 20,
 		Italian = 21,
@@ -177,7 +131,6 @@ namespace UnityEngine
 		Vietnamese = 39,
 		ChineseSimplified = 40,
 		ChineseTraditional = 41,
-		Unknown = 42,
-		Hungarian = 18
+		Unknown = 42
 	}
 }

@@ -63,11 +63,6 @@ namespace UnityEngine
 			get { return mDone; }
 		}
 
-		public float progress
-		{
-			get { return mDone ? 1f : 0f; }
-		}
-
 		/// <summary>Null on success, else the failure (e.g. no network).</summary>
 		public string error
 		{

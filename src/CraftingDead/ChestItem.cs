@@ -1,0 +1,23 @@
+// The game's own chest content entry (missing from the first commit): written from CSerializedChest and CObjectChest.
+using System;
+
+namespace CraftingDead
+{
+	/// <summary>One stack in a chest; saved in the world file with the chest.</summary>
+	[Serializable]
+	public class ChestItem
+	{
+		public EBlockType type;
+		public int amount;
+
+		public ChestItem()
+		{
+		}
+
+		public ChestItem(EBlockType pType, int pAmount)
+		{
+			type = pType;
+			amount = pAmount;
+		}
+	}
+}

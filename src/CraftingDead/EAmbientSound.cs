@@ -1,0 +1,12 @@
+// Stands in for the game's missing EAmbientSound, written from its callers: CAudioHandle, CDayController, CustomSoundAttributes.
+namespace CraftingDead
+{
+	/// <summary>
+	/// Ambient sounds (category AMBIENT); the number is the clip id.
+	/// </summary>
+	public enum EAmbientSound
+	{
+		DayStart = 0,
+		NightStart = 1,
+	}
+}

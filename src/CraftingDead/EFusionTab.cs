@@ -1,0 +1,12 @@
+// The game's own furnace tabs (missing from the first commit): written from CConfigFusion.
+namespace CraftingDead
+{
+	/// <summary>Tab of the fusion (furnace) menu.</summary>
+	public enum EFusionTab
+	{
+		/// <summary>Products smelted from a resource.</summary>
+		Resource,
+		/// <summary>Fuels that give the furnace energy.</summary>
+		Energy
+	}
+}

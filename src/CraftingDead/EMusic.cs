@@ -1,0 +1,12 @@
+// Stands in for the game's missing EMusic, written from its callers: CSoundManager, CDayController, CustomSoundAttributes.
+namespace CraftingDead
+{
+	/// <summary>
+	/// Music tracks; the number is the music id of the track's clip asset.
+	/// </summary>
+	public enum EMusic
+	{
+		Day = 0,
+		Night = 1,
+	}
+}

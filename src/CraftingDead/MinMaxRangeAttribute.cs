@@ -1,0 +1,22 @@
+// Stands in for the game's missing MinMaxRangeAttribute, written from its callers: CNpcBase.
+using System;
+
+namespace CraftingDead.NPC
+{
+	/// <summary>
+	/// Marks a RangedFloat field with the limits its inspector slider allows.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class MinMaxRangeAttribute : Attribute
+	{
+		public MinMaxRangeAttribute(float pMin, float pMax)
+		{
+			min = pMin;
+			max = pMax;
+		}
+
+		public float min { get; }
+
+		public float max { get; }
+	}
+}
