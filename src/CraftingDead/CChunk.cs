@@ -396,14 +396,21 @@ namespace CraftingDead
 		}
 
 		/// <summary>
-		/// Writes the chunk file (on the thread pool when pAsync) and records in the world's column
-		/// bits that this height has a file, so the chunk is read back instead of generated.
+		/// Writes the chunk file (on the worker thread when pAsync) and, in a column the world has
+		/// generated, records in the column's bits that this height has a file, so the chunk is read
+		/// back instead of generated. A chunk in a column not generated yet (a tree or a building
+		/// reaching over from a neighbour, a block built at the edge) keeps its file but sets no bit:
+		/// a column with bits counts as saved and would never get its landscape, whereas generating
+		/// it reads the chunk files first and adds the landscape to them.
 		/// </summary>
 		public void Save(bool pAsync)
 		{
 			saveState = SaveState.Saving;
 			CSingleton<CCraftingDead>.Instance.storage.SaveChunk(this, world.worldName, world.SupportBinnarySave, !world.EditorLoadMap, pAsync);
-			world.SetProcessedChunkBit(position);
+			if (world.allProcessedChunks2D.ContainsKey(new CPosition2(position.x / SIZE, position.z / SIZE)))
+			{
+				world.SetProcessedChunkBit(position);
+			}
 		}
 
 		/// <summary>

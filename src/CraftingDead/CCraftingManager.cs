@@ -75,6 +75,7 @@ namespace CraftingDead
 
 			craftingItems = new List<CCraftingItemComponent>();
 			queue = new CProductionQueue(waitingItems);
+			queue.onProduced = OnProduced;
 			foreach (KeyValuePair<ECraftingCombo, SProduct> recipe in CConfigCrafting.craftingCombosProducts)
 			{
 				GameObject tile = Instantiate(craftingItemPrefab, itemsTableTransform);
@@ -134,6 +135,15 @@ namespace CraftingDead
 				queue.Clear();
 			}
 			ShowResources(ECraftingCombo.None);
+		}
+
+		/// <summary>A product arrived: it may be the resource of another recipe.</summary>
+		private void OnProduced()
+		{
+			if (gameObject.activeInHierarchy)
+			{
+				RefreshItems();
+			}
 		}
 
 		private void SetTab(ECraftingTab pTab)

@@ -57,6 +57,7 @@ namespace CraftingDead
 			}
 
 			queue = new CProductionQueue(waitingItems);
+			queue.onProduced = OnProduced;
 			itemsMenu.onItemSelected = OnItemSelected;
 			resourceSource.ResetResource();
 		}
@@ -86,6 +87,14 @@ namespace CraftingDead
 		{
 			shownTab = EFusionTab.Energy;
 			Refresh();
+		}
+
+		private void OnProduced()
+		{
+			if (gameObject.activeInHierarchy)
+			{
+				Refresh();
+			}
 		}
 
 		private void Refresh()

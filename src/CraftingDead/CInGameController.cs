@@ -272,8 +272,9 @@ namespace CraftingDead {
                 craftingDead.loadAtStartup ? ESource.Loader : ESource.Nonloader
             );
             // The generator is stepped once per frame so the loading text refreshes between steps;
-            // its Current value is passed as the text.
+            // its Current value is passed as the text, and a nested generator is stepped in its place.
             while (generator.MoveNext()) {
+                if (generator.Current is IEnumerator nested) { generator = nested; continue; }
                 loadingScreen.SetText(generator.Current);
                 yield return null;
             }

@@ -15,6 +15,9 @@ namespace CraftingDead
 	{
 		private readonly CCraftingItemWaiting[] slots;
 
+		/// <summary>Called after a unit has reached the inventory.</summary>
+		public System.Action onProduced;
+
 		public CProductionQueue(CCraftingItemWaiting[] pSlots)
 		{
 			slots = pSlots;
@@ -40,6 +43,10 @@ namespace CraftingDead
 			if (pProduct.produceTime <= 0f)
 			{
 				playerManager.AddItem(pProduct.product.blockType, pProduct.product.amount);
+				if (onProduced != null)
+				{
+					onProduced();
+				}
 				return true;
 			}
 
@@ -114,8 +121,21 @@ namespace CraftingDead
 			{
 				first.SubMultiplier();
 				StartFirst();
-				yield break;
 			}
+			else
+			{
+				ShiftQueue();
+			}
+
+			if (onProduced != null)
+			{
+				onProduced();
+			}
+		}
+
+		private void ShiftQueue()
+		{
+			CCraftingItemWaiting first = slots[0];
 
 			// The finished slot is emptied and the rest move up one place.
 			first.ResetTimer(false);

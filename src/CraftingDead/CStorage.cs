@@ -231,9 +231,7 @@ namespace CraftingDead
         ok = false;
       }
 
-      // Checks lowercase "npc" while saves write "NPC", so whether this finds the file depends on
-      // the case sensitivity of the file system.
-      info = new FileInfo(directory + "/npc");
+      info = new FileInfo(directory + "/NPC");
       if (!info.Exists || info.Length == 0)
       {
         log += "npc ";

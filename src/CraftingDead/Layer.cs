@@ -8,7 +8,6 @@
 public static class Layer
 {
 	public const int Default = 0;
-	public const int IgnoreRaycast = 2;
 	public const int Chunk = 8;
 	public const int Player = 9;
 	public const int NPC = 10;
