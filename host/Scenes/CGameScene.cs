@@ -31,6 +31,8 @@ namespace CraftingDead.Host
 			var controller = Add<CInGameController>(controllerObject);
 			var spriteCache = Add<CSpriteCache>(controllerObject);
 			var autosave = Add<CAutosaveController>(controllerObject);
+			// The scene sets the autosave interval; left at 0 the game would save every fourth frame.
+			Set(autosave, "autoSaveTimer", 60f);
 			var fps = Add<CDisplayFps>(controllerObject);
 			Add<CInputController>(controllerObject);
 

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CConfigArmor, written from its callers: CArmorManager.
 using System.Collections.Generic;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CConfigWeapons, written from its callers: CBlock, CHandPicker, CWeaponController, CCraftingItemComponent.
 using System.Collections.Generic;
 
 namespace CraftingDead

@@ -6,7 +6,7 @@ namespace CraftingDead
 	/// <summary>
 	/// Moves the player's body through the world: gravity, standing on blocks, walls and one-block
 	/// steps, all found with physics raycasts. The transform is the body centre (as CPlayerManager
-	/// assumes); the body's own Rigidbody gets no engine gravity.
+	/// assumes); the body's own Rigidbody is kinematic.
 	/// </summary>
 	public class CDFpsController : MonoBehaviour
 	{
@@ -37,10 +37,13 @@ namespace CraftingDead
 
 		private void Awake()
 		{
+			// The motor alone moves the body: the engine neither pulls nor pushes it (it still meets
+			// triggers and other bodies).
 			Rigidbody body = GetComponent<Rigidbody>();
 			if (body != null)
 			{
 				body.useGravity = false;
+				body.isKinematic = true;
 			}
 		}
 

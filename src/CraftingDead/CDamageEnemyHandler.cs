@@ -1,4 +1,3 @@
-// Stands in for the game's missing CDamageEnemyHandler, written from its callers: CNpcBase, CPlayerManager, CAdHealthController, CHandPicker.
 using System;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CDamageHandlerBase, written from its callers: CBlock, CHealthSlider, CUtility.
 using System;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CDamageWoodHandler, written from its callers: CBlock.ReceiveDamageHandler.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CHandItemController, written from its callers: CHandPicker, CInGameController, CEnemyNpc, CShootingEnemy, CWeapon2.
 using System.Collections.Generic;
 using SolvoTix;
 using UnityEngine;

@@ -359,7 +359,8 @@ namespace CraftingDead {
             );
             while (generator.MoveNext()) {
                 // During respawn Current is treated as a float progress value, unlike the text
-                // shown during the first load.
+                // shown during the first load; a nested generator is stepped in its place.
+                if (generator.Current is IEnumerator nested) { generator = nested; continue; }
                 loadingScreen.SetProgress((float)generator.Current);
                 yield return null;
             }

@@ -227,7 +227,7 @@ namespace CraftingDead
 			meshColor.a = 1;
 			meshRenderer.material.color = meshColor;
 
-			// Spike damage is enabled only in story and creative modes.
+			// Spike damage is enabled only in survival and creative modes.
 			canGetDamage = gameController.gameMode == CCraftingDead.EGameMode.SurvivalMode || gameController.gameMode == CCraftingDead.EGameMode.CreativeMode;
 
 

@@ -1,4 +1,3 @@
-// Stands in for the game's missing CPainHudBase, written from its callers: CPainHUD, CPlayerManager.
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-// Stands in for the game's missing DamageInfo, written from its callers: WeaponInfo, CNpcBase, CEnemyNpc, CFriendlyNpc, CPlayerManager, CBlock.
 using System;
 using UnityEngine;
 

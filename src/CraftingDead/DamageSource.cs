@@ -1,4 +1,3 @@
-// Stands in for the game's missing DamageSource, written from its callers: WeaponInfo, CNpcBase, CEnemyNpc, CFriendlyNpc, CPlayerManager, CHandPicker.
 using UnityEngine;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing DamagedObjectInfo, written from its callers: CUtility, CEnemyNpc, CBee.
 using UnityEngine;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing EAmbientSound, written from its callers: CAudioHandle, CDayController, CustomSoundAttributes.
 namespace CraftingDead
 {
 	/// <summary>

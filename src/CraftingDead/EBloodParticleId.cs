@@ -1,4 +1,3 @@
-// Stands in for the game's missing EBloodParticleId, written from its callers: CBloodParticleManager.
 namespace CraftingDead
 {
 	/// <summary>

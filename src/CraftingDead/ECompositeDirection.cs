@@ -1,4 +1,3 @@
-// Stands in for the game's missing ECompositeDirection, written from its callers: CEnemyNpc.
 using System;
 
 namespace CraftingDead

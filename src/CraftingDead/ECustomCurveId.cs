@@ -1,4 +1,3 @@
-// Stands in for the game's missing ECustomCurveId, written from its callers: CustomSoundAttributes, CCustomAudioCurveId.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing EMovingState, written from its callers: CNpcBase, CEnemyNpc, CFriendlyNpc, CBee, CNpcManager, saves.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing EMovingType, written from its callers: CNpcBase, CEnemyNpc, CNpcManager.
 namespace CraftingDead
 {
 	/// <summary>

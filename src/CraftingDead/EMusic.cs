@@ -1,4 +1,3 @@
-// Stands in for the game's missing EMusic, written from its callers: CSoundManager, CDayController, CustomSoundAttributes.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing ENpcCategory, written from its callers: CConfigNPC, CNpcManager, CEnemyWaveManager.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing ENpcTypeComparer and ENpcCategoryComparer, written from their callers: CConfigNPC, CNpcManager.
 using System.Collections.Generic;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// Stands in for the game's missing ENpcType, written from its callers: CConfigNPC, CNpcManager, CNpcBase, CEnemyNpc, CAudioHandle, CParticlePools, saves.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing EOthersSound, written from its callers: CAudioHandle and its callers, CustomSoundAttributes.
 namespace CraftingDead
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the game's missing EParticleType, written from its callers: CParticlePools, CBloodParticleManager.
 namespace CraftingDead
 {
 	/// <summary>

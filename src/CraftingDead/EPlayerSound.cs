@@ -1,4 +1,3 @@
-// Stands in for the game's missing EPlayerSound, written from its callers: CAudioHandle, CUtility, CNpcBase, CPlayerManager, CHandPicker, CustomSoundAttributes.
 namespace CraftingDead
 {
 	/// <summary>

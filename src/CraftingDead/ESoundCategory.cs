@@ -1,4 +1,3 @@
-// Stands in for the game's missing ESoundCategory, written from its callers: CAudioHandle, CustomSoundAttributes.
 namespace CraftingDead
 {
 	/// <summary>

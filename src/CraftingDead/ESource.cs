@@ -22,10 +22,6 @@ namespace CraftingDead
 		RespawnLoader,
 		/// <summary>Columns requested by the chunk recycler as the player moves.</summary>
 		ChunkRecycler,
-		/// <summary>Start-up request that loads the saved world around the player.</summary>
-		Loader,
-		/// <summary>Start-up request for a world that has nothing on disk yet.</summary>
-		Nonloader,
 		TreeGenerator,
 		/// <summary>Buildings (points of interest); may overwrite blocks.</summary>
 		PoiGenerator,
@@ -39,5 +35,9 @@ namespace CraftingDead
 		PlayerOrNPC,
 		/// <summary>A block placed by the user's own hand (a torch takes its tilt from the aim).</summary>
 		User,
+		/// <summary>Start-up request that loads the saved world around the player: read at once.</summary>
+		Loader = InitDiskLoader,
+		/// <summary>Start-up request for a world that has nothing on disk yet: built at once.</summary>
+		Nonloader = InitWorldGenerator,
 	}
 }

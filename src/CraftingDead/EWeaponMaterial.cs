@@ -1,4 +1,3 @@
-// Stands in for the game's missing EWeaponMaterial, written from its callers: CWeaponController, CWeapon2, CHandPicker, CConfigBlocks.
 namespace CraftingDead
 {
 	/// <summary>

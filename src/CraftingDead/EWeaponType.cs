@@ -1,4 +1,3 @@
-// Stands in for the game's missing EWeaponType, written from its callers: WeaponInfo, CAudioHandle, CWeaponController, CNpcBase, CPlayerManager, CEnemyNpc.
 namespace CraftingDead
 {
 	/// <summary>

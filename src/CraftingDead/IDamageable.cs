@@ -1,4 +1,3 @@
-// Stands in for the game's missing IDamageable, written from its callers: CBlock, CNpcBase, CPlayerManager, CEnemyNpc.
 namespace CraftingDead
 {
 	/// <summary>

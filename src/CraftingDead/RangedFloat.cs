@@ -1,4 +1,3 @@
-// Stands in for the game's missing RangedFloat, written from its callers: CNpcBase.
 using System;
 
 namespace CraftingDead.NPC

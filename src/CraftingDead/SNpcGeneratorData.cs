@@ -1,4 +1,3 @@
-// Stands in for the game's missing SNpcGeneratorData, written from its callers: CConfigNPC, CNpcManager.
 using System;
 
 namespace CraftingDead

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing AutoCheck/IsAssigned extension methods, written from
-// their callers (this.AutoCheck(...), this.IsAssigned(...)); they forward to CAssert.
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CAssetPathAttribute, written from its use
-// [CAssetPath("CConfigDebug")] on a CScriptableSingleton.
 using System;
 
 namespace SolvoTix

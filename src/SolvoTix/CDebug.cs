@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CDebug, written from its callers: Log/LogWarning/
-// LogError with an optional context object, and DrawBox.
 using UnityEngine;
 
 namespace SolvoTix

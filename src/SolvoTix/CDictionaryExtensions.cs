@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing RandomValue extension, written from its caller
-// CWorld (currentChunks.RandomValue()).
 using System.Collections.Generic;
 
 namespace SolvoTix

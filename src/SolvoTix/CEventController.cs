@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CEventController, written from its subclass
-// CRateController: timeBetweenEvent, eventTimeData, ChangeState and ResetEventTime.
 using System;
 using System.Globalization;
 using UnityEngine;

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CExtendedMonoBehaviour, written from its callers
-// (trans, gObject and canvas in CMenuBase, CCameraShaker and CHelperMenuController).
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,7 +1,3 @@
-// Stands in for the SolvoTix library's missing IsNotNull extension, written from its callers
-// (hit.collider.IsNotNull(), hit.transform.IsNotNull() in CraftingDead files that import only
-// UnityEngine, so it lives in the global namespace).
-
 /// <summary>
 /// Engine object helpers visible from every namespace.
 /// </summary>

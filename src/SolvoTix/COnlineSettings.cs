@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing COnlineSettings, written from its caller CPromoManager
-// (COnlineSettings.Instance.SaveSettings(json) with the promo server's settings element).
 using UnityEngine;
 
 namespace SolvoTix

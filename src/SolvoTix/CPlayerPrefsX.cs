@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CPlayerPrefsX, written from its callers: GetBool,
-// SetBool (help arrow) and GetFloat (ad timing).
 using UnityEngine;
 
 namespace SolvoTix

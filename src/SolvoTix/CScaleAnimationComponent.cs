@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CScaleAnimationComponent, written from its caller
-// CHelperMenuController (enabled on/off, StopPulse).
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CScriptableSingleton<T> (ScriptableObject singleton),
-// written from its callers: CScriptableSingleton<CConfigDebug>.Instance and CConfigDebug.Instance.
 using UnityEngine;
 
 namespace SolvoTix

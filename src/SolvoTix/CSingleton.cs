@@ -1,6 +1,3 @@
-// Stands in for the SolvoTix library's missing CSingleton<T> (MonoBehaviour singleton base), written
-// from its callers: Instance (also read off the main thread), IsNull, and the Awake/Init/OnDestroy
-// overrides of its subclasses.
 using System;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CSingletonAttribute, written from its uses:
-// [CSingleton(true)] and [CSingleton("Singletons/...", true)].
 using System;
 
 namespace SolvoTix

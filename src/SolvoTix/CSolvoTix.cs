@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CSolvoTix, written from its caller CUIMainMenu
-// (the rate button opens GetGooglePlayURL()).
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CString, written from its caller CDayController
-// (CString.NUMBER[hours], CString.NUMBER[minutes] for the clock).
 namespace SolvoTix
 {
 	/// <summary>

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CStringBuilder, written from its callers:
-// CStringBuilder.Instance.ToString(params object[]) for file names and UI texts.
 using System;
 using System.Text;
 

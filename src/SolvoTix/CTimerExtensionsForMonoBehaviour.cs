@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CTimerExtensionsForMonoBehaviour, written from its
-// callers: this.Timer(action, delay[, bool]) and this.Timer(action, firstDelay, repeatEvery, bool).
 using System;
 using System.Collections;
 using UnityEngine;

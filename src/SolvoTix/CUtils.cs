@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CUtils, written from its callers: SetActive
-// (pools, confirm dialog) and GetAvalibleResolutions (video settings).
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Stands in for the SolvoTix library's missing CVector2, written from its uses (zero, half).
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CVector3, written from its uses: the direction
-// constants, Distance3D (also called as an extension on Vector3) and Distance2D.
 using UnityEngine;
 
 namespace SolvoTix

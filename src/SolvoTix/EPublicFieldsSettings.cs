@@ -1,4 +1,3 @@
-// Stands in for the SolvoTix library's missing EPublicFieldsSettings, written from its uses (only All).
 namespace SolvoTix
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stands in for the SolvoTix library's missing IPoolable, written from its caller CPoolIdBase.
 namespace SolvoTix
 {
 	/// <summary>

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing IntDictionaryComparer, written from its uses as the
-// key comparer of int-keyed dictionaries (pools, audio sources, enemy waves).
 using System.Collections.Generic;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing MultiValueDictionary<TKey,TValue>, written from its
-// caller CNpcManager: Add(key, value), TryGetValue(key, out HashSet), Remove(key).
 using System.Collections.Generic;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing Tuple<T1,T2>, written from its callers: a nullable
-// pair with Item1/Item2 kept in HashSets (CWorld's chunk queues) and lists (terrain config).
 using System.Collections.Generic;
 
 namespace SolvoTix

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CAudioClipBase, written from its subclasses
-// (CAudioClip and the sound clip assets) and from CAudioObserverBase/CSoundManagerBase.
 using UnityEngine;
 
 namespace SolvoTix.Audio

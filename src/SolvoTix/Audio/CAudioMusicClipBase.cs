@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CAudioMusicClipBase, written from its subclass
-// CAudioMusicClip (GetMusicId) and CSoundManagerBase.PlayMusic.
 using UnityEngine;
 
 namespace SolvoTix.Audio

@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CCustomAudioCurveIdBase, written from its subclass
-// CCustomAudioCurveId (GetCurveId) and CSoundManagerBase.PlaySound.
 using UnityEngine;
 
 namespace SolvoTix.Audio

@@ -1,6 +1,3 @@
-// Stands in for the SolvoTix library's missing CSoundManagerBase, written from its callers:
-// CAudioHandleBase (PlaySound), CAudioObserverBase (RegisterClip), CSoundManager (PlayMusic,
-// DecibelsToLinear, LinearToDecibels) and the game (StopMusic, PauseAllSounds, ResumeAllSounds).
 using System.Collections.Generic;
 using UnityEngine;
 

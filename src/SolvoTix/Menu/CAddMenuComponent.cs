@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CAddMenuComponent, written from its callers: the
-// menu arrays of CInGameManager/CMainMenuManager handed to CMenuManager.AddMenu.
 using UnityEngine;
 
 namespace SolvoTix

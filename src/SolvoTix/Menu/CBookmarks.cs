@@ -1,5 +1,3 @@
-// Stands in for the SolvoTix library's missing CBookmarks (tab switcher), written from its caller
-// CCrossMenuManager: activeBookmark and SetBookmark(int).
 using UnityEngine;
 
 namespace SolvoTix

@@ -1,7 +1,3 @@
-// Stands in for the SolvoTix library's missing CMenuManager, written from its callers: the named
-// menu stack of CInGameManager/CMainMenuManager and the game (AddMenu, ShowMenu, CloseActualMenu,
-// GetActualMenu, actualShowingMenu, SetShowMenuAction, SetGoogleAnalytics), and the callbacks of
-// SolvoTix.Menu.CMenuBase/CMenuPopup (OnMenuOpen, OnMenuClose, CloseMenu, OnPopupClose).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -11,13 +11,6 @@ namespace GoogleMobileAds.Api
 	/// <summary>Where a banner is placed.</summary>
 	public enum AdPosition
 	{
-		Top = 0,
-		Bottom = 1,
-		TopLeft = 2,
-		TopRight = 3,
-		BottomLeft = 4,
-		BottomRight = 5,
-		Center = 6
 	}
 
 	/// <summary>A banner size in dp.</summary>
@@ -102,7 +95,7 @@ namespace GoogleMobileAds.Api
 	public partial class AdFailedToLoadEventArgs : EventArgs
 	{
 		/// <summary>The failure reason.</summary>
-		public string Message { get; set; }
+		public string Message { get; }
 	}
 
 	/// <summary>A banner ad view; it only logs.</summary>

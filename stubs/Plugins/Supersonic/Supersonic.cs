@@ -109,13 +109,6 @@ public partial class SupersonicError
 	private readonly int mCode;
 	private readonly string mDescription;
 
-	/// <summary>An error with pCode and pDescription.</summary>
-	public SupersonicError(int pCode, string pDescription)
-	{
-		mCode = pCode;
-		mDescription = pDescription;
-	}
-
 	/// <summary>The error code.</summary>
 	public int getErrorCode()
 	{

@@ -90,9 +90,4 @@ namespace UnityEngine
 	public partial class AnimatorOverrideController : RuntimeAnimatorController
 	{
 	}
-
-	/// <summary>An animation asset.</summary>
-	public partial class AnimationClip : Object
-	{
-	}
 }

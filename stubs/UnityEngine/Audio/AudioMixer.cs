@@ -21,14 +21,4 @@ namespace UnityEngine.Audio
 			return mParameters.TryGetValue(pName, out pValue);
 		}
 	}
-
-	/// <summary>A group of a mixer that sources route to (asset only headless).</summary>
-	public partial class AudioMixerGroup : Object
-	{
-	}
-
-	/// <summary>A stored mixer state (asset only headless).</summary>
-	public partial class AudioMixerSnapshot : Object
-	{
-	}
 }

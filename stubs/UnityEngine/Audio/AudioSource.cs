@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// A sound emitter. Settings are stored; Play/PlayOneShot/Stop/Pause/UnPause log "Audio: play &lt;clip&gt;" etc.
+	/// A sound emitter. Settings are stored; Play/Stop/Pause/UnPause log "Audio: play &lt;clip&gt;" etc.
 	/// isPlaying is always false (a headless sound ends at once), so callers reuse their sources.
 	/// </summary>
 	public partial class AudioSource : Behaviour
@@ -11,7 +11,7 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
+		public bool playOnAwake { get; } = true;
 		/// <summary>0 = 2D, 1 = fully 3D.</summary>
 		public float spatialBlend { get; set; }
 		public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
@@ -32,16 +32,6 @@ namespace UnityEngine
 		public void Play()
 		{
 			Debug.Write("", "Audio: play " + ClipName(clip));
-		}
-
-		public void PlayOneShot(AudioClip pClip)
-		{
-			Debug.Write("", "Audio: play " + ClipName(pClip));
-		}
-
-		public void PlayOneShot(AudioClip pClip, float pVolumeScale)
-		{
-			Debug.Write("", "Audio: play " + ClipName(pClip));
 		}
 
 		public void Stop()
@@ -72,9 +62,7 @@ namespace UnityEngine
 	/// <summary>How a 3D sound fades with distance (stored only).</summary>
 	public enum AudioRolloffMode
 	{
-		Logarithmic = 0,
-		Linear = 1,
-		Custom = 2
+		Logarithmic = 0
 	}
 
 	/// <summary>A sound asset; only its name matters headless.</summary>

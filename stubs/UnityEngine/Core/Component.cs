@@ -26,12 +26,6 @@ namespace UnityEngine
 			get { return mGameObject == null ? null : mGameObject.mTransform; }
 		}
 
-		public string tag
-		{
-			get { return mGameObject.tag; }
-			set { mGameObject.tag = value; }
-		}
-
 		internal override string GetObjectName()
 		{
 			return mGameObject == null ? base.GetObjectName() : mGameObject.name;
@@ -55,20 +49,8 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type pType) { return mGameObject.GetComponent(pType); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type pType) { return mGameObject.GetComponents(pType); }
-		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool pIncludeInactive) { return mGameObject.GetComponentInChildren<T>(pIncludeInactive); }
-		public Component GetComponentInChildren(Type pType) { return mGameObject.GetComponentInChildren(pType, false); }
-		public Component GetComponentInChildren(Type pType, bool pIncludeInactive) { return mGameObject.GetComponentInChildren(pType, pIncludeInactive); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool pIncludeInactive) { return mGameObject.GetComponentsInChildren<T>(pIncludeInactive); }
-		public Component[] GetComponentsInChildren(Type pType) { return mGameObject.GetComponentsInChildren(pType, false); }
-		public Component[] GetComponentsInChildren(Type pType, bool pIncludeInactive) { return mGameObject.GetComponentsInChildren(pType, pIncludeInactive); }
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(false); }
-		public T GetComponentInParent<T>(bool pIncludeInactive) { return mGameObject.GetComponentInParent<T>(pIncludeInactive); }
-		public Component GetComponentInParent(Type pType) { return mGameObject.GetComponentInParent(pType, false); }
 
 		/// <summary>Whether the component itself is switched on (Behaviour.enabled; engine components with their own flag override this).</summary>
 		internal virtual bool EngineEnabledSelf

@@ -22,35 +22,14 @@ namespace UnityEngine
 
 		public static void Log(object pMessage) { Write("", pMessage); }
 		public static void Log(object pMessage, Object pContext) { Write("", pMessage); }
-		public static void LogFormat(string pFormat, params object[] pArgs) { Write("", string.Format(pFormat, pArgs)); }
 		public static void LogWarning(object pMessage) { Write("Warning: ", pMessage); }
 		public static void LogWarning(object pMessage, Object pContext) { Write("Warning: ", pMessage); }
 		public static void LogError(object pMessage) { Write("Error: ", pMessage); }
 		public static void LogError(object pMessage, Object pContext) { Write("Error: ", pMessage); }
 		public static void LogException(Exception pException) { Write("Exception: ", pException); }
-		public static void LogException(Exception pException, Object pContext) { Write("Exception: ", pException); }
-
-		/// <summary>Logs "Assertion failed" when the condition is false.</summary>
-		public static void Assert(bool pCondition)
-		{
-			if (!pCondition)
-			{
-				Write("Error: ", "Assertion failed");
-			}
-		}
-
-		public static void Assert(bool pCondition, object pMessage)
-		{
-			if (!pCondition)
-			{
-				Write("Error: ", pMessage);
-			}
-		}
 
 		// Lines and rays are drawn only in the editor's scene view; nothing headless.
 		public static void DrawLine(Vector3 pStart, Vector3 pEnd, Color pColor) { }
-		public static void DrawRay(Vector3 pStart, Vector3 pDir) { }
-		public static void DrawRay(Vector3 pStart, Vector3 pDir, Color pColor) { }
 	}
 
 	/// <summary>Stack traces as text.</summary>

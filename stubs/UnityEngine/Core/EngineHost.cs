@@ -31,16 +31,9 @@ namespace UnityEngine
 		public static float FrameTime
 		{
 			get { return sFrameTime; }
-			set
-			{
-				if (value > 0f)
-				{
-					sFrameTime = value;
-				}
-			}
 		}
 
-		/// <summary>Set by Application.Quit (and the platform's exitGame call).</summary>
+		/// <summary>Set by the platform's exitGame call.</summary>
 		public static bool QuitRequested { get; set; }
 
 		/// <summary>When true, exceptions thrown by script messages and coroutines propagate instead of being logged (for tests).</summary>
@@ -185,18 +178,6 @@ namespace UnityEngine
 			if (resetting != null)
 			{
 				resetting();
-			}
-		}
-
-		/// <summary>Sends OnApplicationPause(pPaused) to every live behaviour (the host's pause/resume).</summary>
-		public static void SendApplicationPause(bool pPaused)
-		{
-			foreach (MonoBehaviour mb in sBehaviours.ToArray())
-			{
-				if (mb.mRegistered && mb.mLive && mb.IsAlive)
-				{
-					CallMessage(mb, "OnApplicationPause", pPaused);
-				}
 			}
 		}
 
@@ -634,7 +615,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.mOwner = pOwner;
 			co.mRoot = pRoutine;
-			co.mMethodName = pMethodName;
 			co.mStack.Push(pRoutine);
 			sCoroutines.Add(co);
 			Step(co);

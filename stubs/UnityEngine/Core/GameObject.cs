@@ -259,63 +259,6 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public Component[] GetComponents(Type pType)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in mComponents)
-			{
-				if (pType.IsInstanceOfType(c))
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
-		/// <summary>Depth-first search of this object and its children; inactive objects are skipped unless pIncludeInactive.</summary>
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool pIncludeInactive)
-		{
-			Component c = GetComponentInChildren(typeof(T), pIncludeInactive);
-			return c == null ? default(T) : (T)(object)c;
-		}
-
-		public Component GetComponentInChildren(Type pType)
-		{
-			return GetComponentInChildren(pType, false);
-		}
-
-		public Component GetComponentInChildren(Type pType, bool pIncludeInactive)
-		{
-			if (!pIncludeInactive && !activeInHierarchy)
-			{
-				return null;
-			}
-			Component own = GetComponent(pType);
-			if (own != null)
-			{
-				return own;
-			}
-			foreach (Transform child in mTransform.mChildren)
-			{
-				GameObject go = child.mGameObject;
-				if (!pIncludeInactive && !go.mActiveSelf)
-				{
-					continue;
-				}
-				Component found = go.GetComponentInChildren(pType, pIncludeInactive);
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
@@ -338,18 +281,6 @@ namespace UnityEngine
 			CollectInChildren(this, pIncludeInactive, pResults);
 		}
 
-		public Component[] GetComponentsInChildren(Type pType)
-		{
-			return GetComponentsInChildren(pType, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type pType, bool pIncludeInactive)
-		{
-			List<Component> all = new List<Component>();
-			CollectComponentsInChildren(pIncludeInactive, all);
-			return all.FindAll(c => pType.IsInstanceOfType(c)).ToArray();
-		}
-
 		private static void CollectInChildren<T>(GameObject pGo, bool pIncludeInactive, List<T> pResults)
 		{
 			foreach (Component c in pGo.mComponents)
@@ -368,21 +299,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>This object or the nearest parent with the component; inactive objects are skipped unless pIncludeInactive.</summary>
-		public T GetComponentInParent<T>()
-		{
-			return GetComponentInParent<T>(false);
-		}
-
 		public T GetComponentInParent<T>(bool pIncludeInactive)
 		{
 			Component c = GetComponentInParent(typeof(T), pIncludeInactive);
 			return c == null ? default(T) : (T)(object)c;
-		}
-
-		public Component GetComponentInParent(Type pType)
-		{
-			return GetComponentInParent(pType, false);
 		}
 
 		public Component GetComponentInParent(Type pType, bool pIncludeInactive)

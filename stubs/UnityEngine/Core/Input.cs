@@ -30,7 +30,7 @@ namespace UnityEngine
 			sTouches.Add(pTouch);
 		}
 
-		/// <summary>Moves the mouse and sets the left button; a change of the button gives GetMouseButtonDown/Up for one frame.</summary>
+		/// <summary>Moves the mouse and sets the left button; a change of the button is kept as a down or up edge for one frame.</summary>
 		public static void SimulateMouse(Vector3 pPosition, bool pDown)
 		{
 			sMousePosition = pPosition;
@@ -72,27 +72,6 @@ namespace UnityEngine
 			return sDown.Contains(pKey);
 		}
 
-		/// <summary>Button 0 is the simulated mouse/left button; others are never pressed.</summary>
-		public static bool GetMouseButton(int pButton)
-		{
-			return pButton == 0 && sMouseHeld;
-		}
-
-		public static bool GetMouseButtonDown(int pButton)
-		{
-			return pButton == 0 && sMouseDown;
-		}
-
-		public static bool GetMouseButtonUp(int pButton)
-		{
-			return pButton == 0 && sMouseUp;
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return sMousePosition; }
-		}
-
 		public static int touchCount
 		{
 			get { return sTouches.Count; }
@@ -102,11 +81,6 @@ namespace UnityEngine
 		{
 			return sTouches[pIndex];
 		}
-
-		public static Touch[] touches
-		{
-			get { return sTouches.ToArray(); }
-		}
 	}
 
 	/// <summary>One finger on the screen.</summary>
@@ -115,7 +89,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}

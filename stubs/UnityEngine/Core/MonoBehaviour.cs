@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour: script messages found by reflection, coroutines and print.
+// Stand-in for UnityEngine.MonoBehaviour: script messages found by reflection, and coroutines.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -63,24 +63,6 @@ namespace UnityEngine
 			return EngineHost.StartRoutine(this, pRoutine, null);
 		}
 
-		/// <summary>Starts the parameterless coroutine method of this name (any access level).</summary>
-		public Coroutine StartCoroutine(string pMethodName)
-		{
-			MethodInfo m = EngineHost.FindMethod(GetType(), pMethodName, 0);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + pMethodName + "' couldn't be started!");
-				return null;
-			}
-			if (!IsAlive || mGameObject == null || !mGameObject.mInScene || !mGameObject.activeInHierarchy)
-			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-				return null;
-			}
-			IEnumerator routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
-			return EngineHost.StartRoutine(this, routine, pMethodName);
-		}
-
 		/// <summary>Stops the coroutine started from this very IEnumerator.</summary>
 		public void StopCoroutine(IEnumerator pRoutine)
 		{
@@ -96,17 +78,6 @@ namespace UnityEngine
 			{
 				pRoutine.mDone = true;
 			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineHost.StopCoroutinesOf(this, null);
-		}
-
-		/// <summary>Debug.Log shortcut.</summary>
-		public static void print(object pMessage)
-		{
-			Debug.Log(pMessage);
 		}
 	}
 

@@ -68,11 +68,6 @@ namespace UnityEngine
 			mName = pName ?? "";
 		}
 
-		public int GetInstanceID()
-		{
-			return mInstanceId;
-		}
-
 		public override int GetHashCode()
 		{
 			return mInstanceId;
@@ -144,16 +139,6 @@ namespace UnityEngine
 			EngineHost.QueueDestroy(pObj, pDelay);
 		}
 
-		/// <summary>Destroys the object at once (OnDisable and OnDestroy run now).</summary>
-		public static void DestroyImmediate(Object pObj)
-		{
-			if (!pObj)
-			{
-				return;
-			}
-			EngineHost.DestroyNow(pObj);
-		}
-
 		/// <summary>Keeps the object's root GameObject alive across SceneManager.LoadScene.</summary>
 		public static void DontDestroyOnLoad(Object pTarget)
 		{
@@ -207,14 +192,5 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 }

@@ -117,11 +117,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string pKey)
-		{
-			return GetInt(pKey, 0);
-		}
-
 		/// <summary>The int stored under the key, or pDefaultValue (also when the key holds another type).</summary>
 		public static int GetInt(string pKey, int pDefaultValue)
 		{
@@ -130,11 +125,6 @@ namespace UnityEngine
 				int value;
 				return Store.ints.TryGetValue(pKey, out value) ? value : pDefaultValue;
 			}
-		}
-
-		public static float GetFloat(string pKey)
-		{
-			return GetFloat(pKey, 0f);
 		}
 
 		public static float GetFloat(string pKey, float pDefaultValue)

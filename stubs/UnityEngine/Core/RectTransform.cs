@@ -40,24 +40,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector2 anchorMin
-		{
-			get { return mAnchorMin; }
-			set { Vector2 ap = anchoredPosition; mAnchorMin = value; anchoredPosition = ap; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return mAnchorMax; }
-			set { Vector2 ap = anchoredPosition; mAnchorMax = value; anchoredPosition = ap; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return mPivot; }
-			set { Vector2 ap = anchoredPosition; mPivot = value; anchoredPosition = ap; }
-		}
-
 		public Vector2 sizeDelta
 		{
 			get { return mSizeDelta; }
@@ -86,18 +68,6 @@ namespace UnityEngine
 			{
 				Vector2 size = mSizeDelta + Vector2.Scale(ParentSize, mAnchorMax - mAnchorMin);
 				return new Rect(-mPivot.x * size.x, -mPivot.y * size.y, size.x, size.y);
-			}
-		}
-
-		/// <summary>Lower-left corner relative to the lower-left anchor.</summary>
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(mSizeDelta, mPivot); }
-			set
-			{
-				Vector2 offset = value - (anchoredPosition - Vector2.Scale(mSizeDelta, mPivot));
-				mSizeDelta -= offset;
-				anchoredPosition += Vector2.Scale(offset, Vector2.one - mPivot);
 			}
 		}
 

@@ -58,11 +58,6 @@ namespace UnityEngine
 			return Load(pPath, typeof(T)) as T;
 		}
 
-		public static Object Load(string pPath)
-		{
-			return Load(pPath, typeof(Object));
-		}
-
 		/// <summary>The asset at the path of the given type, or null (callable from worker threads).</summary>
 		public static Object Load(string pPath, Type pType)
 		{

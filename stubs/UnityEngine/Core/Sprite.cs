@@ -8,16 +8,6 @@ namespace UnityEngine
 		{
 		}
 
-		public Texture2D texture { get; private set; }
-
-		/// <summary>The sprite's rectangle in the texture, in pixels.</summary>
-		public Rect rect { get; private set; }
-
-		/// <summary>Pivot in pixels relative to the rectangle's corner (Sprite.Create takes it normalised).</summary>
-		public Vector2 pivot { get; private set; }
-
-		public float pixelsPerUnit { get; private set; }
-
 		/// <summary>A sprite of the texture's rectangle; pPivot is normalised (0..1) within the rectangle.</summary>
 		public static Sprite Create(Texture2D pTexture, Rect pRect, Vector2 pPivot, float pPixelsPerUnit, uint pExtrude, SpriteMeshType pMeshType)
 		{
@@ -27,10 +17,6 @@ namespace UnityEngine
 				return null;
 			}
 			Sprite s = new Sprite();
-			s.texture = pTexture;
-			s.rect = pRect;
-			s.pivot = new Vector2(pPivot.x * pRect.width, pPivot.y * pRect.height);
-			s.pixelsPerUnit = pPixelsPerUnit <= 0f ? 100f : pPixelsPerUnit;
 			s.name = pTexture.name;
 			return s;
 		}

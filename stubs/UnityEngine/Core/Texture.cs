@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture and Texture2D: size, sampling settings and a pixel array with PNG encode/decode.
+// Stand-in for UnityEngine.Texture and Texture2D: size and a pixel array with PNG encode/decode.
 using System;
 
 namespace UnityEngine
@@ -18,9 +18,6 @@ namespace UnityEngine
 		{
 			get { return mHeight; }
 		}
-
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 	}
 
 	/// <summary>A 2D texture holding a pixel array (allocated on first pixel access; blank = clear).</summary>
@@ -116,37 +113,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Texture sampling filter.</summary>
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
-	/// <summary>Texture addressing outside 0..1.</summary>
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3
-	}
-
 	/// <summary>Pixel formats (stored only).</summary>
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7,
-		DXT1 = 10,
-		DXT5 = 12,
-		RGBA4444 = 13,
-		BGRA32 = 14,
-		ETC_RGB4 = 34,
-		ETC2_RGBA8 = 47
+		RGBA32 = 4
 	}
 }

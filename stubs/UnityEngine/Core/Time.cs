@@ -25,39 +25,15 @@ namespace UnityEngine
 			get { return EngineHost.FrameTime * sTimeScale; }
 		}
 
-		/// <summary>Duration of a physics step (one per frame here).</summary>
-		public static float fixedDeltaTime
-		{
-			get { return EngineHost.FrameTime; }
-		}
-
-		public static float unscaledDeltaTime
-		{
-			get { return EngineHost.FrameTime; }
-		}
-
 		public static float unscaledTime
 		{
 			get { return (float)sUnscaledTime; }
-		}
-
-		/// <summary>Real seconds since start (or the last EngineHost.Reset); keeps running within a frame.</summary>
-		public static float realtimeSinceStartup
-		{
-			get { return (float)sClock.Elapsed.TotalSeconds; }
 		}
 
 		/// <summary>Frames run since start (or the last EngineHost.Reset).</summary>
 		public static int frameCount
 		{
 			get { return sFrameCount; }
-		}
-
-		/// <summary>Speed of game time (0 pauses time, deltaTime and WaitForSeconds).</summary>
-		public static float timeScale
-		{
-			get { return sTimeScale; }
-			set { sTimeScale = value < 0f ? 0f : value; }
 		}
 
 		internal static void Advance(float pFrameTime)

@@ -64,7 +64,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		/// <summary>Approximate world scale (product of the scales up the chain).</summary>
@@ -83,11 +82,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.right; }
 		}
 
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		/// <summary>Local point to world space.</summary>
 		public Vector3 TransformPoint(Vector3 pPosition)
 		{
@@ -103,52 +97,9 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, mLocalScale.x), Div(p.y, mLocalScale.y), Div(p.z, mLocalScale.z));
 		}
 
-		/// <summary>Local direction to world space (rotation only).</summary>
-		public Vector3 TransformDirection(Vector3 pDirection)
-		{
-			return rotation * pDirection;
-		}
-
 		private static float Div(float pA, float pB)
 		{
 			return pB == 0f ? 0f : pA / pB;
-		}
-
-		/// <summary>Moves by the translation, in local axes (Space.Self) or world axes.</summary>
-		public void Translate(Vector3 pTranslation)
-		{
-			Translate(pTranslation, Space.Self);
-		}
-
-		public void Translate(Vector3 pTranslation, Space pRelativeTo)
-		{
-			if (pRelativeTo == Space.World)
-			{
-				position += pTranslation;
-			}
-			else
-			{
-				position += TransformDirection(pTranslation);
-			}
-		}
-
-		/// <summary>Rotates by Euler angles (z, x, y order) around local axes (Space.Self) or world axes.</summary>
-		public void Rotate(Vector3 pEulers)
-		{
-			Rotate(pEulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 pEulers, Space pRelativeTo)
-		{
-			Quaternion q = Quaternion.Euler(pEulers);
-			if (pRelativeTo == Space.Self)
-			{
-				localRotation = mLocalRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
 		}
 
 		/// <summary>Rotates by pAngle degrees around an axis given in local (Space.Self) or world space.</summary>
@@ -193,21 +144,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void LookAt(Transform pTarget)
-		{
-			if (pTarget != null)
-			{
-				LookAt(pTarget.position, Vector3.up);
-			}
-		}
-
 		// ----- hierarchy -----
 
-		/// <summary>The parent; setting it keeps the world pose (like SetParent(p, true)).</summary>
+		/// <summary>The parent.</summary>
 		public Transform parent
 		{
 			get { return mParent; }
-			set { SetParent(value, true); }
 		}
 
 		public Transform root
@@ -346,11 +288,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public int GetSiblingIndex()
-		{
-			return mParent == null ? 0 : mParent.mChildren.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int pIndex)
 		{
 			if (mParent == null)
@@ -377,10 +314,9 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Coordinate space for Translate and Rotate.</summary>
+	/// <summary>Coordinate space for Rotate.</summary>
 	public enum Space
 	{
-		World = 0,
 		Self = 1
 	}
 
@@ -392,10 +328,6 @@ namespace UnityEngine
 		}
 
 		public UnityException(string pMessage) : base(pMessage)
-		{
-		}
-
-		public UnityException(string pMessage, Exception pInner) : base(pMessage, pInner)
 		{
 		}
 	}

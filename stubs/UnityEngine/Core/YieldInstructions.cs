@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's yield instructions: Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate,
+// Stand-in for UnityEngine's yield instructions: Coroutine, WaitForSeconds, WaitForEndOfFrame,
 // CustomYieldInstruction and AsyncOperation.
 using System;
 using System.Collections;
@@ -16,14 +16,12 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour mOwner;
 		internal IEnumerator mRoot;
-		internal string mMethodName;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal bool mDone;
 
 		// Current wait (set from the last yielded value).
 		internal int mResumeFrame;
 		internal float mResumeTime = float.NegativeInfinity;
-		internal bool mResumeRealtime;
 		internal bool mWaitEndOfFrame;
 		internal Coroutine mWaitCoroutine;
 		internal AsyncOperation mWaitOperation;
@@ -47,11 +45,6 @@ namespace UnityEngine
 
 	/// <summary>Resumes a coroutine at the end of the frame (after LateUpdate).</summary>
 	public sealed partial class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	/// <summary>Resumes a coroutine after the next FixedUpdate (here: the next frame).</summary>
-	public sealed partial class WaitForFixedUpdate : YieldInstruction
 	{
 	}
 
@@ -87,12 +80,6 @@ namespace UnityEngine
 		public bool isDone
 		{
 			get { return mIsDone; }
-		}
-
-		/// <summary>Marks the operation finished and raises completed.</summary>
-		internal void Finish()
-		{
-			mIsDone = true;
 		}
 	}
 }

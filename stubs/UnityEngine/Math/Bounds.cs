@@ -18,15 +18,9 @@ namespace UnityEngine
 			m_Center = pCenter;
 			m_Extent = pSize * 0.5f;
 		}
-
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 extents { get { return m_Extent; } set { m_Extent = value; } }
-		public Vector3 size { get { return m_Extent * 2f; } set { m_Extent = value * 0.5f; } }
+		public Vector3 extents { get { return m_Extent; } }
 		public Vector3 min { get { return m_Center - m_Extent; } }
 		public Vector3 max { get { return m_Center + m_Extent; } }
-
-		public static bool operator ==(Bounds pA, Bounds pB) { return pA.center == pB.center && pA.extents == pB.extents; }
-		public static bool operator !=(Bounds pA, Bounds pB) { return !(pA == pB); }
 
 		public bool Equals(Bounds pOther) { return m_Center.Equals(pOther.m_Center) && m_Extent.Equals(pOther.m_Extent); }
 		public override bool Equals(object pOther) { return pOther is Bounds && Equals((Bounds)pOther); }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float Atan2(float pY, float pX) { return (float)Math.Atan2(pY, pX); }
 		public static float Sqrt(float pF) { return (float)Math.Sqrt(pF); }
 		public static float Abs(float pF) { return Math.Abs(pF); }
-		public static int Abs(int pValue) { return Math.Abs(pValue); }
 		public static float Pow(float pF, float pP) { return (float)Math.Pow(pF, pP); }
 		public static float Ceil(float pF) { return (float)Math.Ceiling(pF); }
 		public static float Floor(float pF) { return (float)Math.Floor(pF); }

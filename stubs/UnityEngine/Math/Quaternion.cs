@@ -7,8 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public partial struct Quaternion : IEquatable<Quaternion>
 	{
-		public const float kEpsilon = 1e-6f;
-
 		public float x;
 		public float y;
 		public float z;
@@ -28,15 +26,9 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
-			set { this = Euler(value); }
 		}
 
 		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
 
 		public static Quaternion Normalize(Quaternion pQ)
 		{
@@ -213,62 +205,6 @@ namespace UnityEngine
 			return new Quaternion(-pQ.x / n, -pQ.y / n, -pQ.z / n, pQ.w / n);
 		}
 
-		/// <summary>Angle in degrees between two rotations.</summary>
-		public static float Angle(Quaternion pA, Quaternion pB)
-		{
-			float dot = Math.Min(Math.Abs(Dot(pA, pB)), 1f);
-			return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
-		public static Quaternion Slerp(Quaternion pA, Quaternion pB, float pT)
-		{
-			return SlerpUnclamped(pA, pB, Mathf.Clamp01(pT));
-		}
-
-		private static Quaternion SlerpUnclamped(Quaternion pA, Quaternion pB, float pT)
-		{
-			float dot = Dot(pA, pB);
-			if (dot < 0f)
-			{
-				pB = new Quaternion(-pB.x, -pB.y, -pB.z, -pB.w);
-				dot = -dot;
-			}
-			if (dot > 0.9995f)
-			{
-				return LerpUnclamped(pA, pB, pT);
-			}
-			double theta = Math.Acos(dot);
-			double sinTheta = Math.Sin(theta);
-			float wa = (float)(Math.Sin((1 - pT) * theta) / sinTheta);
-			float wb = (float)(Math.Sin(pT * theta) / sinTheta);
-			return Normalize(new Quaternion(pA.x * wa + pB.x * wb, pA.y * wa + pB.y * wb, pA.z * wa + pB.z * wb, pA.w * wa + pB.w * wb));
-		}
-
-		public static Quaternion Lerp(Quaternion pA, Quaternion pB, float pT)
-		{
-			return LerpUnclamped(pA, pB, Mathf.Clamp01(pT));
-		}
-
-		private static Quaternion LerpUnclamped(Quaternion pA, Quaternion pB, float pT)
-		{
-			if (Dot(pA, pB) < 0f)
-			{
-				pB = new Quaternion(-pB.x, -pB.y, -pB.z, -pB.w);
-			}
-			return Normalize(new Quaternion(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT, pA.z + (pB.z - pA.z) * pT, pA.w + (pB.w - pA.w) * pT));
-		}
-
-		/// <summary>Rotates pFrom towards pTo by at most pMaxDegreesDelta degrees.</summary>
-		public static Quaternion RotateTowards(Quaternion pFrom, Quaternion pTo, float pMaxDegreesDelta)
-		{
-			float angle = Angle(pFrom, pTo);
-			if (angle == 0f)
-			{
-				return pTo;
-			}
-			return SlerpUnclamped(pFrom, pTo, Math.Min(1f, pMaxDegreesDelta / angle));
-		}
-
 		public static Quaternion operator *(Quaternion pA, Quaternion pB)
 		{
 			return new Quaternion(
@@ -289,9 +225,6 @@ namespace UnityEngine
 				(xy + wz) * pPoint.x + (1f - (xx + zz)) * pPoint.y + (yz - wx) * pPoint.z,
 				(xz - wy) * pPoint.x + (yz + wx) * pPoint.y + (1f - (xx + yy)) * pPoint.z);
 		}
-
-		public static bool operator ==(Quaternion pA, Quaternion pB) { return Dot(pA, pB) > 1f - kEpsilon; }
-		public static bool operator !=(Quaternion pA, Quaternion pB) { return !(pA == pB); }
 
 		public bool Equals(Quaternion pOther) { return x.Equals(pOther.x) && y.Equals(pOther.y) && z.Equals(pOther.z) && w.Equals(pOther.w); }
 		public override bool Equals(object pOther) { return pOther is Quaternion && Equals((Quaternion)pOther); }

@@ -53,37 +53,5 @@ namespace UnityEngine
 				return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
 			}
 		}
-
-		/// <summary>A random point on the unit sphere.</summary>
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = Range(0f, Mathf.PI * 2f);
-				float r = Mathf.Sqrt(Math.Max(0f, 1f - z * z));
-				return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-			}
-		}
-
-		/// <summary>A random point inside the unit sphere.</summary>
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-			}
-		}
-
-		/// <summary>A uniformly random rotation.</summary>
-		public static Quaternion rotation
-		{
-			get
-			{
-				float u1 = value, u2 = value, u3 = value;
-				float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
-				return new Quaternion(a * Mathf.Sin(2f * Mathf.PI * u2), a * Mathf.Cos(2f * Mathf.PI * u2), b * Mathf.Sin(2f * Mathf.PI * u3), b * Mathf.Cos(2f * Mathf.PI * u3));
-			}
-		}
 	}
 }

@@ -22,13 +22,8 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
 
 		/// <summary>This vector with length 1, or zero when it is too short.</summary>
 		public Vector2 normalized
@@ -61,21 +56,7 @@ namespace UnityEngine
 
 		public static Vector2 operator +(Vector2 pA, Vector2 pB) { return new Vector2(pA.x + pB.x, pA.y + pB.y); }
 		public static Vector2 operator -(Vector2 pA, Vector2 pB) { return new Vector2(pA.x - pB.x, pA.y - pB.y); }
-		public static Vector2 operator *(Vector2 pA, Vector2 pB) { return new Vector2(pA.x * pB.x, pA.y * pB.y); }
-		public static Vector2 operator /(Vector2 pA, Vector2 pB) { return new Vector2(pA.x / pB.x, pA.y / pB.y); }
-		public static Vector2 operator -(Vector2 pA) { return new Vector2(-pA.x, -pA.y); }
 		public static Vector2 operator *(Vector2 pA, float pD) { return new Vector2(pA.x * pD, pA.y * pD); }
-		public static Vector2 operator *(float pD, Vector2 pA) { return new Vector2(pA.x * pD, pA.y * pD); }
-		public static Vector2 operator /(Vector2 pA, float pD) { return new Vector2(pA.x / pD, pA.y / pD); }
-
-		public static bool operator ==(Vector2 pA, Vector2 pB)
-		{
-			float dx = pA.x - pB.x;
-			float dy = pA.y - pB.y;
-			return dx * dx + dy * dy < kEpsilon * kEpsilon;
-		}
-
-		public static bool operator !=(Vector2 pA, Vector2 pB) { return !(pA == pB); }
 
 		public static implicit operator Vector2(Vector3 pV) { return new Vector2(pV.x, pV.y); }
 		public static implicit operator Vector3(Vector2 pV) { return new Vector3(pV.x, pV.y, 0f); }

@@ -78,17 +78,6 @@ namespace UnityEngine
 			return new Vector3(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT, pA.z + (pB.z - pA.z) * pT);
 		}
 
-		public static Vector3 MoveTowards(Vector3 pCurrent, Vector3 pTarget, float pMaxDistanceDelta)
-		{
-			Vector3 d = pTarget - pCurrent;
-			float m = d.magnitude;
-			if (m <= pMaxDistanceDelta || m == 0f)
-			{
-				return pTarget;
-			}
-			return pCurrent + d / m * pMaxDistanceDelta;
-		}
-
 		/// <summary>Unsigned angle in degrees between two vectors.</summary>
 		public static float Angle(Vector3 pFrom, Vector3 pTo)
 		{
@@ -99,17 +88,6 @@ namespace UnityEngine
 			}
 			float dot = Mathf.Clamp(Dot(pFrom, pTo) / denominator, -1f, 1f);
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-		}
-
-		/// <summary>The vector with its component along the plane's normal removed.</summary>
-		public static Vector3 ProjectOnPlane(Vector3 pVector, Vector3 pPlaneNormal)
-		{
-			float sqr = Dot(pPlaneNormal, pPlaneNormal);
-			if (sqr < Mathf.Epsilon)
-			{
-				return pVector;
-			}
-			return pVector - pPlaneNormal * (Dot(pVector, pPlaneNormal) / sqr);
 		}
 
 		public static Vector3 operator +(Vector3 pA, Vector3 pB) { return new Vector3(pA.x + pB.x, pA.y + pB.y, pA.z + pB.z); }

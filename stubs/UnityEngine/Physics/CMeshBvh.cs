@@ -27,24 +27,6 @@ namespace UnityEngine
 		private int m_NodeUsed;
 		private int[] m_Order;
 
-		/// <summary>Number of triangles.</summary>
-		public int TriangleCount
-		{
-			get { return m_Order.Length; }
-		}
-
-		/// <summary>Mesh-space bounds minimum (zero when empty).</summary>
-		public Vector3 Min
-		{
-			get { return m_NodeUsed > 0 ? new Vector3(m_NodeMin[0], m_NodeMin[1], m_NodeMin[2]) : new Vector3(0, 0, 0); }
-		}
-
-		/// <summary>Mesh-space bounds maximum (zero when empty).</summary>
-		public Vector3 Max
-		{
-			get { return m_NodeUsed > 0 ? new Vector3(m_NodeMax[0], m_NodeMax[1], m_NodeMax[2]) : new Vector3(0, 0, 0); }
-		}
-
 		/// <summary>
 		/// Builds the hierarchy; triangles with out-of-range indices are dropped.
 		/// </summary>

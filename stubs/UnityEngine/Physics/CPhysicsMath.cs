@@ -228,16 +228,6 @@ namespace UnityEngine
 			}
 			return result;
 		}
-
-		/// <summary>
-		/// True when the point is inside the box (inclusive).
-		/// </summary>
-		public bool Contains(Vector3 pPoint)
-		{
-			Vector3 d = CPhysicsMath.Sub(pPoint, center);
-			return Math.Abs(CPhysicsMath.Dot(d, axis0)) <= half.x && Math.Abs(CPhysicsMath.Dot(d, axis1)) <= half.y
-				&& Math.Abs(CPhysicsMath.Dot(d, axis2)) <= half.z;
-		}
 	}
 
 	/// <summary>
@@ -617,59 +607,6 @@ namespace UnityEngine
 			float denom = 1f / (va + vb + vc);
 			float v = vb * denom, w = vc * denom;
 			return Add(a, Add(Scale(ab, v), Scale(ac, w)));
-		}
-
-		/// <summary>
-		/// Closest points between two segments (Ericson 5.1.9); returns the squared distance.
-		/// </summary>
-		public static float SqrDistanceSegmentSegment(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)
-		{
-			Vector3 d1 = Sub(q1, p1), d2 = Sub(q2, p2), r = Sub(p1, p2);
-			float a = Dot(d1, d1), e = Dot(d2, d2), f = Dot(d2, r);
-			float s, t;
-			if (a <= 1e-12f && e <= 1e-12f)
-			{
-				return Dot(r, r);
-			}
-			if (a <= 1e-12f)
-			{
-				s = 0;
-				t = Clamp01(f / e);
-			}
-			else
-			{
-				float c = Dot(d1, r);
-				if (e <= 1e-12f)
-				{
-					t = 0;
-					s = Clamp01(-c / a);
-				}
-				else
-				{
-					float b = Dot(d1, d2);
-					float denom = a * e - b * b;
-					s = denom != 0 ? Clamp01((b * f - c * e) / denom) : 0;
-					t = (b * s + f) / e;
-					if (t < 0)
-					{
-						t = 0;
-						s = Clamp01(-c / a);
-					}
-					else if (t > 1)
-					{
-						t = 1;
-						s = Clamp01((b - c) / a);
-					}
-				}
-			}
-			Vector3 c1 = Add(p1, Scale(d1, s));
-			Vector3 c2 = Add(p2, Scale(d2, t));
-			return SqrLength(Sub(c1, c2));
-		}
-
-		public static float Clamp01(float v)
-		{
-			return v < 0 ? 0 : v > 1 ? 1 : v;
 		}
 
 		/// <summary>

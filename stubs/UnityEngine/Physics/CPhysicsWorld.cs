@@ -195,47 +195,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void IgnoreCollision(Collider pA, Collider pB, bool pIgnore)
-		{
-			EnsureSubscribed();
-			var pair = new SPair(pA, pB);
-			if (pIgnore)
-			{
-				s_IgnoredPairs.Add(pair);
-			}
-			else
-			{
-				s_IgnoredPairs.Remove(pair);
-			}
-		}
-
 		internal static bool GetIgnoreCollision(Collider pA, Collider pB)
 		{
 			return s_IgnoredPairs.Count > 0 && s_IgnoredPairs.Contains(new SPair(pA, pB));
-		}
-
-		internal static void IgnoreLayerCollision(int pLayer1, int pLayer2, bool pIgnore)
-		{
-			if (pLayer1 < 0 || pLayer1 > 31 || pLayer2 < 0 || pLayer2 > 31)
-			{
-				throw new ArgumentException("layer numbers must be between 0 and 31");
-			}
-			EnsureSubscribed();
-			if (pIgnore)
-			{
-				s_LayerCollisionMasks[pLayer1] &= ~(1 << pLayer2);
-				s_LayerCollisionMasks[pLayer2] &= ~(1 << pLayer1);
-			}
-			else
-			{
-				s_LayerCollisionMasks[pLayer1] |= 1 << pLayer2;
-				s_LayerCollisionMasks[pLayer2] |= 1 << pLayer1;
-			}
-		}
-
-		internal static bool GetIgnoreLayerCollision(int pLayer1, int pLayer2)
-		{
-			return (s_LayerCollisionMasks[pLayer1 & 31] & (1 << (pLayer2 & 31))) == 0;
 		}
 
 		/// <summary>
@@ -367,34 +329,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Colliders overlapping a world sphere.
-		/// </summary>
-		internal static List<Collider> OverlapSphere(Vector3 pCenter, float pRadius, int pMask, QueryTriggerInteraction pQuery, bool pFirstOnly)
-		{
-			var result = new List<Collider>();
-			bool triggers = HitsTriggers(pQuery);
-			Vector3 r = new Vector3(pRadius, pRadius, pRadius);
-			Vector3 min = CPhysicsMath.Sub(pCenter, r), max = CPhysicsMath.Add(pCenter, r);
-			for (int i = 0; i < s_Colliders.Count; i++)
-			{
-				Collider collider = s_Colliders[i];
-				if (!Accept(collider, pMask, triggers) || !collider.Refresh())
-				{
-					continue;
-				}
-				if (CPhysicsMath.AabbOverlap(min, max, collider.m_AabbMin, collider.m_AabbMax) && collider.OverlapSphere(pCenter, pRadius))
-				{
-					result.Add(collider);
-					if (pFirstOnly)
-					{
-						break;
-					}
-				}
-			}
-			return result;
-		}
-
-		/// <summary>
 		/// Sweeps a world box; colliders overlapping at the start and those in pExclude are
 		/// skipped. Returns the nearest hit (distance along the unit direction).
 		/// </summary>
@@ -439,7 +373,6 @@ namespace UnityEngine
 				hit.m_Distance = Math.Max(0f, time * distance - CPhysicsMath.c_Epsilon);
 				hit.m_Normal = normal;
 				hit.m_Point = point;
-				hit.m_TriangleIndex = -1;
 				pAll?.Add(hit);
 				if (time < bestTime)
 				{
@@ -494,24 +427,6 @@ namespace UnityEngine
 				}
 			}
 			return found;
-		}
-
-		/// <summary>
-		/// Rigidbody.SweepTestAll.
-		/// </summary>
-		internal static RaycastHit[] SweepBodyAll(Rigidbody pBody, Vector3 pDirection, float pMaxDistance, QueryTriggerInteraction pQuery)
-		{
-			var all = new List<RaycastHit>();
-			int mask = LayerCollisionMask(pBody.gameObject.layer);
-			bool triggers = HitsTriggers(pQuery);
-			foreach (Collider own in BodyColliders(pBody, false))
-			{
-				if (own.Refresh())
-				{
-					BoxCast(own.MovingBox(), pDirection, pMaxDistance, mask, triggers, pBody, all, out _);
-				}
-			}
-			return all.ToArray();
 		}
 
 		#endregion
@@ -880,15 +795,11 @@ namespace UnityEngine
 			Rigidbody thisBody = pThis.attachedRigidbody;
 			Vector3 vThis = ReferenceEquals(thisBody, null) ? new Vector3(0, 0, 0) : thisBody.m_Velocity;
 			Vector3 vOther = ReferenceEquals(collision.m_Rigidbody, null) ? new Vector3(0, 0, 0) : collision.m_Rigidbody.m_Velocity;
-			collision.m_RelativeVelocity = CPhysicsMath.Sub(vThis, vOther);
 			if (pWithContacts)
 			{
 				ContactPoint contact;
 				contact.m_Point = pPoint;
 				contact.m_Normal = pNormal;
-				contact.m_ThisCollider = pThis;
-				contact.m_OtherCollider = pOther;
-				contact.m_Separation = 0;
 				collision.m_Contacts = new[] { contact };
 			}
 			return collision;

@@ -1,28 +1,9 @@
-// Stand-in for UnityEngine.Collider and PhysicMaterial: the base of the headless colliders.
+// Stand-in for UnityEngine.Collider: the base of the headless colliders.
 // A collider takes part in queries and the simulation while it is live (active object, enabled).
 using System;
 
 namespace UnityEngine
 {
-	/// <summary>
-	/// Friction and bounce settings; only stored.
-	/// </summary>
-	public partial class PhysicMaterial : Object
-	{
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-		public float bounciness;
-
-		public PhysicMaterial()
-		{
-		}
-
-		public PhysicMaterial(string name)
-		{
-			this.name = name;
-		}
-	}
-
 	/// <summary>
 	/// Base class of all colliders. Keeps a cached world pose and bounds that are refreshed when
 	/// the transform or the shape changes.
@@ -31,8 +12,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private bool m_Enabled = true;
 		[SerializeField] private bool m_IsTrigger;
-		[SerializeField] private PhysicMaterial m_Material;
-		[SerializeField] private float m_ContactOffset = 0.01f;
 
 		[NonSerialized] internal SPose m_Pose;
 		[NonSerialized] internal bool m_PoseValid;
@@ -78,37 +57,6 @@ namespace UnityEngine
 			set { m_IsTrigger = value; }
 		}
 
-		public float contactOffset
-		{
-			get { return m_ContactOffset; }
-			set { m_ContactOffset = value; }
-		}
-
-		/// <summary>
-		/// The shared physic material (stored only).
-		/// </summary>
-		public PhysicMaterial sharedMaterial
-		{
-			get { return m_Material; }
-			set { m_Material = value; }
-		}
-
-		/// <summary>
-		/// The physic material (stored only; no per-collider copy is made).
-		/// </summary>
-		public PhysicMaterial material
-		{
-			get
-			{
-				if (m_Material == null)
-				{
-					m_Material = new PhysicMaterial("Default (Instance)");
-				}
-				return m_Material;
-			}
-			set { m_Material = value; }
-		}
-
 		/// <summary>
 		/// The Rigidbody on this object or the nearest parent, or null.
 		/// </summary>
@@ -142,64 +90,6 @@ namespace UnityEngine
 				m_BodyCacheEpoch = CPhysicsWorld.BodyEpoch;
 				return found;
 			}
-		}
-
-		/// <summary>
-		/// World bounds of the collider (zero-size at the position when it is not live).
-		/// </summary>
-		public Bounds bounds
-		{
-			get
-			{
-				if (!Refresh())
-				{
-					return new Bounds(transform.position, new Vector3(0, 0, 0));
-				}
-				Vector3 center = CPhysicsMath.Scale(CPhysicsMath.Add(m_AabbMin, m_AabbMax), 0.5f);
-				return new Bounds(center, CPhysicsMath.Sub(m_AabbMax, m_AabbMin));
-			}
-		}
-
-		/// <summary>
-		/// The point on (or in) the collider closest to a world point.
-		/// </summary>
-		public Vector3 ClosestPoint(Vector3 position)
-		{
-			if (!Refresh())
-			{
-				return position;
-			}
-			return ClosestPointShape(position);
-		}
-
-		/// <summary>
-		/// The point of the world bounds closest to a world point.
-		/// </summary>
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			if (!Refresh())
-			{
-				return position;
-			}
-			return CPhysicsMath.Max(m_AabbMin, CPhysicsMath.Min(m_AabbMax, position));
-		}
-
-		/// <summary>
-		/// Casts a ray against this collider only (triggers included).
-		/// </summary>
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = default(RaycastHit);
-			if (!m_Enabled || !Refresh())
-			{
-				return false;
-			}
-			Vector3 dir = CPhysicsMath.Normalize(ray.direction);
-			if (CPhysicsMath.SqrLength(dir) == 0)
-			{
-				return false;
-			}
-			return RaycastShape(ray.origin, dir, maxDistance, ref hitInfo);
 		}
 
 		internal override void OnEngineEnable()
@@ -292,14 +182,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// True when the shape overlaps a world sphere.
-		/// </summary>
-		internal virtual bool OverlapSphere(Vector3 pCenter, float pRadius)
-		{
-			return false;
-		}
-
-		/// <summary>
 		/// Closest point of the shape to a world point (inside points return themselves).
 		/// </summary>
 		internal virtual Vector3 ClosestPointShape(Vector3 pPoint)
@@ -354,8 +236,6 @@ namespace UnityEngine
 			pHit.m_Normal = pNormal;
 			pHit.m_Distance = pDistance;
 			pHit.m_Collider = this;
-			pHit.m_TriangleIndex = -1;
-			pHit.m_Barycentric = new Vector3(0, 0, 0);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.BoxCollider, SphereCollider, CapsuleCollider and MeshCollider:
-// the shapes the headless physics tests rays, boxes and spheres against.
+// the shapes the headless physics tests rays and boxes against.
 using System;
 
 namespace UnityEngine
@@ -61,11 +61,6 @@ namespace UnityEngine
 			return CPhysicsMath.OverlapObbObb(pBox, m_Box);
 		}
 
-		internal override bool OverlapSphere(Vector3 pCenter, float pRadius)
-		{
-			return CPhysicsMath.SqrLength(CPhysicsMath.Sub(m_Box.ClosestPoint(pCenter), pCenter)) <= pRadius * pRadius;
-		}
-
 		internal override Vector3 ClosestPointShape(Vector3 pPoint)
 		{
 			return m_Box.ClosestPoint(pPoint);
@@ -86,26 +81,6 @@ namespace UnityEngine
 		[SerializeField] private float m_Radius = 0.5f;
 		[NonSerialized] private Vector3 m_WorldCenter;
 		[NonSerialized] private float m_WorldRadius;
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set
-			{
-				m_Center = value;
-				ShapeChanged();
-			}
-		}
-
-		public float radius
-		{
-			get { return m_Radius; }
-			set
-			{
-				m_Radius = value;
-				ShapeChanged();
-			}
-		}
 
 		internal override bool RebuildShape()
 		{
@@ -131,12 +106,6 @@ namespace UnityEngine
 		internal override bool OverlapBox(in SObb pBox)
 		{
 			return CPhysicsMath.SqrLength(CPhysicsMath.Sub(pBox.ClosestPoint(m_WorldCenter), m_WorldCenter)) <= m_WorldRadius * m_WorldRadius;
-		}
-
-		internal override bool OverlapSphere(Vector3 pCenter, float pRadius)
-		{
-			float r = pRadius + m_WorldRadius;
-			return CPhysicsMath.SqrLength(CPhysicsMath.Sub(pCenter, m_WorldCenter)) <= r * r;
 		}
 
 		internal override Vector3 ClosestPointShape(Vector3 pPoint)
@@ -171,49 +140,6 @@ namespace UnityEngine
 		[NonSerialized] private Vector3 m_B;
 		[NonSerialized] private float m_WorldRadius;
 		[NonSerialized] private SObb m_Box;
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set
-			{
-				m_Center = value;
-				ShapeChanged();
-			}
-		}
-
-		public float radius
-		{
-			get { return m_Radius; }
-			set
-			{
-				m_Radius = value;
-				ShapeChanged();
-			}
-		}
-
-		public float height
-		{
-			get { return m_Height; }
-			set
-			{
-				m_Height = value;
-				ShapeChanged();
-			}
-		}
-
-		/// <summary>
-		/// Axis of the capsule: 0 = X, 1 = Y, 2 = Z.
-		/// </summary>
-		public int direction
-		{
-			get { return m_Direction; }
-			set
-			{
-				m_Direction = value;
-				ShapeChanged();
-			}
-		}
 
 		internal override bool RebuildShape()
 		{
@@ -267,12 +193,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal override bool OverlapSphere(Vector3 pCenter, float pRadius)
-		{
-			float r = pRadius + m_WorldRadius;
-			return CPhysicsMath.SqrDistancePointSegment(pCenter, m_A, m_B) <= r * r;
-		}
-
 		internal override Vector3 ClosestPointShape(Vector3 pPoint)
 		{
 			Vector3 q = CPhysicsMath.ClosestPointSegment(pPoint, m_A, m_B);
@@ -303,7 +223,6 @@ namespace UnityEngine
 	public partial class MeshCollider : Collider
 	{
 		[SerializeField] private Mesh m_SharedMesh;
-		[SerializeField] private bool m_Convex;
 		[NonSerialized] private CMeshBvh m_Bvh;
 
 		/// <summary>
@@ -317,15 +236,6 @@ namespace UnityEngine
 				m_SharedMesh = value;
 				ShapeChanged();
 			}
-		}
-
-		/// <summary>
-		/// Stored only; the triangles are always used as they are.
-		/// </summary>
-		public bool convex
-		{
-			get { return m_Convex; }
-			set { m_Convex = value; }
 		}
 
 		internal override int CurrentShapeVersion()
@@ -418,8 +328,6 @@ namespace UnityEngine
 				normal = CPhysicsMath.Neg(normal);
 			}
 			FillHit(ref pHit, pOrigin, pDir, distance, normal);
-			pHit.m_TriangleIndex = triangle;
-			pHit.m_Barycentric = new Vector3(1f - u - v, u, v);
 			return true;
 		}
 
@@ -433,25 +341,6 @@ namespace UnityEngine
 			{
 				WorldTriangle(t, out Vector3 a, out Vector3 b, out Vector3 c);
 				if (CPhysicsMath.OverlapObbTriangle(box, a, b, c))
-				{
-					found = true;
-					return false;
-				}
-				return true;
-			});
-			return found;
-		}
-
-		internal override bool OverlapSphere(Vector3 pCenter, float pRadius)
-		{
-			Vector3 r = new Vector3(pRadius, pRadius, pRadius);
-			LocalBounds(CPhysicsMath.Sub(pCenter, r), CPhysicsMath.Add(pCenter, r), out Vector3 min, out Vector3 max);
-			bool found = false;
-			float r2 = pRadius * pRadius;
-			Bvh.Query(min, max, t =>
-			{
-				WorldTriangle(t, out Vector3 a, out Vector3 b, out Vector3 c);
-				if (CPhysicsMath.SqrLength(CPhysicsMath.Sub(CPhysicsMath.ClosestPointTriangle(pCenter, a, b, c), pCenter)) <= r2)
 				{
 					found = true;
 					return false;

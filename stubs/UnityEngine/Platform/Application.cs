@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application: paths (persistent data from PERSISTENT_DATA_PATH), language, version, Quit and OpenURL.
+// Stand-in for UnityEngine.Application: paths (persistent data from PERSISTENT_DATA_PATH), language, version and OpenURL.
 using System;
 using System.IO;
 
@@ -71,12 +71,6 @@ namespace UnityEngine
 		public static string bundleIdentifier
 		{
 			get { return "com.crazy.craft"; }
-		}
-
-		/// <summary>Asks the host to end: sets EngineHost.QuitRequested.</summary>
-		public static void Quit()
-		{
-			EngineHost.QuitRequested = true;
 		}
 
 		/// <summary>Logs "OpenURL: &lt;url&gt;".</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public enum CursorLockMode
 	{
 		None = 0,
-		Locked = 1,
-		Confined = 2
+		Locked = 1
 	}
 }

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	/// <summary>Downloads a URL in the background; isDone, error, text, bytes and texture as in Unity.</summary>
+	/// <summary>Downloads a URL in the background; error, text and texture as in Unity.</summary>
 	public partial class WWW : CustomYieldInstruction, IDisposable
 	{
 		private static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
@@ -20,7 +20,6 @@ namespace UnityEngine
 		/// <summary>Starts the download (http, https or file URLs).</summary>
 		public WWW(string pUrl)
 		{
-			url = pUrl;
 			Task.Run(() => Download(pUrl));
 		}
 
@@ -56,22 +55,10 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; private set; }
-
-		public bool isDone
-		{
-			get { return mDone; }
-		}
-
 		/// <summary>Null on success, else the failure (e.g. no network).</summary>
 		public string error
 		{
 			get { return mDone ? mError : null; }
-		}
-
-		public byte[] bytes
-		{
-			get { return mDone ? mBytes : new byte[0]; }
 		}
 
 		/// <summary>The body decoded as UTF-8.</summary>

@@ -1,22 +1,10 @@
-// Stand-in for UnityEngine.Camera and CameraClearFlags: a perspective (or orthographic)
+// Stand-in for UnityEngine.Camera: a perspective (or orthographic)
 // projection from the transform pose and Screen size, for picking rays and visibility tests.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>
-	/// What a camera clears to (stored only).
-	/// </summary>
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	/// <summary>
 	/// A camera: projection settings and the conversions between world, viewport and screen.
 	/// The camera looks along its transform's forward (+Z) with +Y up; scale is ignored.
@@ -32,13 +20,7 @@ namespace UnityEngine
 		[SerializeField] private float m_Aspect = -1f;
 		[SerializeField] private bool m_Orthographic;
 		[SerializeField] private float m_OrthographicSize = 5f;
-		[SerializeField] private float m_Depth;
-		[SerializeField] private int m_CullingMask = -1;
-		[SerializeField] private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-		[SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		[SerializeField] private Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		[SerializeField] private bool m_UseOcclusionCulling = true;
-		[SerializeField] private bool m_AllowHDR = true;
 
 		/// <summary>
 		/// The first live camera tagged "MainCamera", or null.
@@ -59,39 +41,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The camera rendering now: none headless.
-		/// </summary>
-		public static Camera current
-		{
-			get { return null; }
-		}
-
-		/// <summary>
-		/// All live cameras.
-		/// </summary>
-		public static Camera[] allCameras
-		{
-			get { return s_Live.ToArray(); }
-		}
-
-		public static int allCamerasCount
-		{
-			get { return s_Live.Count; }
-		}
-
-		/// <summary>
 		/// Vertical field of view in degrees.
 		/// </summary>
 		public float fieldOfView
 		{
 			get { return m_FieldOfView; }
 			set { m_FieldOfView = Math.Max(1e-5f, Math.Min(179f, value)); }
-		}
-
-		public float nearClipPlane
-		{
-			get { return m_NearClipPlane; }
-			set { m_NearClipPlane = value; }
 		}
 
 		public float farClipPlane
@@ -106,69 +61,6 @@ namespace UnityEngine
 		public float aspect
 		{
 			get { return m_Aspect > 0 ? m_Aspect : pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
-			set { m_Aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_Aspect = -1f;
-		}
-
-		public bool orthographic
-		{
-			get { return m_Orthographic; }
-			set { m_Orthographic = value; }
-		}
-
-		public float orthographicSize
-		{
-			get { return m_OrthographicSize; }
-			set { m_OrthographicSize = value; }
-		}
-
-		public float depth
-		{
-			get { return m_Depth; }
-			set { m_Depth = value; }
-		}
-
-		public int cullingMask
-		{
-			get { return m_CullingMask; }
-			set { m_CullingMask = value; }
-		}
-
-		public CameraClearFlags clearFlags
-		{
-			get { return m_ClearFlags; }
-			set { m_ClearFlags = value; }
-		}
-
-		public Color backgroundColor
-		{
-			get { return m_BackgroundColor; }
-			set { m_BackgroundColor = value; }
-		}
-
-		public bool useOcclusionCulling
-		{
-			get { return m_UseOcclusionCulling; }
-			set { m_UseOcclusionCulling = value; }
-		}
-
-		public bool allowHDR
-		{
-			get { return m_AllowHDR; }
-			set { m_AllowHDR = value; }
-		}
-
-		/// <summary>
-		/// Normalized viewport rectangle on the screen (default the whole screen).
-		/// </summary>
-		public Rect rect
-		{
-			get { return m_Rect; }
-			set { m_Rect = value; }
 		}
 
 		/// <summary>
@@ -190,16 +82,6 @@ namespace UnityEngine
 		public int pixelHeight
 		{
 			get { return Math.Max(1, (int)Math.Round(m_Rect.height * Screen.height)); }
-		}
-
-		public int scaledPixelWidth
-		{
-			get { return pixelWidth; }
-		}
-
-		public int scaledPixelHeight
-		{
-			get { return pixelHeight; }
 		}
 
 		// ---- Conversions ----
@@ -255,62 +137,11 @@ namespace UnityEngine
 			return new Vector3(x * 0.5f + 0.5f, y * 0.5f + 0.5f, local.z);
 		}
 
-		/// <summary>
-		/// World point to screen pixels (z = distance in front of the camera).
-		/// </summary>
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
-		/// <summary>
-		/// Viewport point (z = distance in front of the camera) to world.
-		/// </summary>
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			Transform t = transform;
-			Vector3 local;
-			if (m_Orthographic)
-			{
-				float halfHeight = m_OrthographicSize;
-				float halfWidth = halfHeight * aspect;
-				local = new Vector3((2f * position.x - 1f) * halfWidth, (2f * position.y - 1f) * halfHeight, position.z);
-			}
-			else
-			{
-				float tanHalf = (float)Math.Tan(m_FieldOfView * 0.5 * Math.PI / 180.0);
-				local = new Vector3((2f * position.x - 1f) * tanHalf * aspect * position.z, (2f * position.y - 1f) * tanHalf * position.z,
-					position.z);
-			}
-			return CPhysicsMath.Add(t.position, CPhysicsMath.Rotate(t.rotation, local));
-		}
-
-		/// <summary>
-		/// Screen point (z = distance in front of the camera) to world.
-		/// </summary>
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect pixels = pixelRect;
 			return new Vector3((position.x - pixels.x) / Math.Max(1f, pixels.width), (position.y - pixels.y) / Math.Max(1f, pixels.height),
 				position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect pixels = pixelRect;
-			return new Vector3(pixels.x + position.x * pixels.width, pixels.y + position.y * pixels.height, position.z);
-		}
-
-		/// <summary>
-		/// Rendering; nothing to do headless.
-		/// </summary>
-		public void Render()
-		{
 		}
 
 		internal override void OnEngineEnable()

@@ -34,14 +34,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Number of vertices.
-		/// </summary>
-		public int vertexCount
-		{
-			get { return m_Vertices.Length; }
-		}
-
-		/// <summary>
 		/// A copy of the vertex positions; setting copies them in. Data arrays whose length no
 		/// longer matches are dropped, as in Unity.
 		/// </summary>
@@ -51,73 +43,10 @@ namespace UnityEngine
 			set { SetVertexArray(value == null ? new Vector3[0] : (Vector3[])value.Clone()); }
 		}
 
-		public Vector3[] normals
-		{
-			get { return (Vector3[])m_Normals.Clone(); }
-			set { m_Normals = CheckLength(value, "normals") ?? m_Normals; }
-		}
-
-		public Vector4[] tangents
-		{
-			get { return (Vector4[])m_Tangents.Clone(); }
-			set { m_Tangents = CheckLength(value, "tangents") ?? m_Tangents; }
-		}
-
-		public Color[] colors
-		{
-			get { return (Color[])m_Colors.Clone(); }
-			set { m_Colors = CheckLength(value, "colors") ?? m_Colors; }
-		}
-
-		public Color32[] colors32
-		{
-			get
-			{
-				var result = new Color32[m_Colors.Length];
-				for (int i = 0; i < m_Colors.Length; i++)
-				{
-					result[i] = ToColor32(m_Colors[i]);
-				}
-				return result;
-			}
-			set
-			{
-				if (value == null)
-				{
-					m_Colors = new Color[0];
-					return;
-				}
-				var converted = new Color[value.Length];
-				for (int i = 0; i < value.Length; i++)
-				{
-					converted[i] = ToColor(value[i]);
-				}
-				m_Colors = CheckLength(converted, "colors") ?? m_Colors;
-			}
-		}
-
 		public Vector2[] uv
 		{
 			get { return GetUv2(0); }
 			set { SetUv(0, value); }
-		}
-
-		public Vector2[] uv2
-		{
-			get { return GetUv2(1); }
-			set { SetUv(1, value); }
-		}
-
-		public Vector2[] uv3
-		{
-			get { return GetUv2(2); }
-			set { SetUv(2, value); }
-		}
-
-		public Vector2[] uv4
-		{
-			get { return GetUv2(3); }
-			set { SetUv(3, value); }
 		}
 
 		/// <summary>
@@ -153,41 +82,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Number of sub-meshes; growing adds empty ones, shrinking drops the last.
-		/// </summary>
-		public int subMeshCount
-		{
-			get { return m_SubMeshes.Count; }
-			set
-			{
-				if (value < 0)
-				{
-					throw new ArgumentOutOfRangeException(nameof(value));
-				}
-				while (m_SubMeshes.Count < value)
-				{
-					m_SubMeshes.Add(new int[0]);
-				}
-				if (m_SubMeshes.Count > value)
-				{
-					m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value);
-					m_Version++;
-				}
-			}
-		}
-
-		/// <summary>
 		/// Local bounds of the vertices (recalculated when triangles are set).
 		/// </summary>
 		public Bounds bounds
 		{
 			get { return m_Bounds; }
-			set { m_Bounds = value; }
-		}
-
-		public bool isReadable
-		{
-			get { return true; }
 		}
 
 		// ---- List setters as a mesher calls them ----
@@ -197,44 +96,9 @@ namespace UnityEngine
 			SetVertexArray(inVertices == null ? new Vector3[0] : inVertices.ToArray());
 		}
 
-		public void SetVertices(Vector3[] inVertices)
-		{
-			vertices = inVertices;
-		}
-
-		public void SetNormals(List<Vector3> inNormals)
-		{
-			m_Normals = CheckLength(inNormals?.ToArray(), "normals") ?? m_Normals;
-		}
-
-		public void SetNormals(Vector3[] inNormals)
-		{
-			normals = inNormals;
-		}
-
-		public void SetTangents(List<Vector4> inTangents)
-		{
-			m_Tangents = CheckLength(inTangents?.ToArray(), "tangents") ?? m_Tangents;
-		}
-
 		public void SetColors(List<Color> inColors)
 		{
 			m_Colors = CheckLength(inColors?.ToArray(), "colors") ?? m_Colors;
-		}
-
-		public void SetColors(Color[] inColors)
-		{
-			colors = inColors;
-		}
-
-		public void SetColors(List<Color32> inColors)
-		{
-			colors32 = inColors?.ToArray();
-		}
-
-		public void SetColors(Color32[] inColors)
-		{
-			colors32 = inColors;
 		}
 
 		public void SetUVs(int channel, List<Vector2> uvs)
@@ -242,77 +106,9 @@ namespace UnityEngine
 			SetUv(channel, uvs?.ToArray());
 		}
 
-		public void SetUVs(int channel, Vector2[] uvs)
-		{
-			SetUv(channel, uvs);
-		}
-
-		public void SetUVs(int channel, List<Vector3> uvs)
-		{
-			SetUvData(channel, uvs == null ? null : Array.ConvertAll(uvs.ToArray(), v => new Vector4(v.x, v.y, v.z, 0)), 3);
-		}
-
-		public void SetUVs(int channel, List<Vector4> uvs)
-		{
-			SetUvData(channel, uvs?.ToArray(), 4);
-		}
-
-		public void GetVertices(List<Vector3> vertices)
-		{
-			vertices.Clear();
-			vertices.AddRange(m_Vertices);
-		}
-
-		public void GetNormals(List<Vector3> normals)
-		{
-			normals.Clear();
-			normals.AddRange(m_Normals);
-		}
-
-		public void GetColors(List<Color> colors)
-		{
-			colors.Clear();
-			colors.AddRange(m_Colors);
-		}
-
-		public void GetUVs(int channel, List<Vector2> uvs)
-		{
-			uvs.Clear();
-			uvs.AddRange(GetUv2(channel));
-		}
-
-		public void GetTriangles(List<int> triangles, int submesh)
-		{
-			triangles.Clear();
-			triangles.AddRange(GetSubMesh(submesh));
-		}
-
-		/// <summary>
-		/// A copy of one sub-mesh's triangles.
-		/// </summary>
-		public int[] GetTriangles(int submesh)
-		{
-			return (int[])GetSubMesh(submesh).Clone();
-		}
-
-		public int[] GetIndices(int submesh)
-		{
-			return GetTriangles(submesh);
-		}
-
-		public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
-		{
-			SetSubMesh(triangles == null ? new int[0] : (int[])triangles.Clone(), submesh, calculateBounds);
-		}
-
 		public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true)
 		{
 			SetSubMesh(triangles == null ? new int[0] : triangles.ToArray(), submesh, calculateBounds);
-		}
-
-		public void SetIndices(int[] indices, MeshTopology topology, int submesh, bool calculateBounds = true)
-		{
-			SetTriangles(indices, submesh, calculateBounds);
 		}
 
 		/// <summary>
@@ -379,39 +175,6 @@ namespace UnityEngine
 				max = CPhysicsMath.Max(max, m_Vertices[i]);
 			}
 			m_Bounds = new Bounds(CPhysicsMath.Scale(CPhysicsMath.Add(min, max), 0.5f), CPhysicsMath.Sub(max, min));
-		}
-
-		/// <summary>
-		/// Tangents are not used headless; sets them to (1,0,0,1).
-		/// </summary>
-		public void RecalculateTangents()
-		{
-			m_Tangents = new Vector4[m_Vertices.Length];
-			for (int i = 0; i < m_Tangents.Length; i++)
-			{
-				m_Tangents[i] = new Vector4(1, 0, 0, 1);
-			}
-		}
-
-		/// <summary>
-		/// Rendering hint; nothing to do headless.
-		/// </summary>
-		public void MarkDynamic()
-		{
-		}
-
-		/// <summary>
-		/// Rendering optimisation; nothing to do headless.
-		/// </summary>
-		public void Optimize()
-		{
-		}
-
-		/// <summary>
-		/// GPU upload; nothing to do headless.
-		/// </summary>
-		public void UploadMeshData(bool markNoLongerReadable)
-		{
 		}
 
 		/// <summary>
@@ -554,15 +317,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		private int[] GetSubMesh(int pSubmesh)
-		{
-			if (pSubmesh < 0 || pSubmesh >= m_SubMeshes.Count)
-			{
-				throw new IndexOutOfRangeException("Mesh sub-mesh index " + pSubmesh + " out of range (" + m_SubMeshes.Count + ").");
-			}
-			return m_SubMeshes[pSubmesh];
-		}
-
 		private void SetSubMesh(int[] pIndices, int pSubmesh, bool pCalculateBounds)
 		{
 			if (pSubmesh < 0)
@@ -620,28 +374,5 @@ namespace UnityEngine
 			m_Uvs[pChannel] = checkedData.Length == 0 ? null : checkedData;
 			m_UvDimensions[pChannel] = checkedData.Length == 0 ? 0 : pDimension;
 		}
-
-		private static Color32 ToColor32(Color pColor)
-		{
-			return new Color32((byte)Math.Round(CPhysicsMath.Clamp01(pColor.r) * 255f), (byte)Math.Round(CPhysicsMath.Clamp01(pColor.g) * 255f),
-				(byte)Math.Round(CPhysicsMath.Clamp01(pColor.b) * 255f), (byte)Math.Round(CPhysicsMath.Clamp01(pColor.a) * 255f));
-		}
-
-		private static Color ToColor(Color32 pColor)
-		{
-			return new Color(pColor.r / 255f, pColor.g / 255f, pColor.b / 255f, pColor.a / 255f);
-		}
-	}
-
-	/// <summary>
-	/// Index topology; only triangles are kept.
-	/// </summary>
-	public enum MeshTopology
-	{
-		Triangles = 0,
-		Quads = 2,
-		Lines = 3,
-		LineStrip = 4,
-		Points = 5
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.MeshFilter, Renderer, MeshRenderer, SkinnedMeshRenderer,
-// LineRenderer and TrailRenderer: mesh and material references and world bounds; nothing drawn.
+// Stand-in for UnityEngine.MeshFilter, Renderer, MeshRenderer and
+// SkinnedMeshRenderer: mesh and material references and world bounds; nothing drawn.
 using System;
 
 namespace UnityEngine
@@ -60,9 +60,6 @@ namespace UnityEngine
 	{
 		[SerializeField] private bool m_Enabled = true;
 		[SerializeField] private Material[] m_Materials = new Material[0];
-		[SerializeField] private bool m_ReceiveShadows = true;
-		[SerializeField] private int m_SortingOrder;
-		[SerializeField] private int m_SortingLayerID;
 		// Material copies this renderer made (slot by slot); arrays are replaced, never changed in
 		// place, and the owner check keeps an Instantiate clone from taking them as its own.
 		[NonSerialized] private Material[] m_Instances = new Material[0];
@@ -88,51 +85,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// True while enabled on an active object (nothing is culled headless).
-		/// </summary>
-		public bool isVisible
-		{
-			get { return m_Enabled && gameObject.activeInHierarchy; }
-		}
-
-		public bool receiveShadows
-		{
-			get { return m_ReceiveShadows; }
-			set { m_ReceiveShadows = value; }
-		}
-
-		public int sortingOrder
-		{
-			get { return m_SortingOrder; }
-			set { m_SortingOrder = value; }
-		}
-
-		public int sortingLayerID
-		{
-			get { return m_SortingLayerID; }
-			set { m_SortingLayerID = value; }
-		}
-
-		/// <summary>
-		/// The first shared material, or null.
-		/// </summary>
-		public Material sharedMaterial
-		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set { SetSlot(0, value, false); }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set
-			{
-				m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-				m_Instances = new Material[0];
-			}
-		}
-
-		/// <summary>
 		/// This renderer's own copy of the first material, made on first access as in Unity
 		/// (a default material is created when there is none).
 		/// </summary>
@@ -140,29 +92,6 @@ namespace UnityEngine
 		{
 			get { return OwnMaterial(0); }
 			set { SetSlot(0, value, true); }
-		}
-
-		/// <summary>
-		/// Own copies of all materials.
-		/// </summary>
-		public Material[] materials
-		{
-			get
-			{
-				int count = Math.Max(1, m_Materials.Length);
-				var result = new Material[count];
-				for (int i = 0; i < count; i++)
-				{
-					result[i] = OwnMaterial(i);
-				}
-				return result;
-			}
-			set
-			{
-				m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-				m_Instances = (Material[])m_Materials.Clone();
-				m_InstanceOwner = this;
-			}
 		}
 
 		/// <summary>
@@ -268,135 +197,15 @@ namespace UnityEngine
 	public partial class SkinnedMeshRenderer : Renderer
 	{
 		[SerializeField] private Mesh m_SharedMesh;
-		[SerializeField] private Transform[] m_Bones = new Transform[0];
-		[SerializeField] private Transform m_RootBone;
 
 		public Mesh sharedMesh
 		{
 			get { return m_SharedMesh; }
-			set { m_SharedMesh = value; }
-		}
-
-		public Transform[] bones
-		{
-			get { return (Transform[])m_Bones.Clone(); }
-			set { m_Bones = value == null ? new Transform[0] : (Transform[])value.Clone(); }
-		}
-
-		public Transform rootBone
-		{
-			get { return m_RootBone; }
-			set { m_RootBone = value; }
-		}
-
-		/// <summary>
-		/// Copies the shared mesh (no pose applied headless).
-		/// </summary>
-		public void BakeMesh(Mesh mesh)
-		{
-			if (mesh == null || m_SharedMesh == null)
-			{
-				return;
-			}
-			mesh.Clear();
-			mesh.vertices = m_SharedMesh.vertices;
-			mesh.triangles = m_SharedMesh.triangles;
-			mesh.uv = m_SharedMesh.uv;
-			mesh.normals = m_SharedMesh.normals;
 		}
 
 		internal override Mesh RenderedMesh()
 		{
 			return m_SharedMesh;
-		}
-	}
-
-	/// <summary>
-	/// A line through points (stored; nothing drawn).
-	/// </summary>
-	public partial class LineRenderer : Renderer
-	{
-		[SerializeField] private Vector3[] m_Positions = new Vector3[0];
-		[SerializeField] private bool m_UseWorldSpace = true;
-		[SerializeField] private float m_StartWidth = 1f;
-		[SerializeField] private float m_EndWidth = 1f;
-		[SerializeField] private Color m_StartColor = new Color(1, 1, 1, 1);
-		[SerializeField] private Color m_EndColor = new Color(1, 1, 1, 1);
-
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-		}
-
-		public bool useWorldSpace
-		{
-			get { return m_UseWorldSpace; }
-			set { m_UseWorldSpace = value; }
-		}
-
-		public float startWidth
-		{
-			get { return m_StartWidth; }
-			set { m_StartWidth = value; }
-		}
-
-		public float endWidth
-		{
-			get { return m_EndWidth; }
-			set { m_EndWidth = value; }
-		}
-
-		public Color startColor
-		{
-			get { return m_StartColor; }
-			set { m_StartColor = value; }
-		}
-
-		public Color endColor
-		{
-			get { return m_EndColor; }
-			set { m_EndColor = value; }
-		}
-
-		public void SetPosition(int index, Vector3 position)
-		{
-			m_Positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return m_Positions[index];
-		}
-
-		public void SetPositions(Vector3[] positions)
-		{
-			m_Positions = positions == null ? new Vector3[0] : (Vector3[])positions.Clone();
-		}
-	}
-
-	/// <summary>
-	/// A trail behind a moving object (stored; nothing drawn).
-	/// </summary>
-	public partial class TrailRenderer : Renderer
-	{
-		[SerializeField] private float m_Time = 5f;
-		[SerializeField] private bool m_Emitting = true;
-
-		public float time
-		{
-			get { return m_Time; }
-			set { m_Time = value; }
-		}
-
-		public bool emitting
-		{
-			get { return m_Emitting; }
-			set { m_Emitting = value; }
-		}
-
-		public void Clear()
-		{
 		}
 	}
 }

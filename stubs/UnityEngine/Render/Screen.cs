@@ -1,35 +1,19 @@
-// Stand-in for UnityEngine.Screen, ScreenOrientation and SleepTimeout: the simulated display
-// (1280 x 720 at 160 dpi unless the host says otherwise).
+// Stand-in for UnityEngine.Screen and SleepTimeout: the simulated display
+// (1280 x 720 at 160 dpi unless the game sets another resolution).
 using System;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// Screen orientation (stored only).
-	/// </summary>
-	public enum ScreenOrientation
-	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		Landscape = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
-	}
-
-	/// <summary>
 	/// Constants for Screen.sleepTimeout.
 	/// </summary>
 	public sealed partial class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
 	/// <summary>
-	/// The simulated screen. Its size is what the host simulates (SimulateSize) or what the game
-	/// last set with SetResolution.
+	/// The simulated screen. Its size is what the game last set with SetResolution.
 	/// </summary>
 	public static partial class Screen
 	{
@@ -42,20 +26,7 @@ namespace UnityEngine
 		private static float s_Dpi = c_DefaultDpi;
 		private static bool s_FullScreen = true;
 		private static int s_SleepTimeout = SleepTimeout.SystemSetting;
-		private static ScreenOrientation s_Orientation = ScreenOrientation.LandscapeLeft;
 		private static bool s_ResetHooked;
-
-		/// <summary>
-		/// Sets the simulated display (host side). Restored to 1280 x 720 at 160 dpi by
-		/// EngineHost.Reset.
-		/// </summary>
-		public static void SimulateSize(int pWidth, int pHeight, float pDpi = c_DefaultDpi)
-		{
-			HookReset();
-			s_Width = Math.Max(1, pWidth);
-			s_Height = Math.Max(1, pHeight);
-			s_Dpi = pDpi;
-		}
 
 		public static int width
 		{
@@ -75,11 +46,6 @@ namespace UnityEngine
 		public static bool fullScreen
 		{
 			get { return s_FullScreen; }
-			set
-			{
-				HookReset();
-				s_FullScreen = value;
-			}
 		}
 
 		/// <summary>
@@ -93,29 +59,6 @@ namespace UnityEngine
 				HookReset();
 				s_SleepTimeout = value;
 			}
-		}
-
-		public static ScreenOrientation orientation
-		{
-			get { return s_Orientation; }
-			set
-			{
-				HookReset();
-				s_Orientation = value;
-			}
-		}
-
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		/// <summary>
-		/// The whole screen.
-		/// </summary>
-		public static Rect safeArea
-		{
-			get { return new Rect(0f, 0f, s_Width, s_Height); }
 		}
 
 		/// <summary>
@@ -156,11 +99,6 @@ namespace UnityEngine
 			s_FullScreen = fullscreen;
 		}
 
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
-		{
-			SetResolution(width, height, fullscreen);
-		}
-
 		private static Resolution MakeResolution(int pWidth, int pHeight)
 		{
 			var resolution = new Resolution();
@@ -184,7 +122,6 @@ namespace UnityEngine
 				s_Dpi = c_DefaultDpi;
 				s_FullScreen = true;
 				s_SleepTimeout = SleepTimeout.SystemSetting;
-				s_Orientation = ScreenOrientation.LandscapeLeft;
 			};
 		}
 	}

@@ -8,24 +8,16 @@ namespace UnityEngine.SceneManagement
 	public partial struct Scene
 	{
 		private readonly string mName;
-		private readonly int mBuildIndex;
 
 		internal Scene(string pName, int pBuildIndex)
 		{
 			mName = pName;
-			mBuildIndex = pBuildIndex;
 		}
 
 		/// <summary>The scene's name ("" before any scene was loaded).</summary>
 		public string name
 		{
 			get { return mName ?? ""; }
-		}
-
-		/// <summary>Order of registration (-1 before any scene was loaded).</summary>
-		public int buildIndex
-		{
-			get { return mName == null ? -1 : mBuildIndex; }
 		}
 	}
 
@@ -72,16 +64,6 @@ namespace UnityEngine.SceneManagement
 				return;
 			}
 			Request(index);
-		}
-
-		public static void LoadScene(int pSceneBuildIndex)
-		{
-			if (pSceneBuildIndex < 0 || pSceneBuildIndex >= sScenes.Count)
-			{
-				Debug.LogError("Cannot load scene: Invalid scene index (" + pSceneBuildIndex + ").");
-				return;
-			}
-			Request(pSceneBuildIndex);
 		}
 
 		/// <summary>Outside a frame the load happens at once; inside one it waits for the frame's end.</summary>

@@ -85,14 +85,6 @@ namespace UnityEngine.UI
 		public SubmitEvent onEndEdit
 		{
 			get { return m_OnEndEdit; }
-			set { m_OnEndEdit = value; }
-		}
-
-		/// <summary>Called with the new text whenever it changes.</summary>
-		public OnChangeEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		private void UpdateLabel()

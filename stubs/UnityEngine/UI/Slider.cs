@@ -73,7 +73,6 @@ namespace UnityEngine.UI
 		public SliderEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		private void Set(float pInput)
@@ -102,7 +101,6 @@ namespace UnityEngine.UI
 		}
 
 		[SerializeField] private float m_Value;
-		[SerializeField] private float m_Size = 0.2f;
 		[SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
 		/// <summary>The position, clamped to 0..1; a change fires onValueChanged.</summary>
@@ -121,18 +119,10 @@ namespace UnityEngine.UI
 			}
 		}
 
-		/// <summary>Handle size as a fraction of the track, clamped to 0..1.</summary>
-		public float size
-		{
-			get { return m_Size; }
-			set { m_Size = Mathf.Clamp01(value); }
-		}
-
 		/// <summary>Called with the new value whenever it changes.</summary>
 		public ScrollEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.Text: the string, font settings and an estimated preferred
+// Stand-in for Unity's UnityEngine.UI.Text: the string, the font size and an estimated preferred
 // size (no glyphs are laid out).
 using System;
 using System.Text.RegularExpressions;
@@ -17,36 +17,13 @@ namespace UnityEngine.UI
 		private static readonly Regex sRichTextTag = new Regex("</?(b|i|size|color|material|quad)(=[^>]*)?>", RegexOptions.IgnoreCase);
 
 		[SerializeField] private string m_Text = string.Empty;
-		[SerializeField] private Font m_Font;
 		[SerializeField] private int m_FontSize = 14;
-		[SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
 		/// <summary>The shown string; setting null stores "" as Unity does.</summary>
 		public virtual string text
 		{
 			get { return m_Text; }
 			set { m_Text = value ?? string.Empty; }
-		}
-
-		/// <summary>Font asset (kept only).</summary>
-		public Font font
-		{
-			get { return m_Font; }
-			set { m_Font = value; }
-		}
-
-		/// <summary>Font size in points (default 14).</summary>
-		public int fontSize
-		{
-			get { return m_FontSize; }
-			set { m_FontSize = value; }
-		}
-
-		/// <summary>Alignment inside the rectangle (kept only).</summary>
-		public TextAnchor alignment
-		{
-			get { return m_Alignment; }
-			set { m_Alignment = value; }
 		}
 
 		/// <summary>

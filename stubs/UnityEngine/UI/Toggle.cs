@@ -26,7 +26,6 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		/// <summary>
@@ -116,7 +115,6 @@ namespace UnityEngine.UI
 		public bool allowSwitchOff
 		{
 			get { return m_AllowSwitchOff; }
-			set { m_AllowSwitchOff = value; }
 		}
 
 		/// <summary>Adds pToggle to the group's live toggles (once).</summary>
@@ -150,27 +148,6 @@ namespace UnityEngine.UI
 		public bool AnyTogglesOn()
 		{
 			return Toggles().Any(t => t != null && t.isOn);
-		}
-
-		/// <summary>The registered toggles that are on.</summary>
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return Toggles().Where(t => t != null && t.isOn).ToList();
-		}
-
-		/// <summary>Turns every registered toggle off, whatever allowSwitchOff says.</summary>
-		public void SetAllTogglesOff()
-		{
-			bool oldAllowSwitchOff = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle toggle in Toggles().ToArray())
-			{
-				if (toggle != null)
-				{
-					toggle.isOn = false;
-				}
-			}
-			m_AllowSwitchOff = oldAllowSwitchOff;
 		}
 
 		private List<Toggle> Toggles()

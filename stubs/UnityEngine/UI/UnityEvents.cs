@@ -75,32 +75,6 @@ namespace UnityEngine.Events
 		/// <summary>The argument types the event passes to EventDefined listeners.</summary>
 		protected abstract Type[] ArgumentTypes { get; }
 
-		/// <summary>Number of persistent (scene/prefab) listeners.</summary>
-		public int GetPersistentEventCount()
-		{
-			return Calls().Count;
-		}
-
-		/// <summary>Target object of the persistent listener at pIndex (null if out of range).</summary>
-		public Object GetPersistentTarget(int pIndex)
-		{
-			List<PersistentCall> calls = Calls();
-			return pIndex >= 0 && pIndex < calls.Count ? calls[pIndex].m_Target : null;
-		}
-
-		/// <summary>Method name of the persistent listener at pIndex (null if out of range).</summary>
-		public string GetPersistentMethodName(int pIndex)
-		{
-			List<PersistentCall> calls = Calls();
-			return pIndex >= 0 && pIndex < calls.Count ? calls[pIndex].m_MethodName : null;
-		}
-
-		/// <summary>Removes every runtime listener; persistent listeners stay, as in Unity.</summary>
-		public void RemoveAllListeners()
-		{
-			Runtime().Clear();
-		}
-
 		/// <summary>
 		/// Stand-in extension (Unity's editor does this when a scene is authored): binds the method
 		/// pMethodName of pTarget as a persistent listener. Without pArgument the method takes the
@@ -154,24 +128,6 @@ namespace UnityEngine.Events
 				throw new ArgumentException("No method " + pTarget.GetType().Name + "." + pMethodName + " fits this event.", nameof(pMethodName));
 			}
 			Calls().Add(call);
-		}
-
-		/// <summary>Adds a runtime listener (for the typed AddListener of the subclasses).</summary>
-		protected void AddCall(Delegate pCall)
-		{
-			if (pCall != null)
-			{
-				Runtime().Add(pCall);
-			}
-		}
-
-		/// <summary>Removes every runtime registration of exactly this delegate.</summary>
-		protected void RemoveCall(Delegate pCall)
-		{
-			if (pCall != null)
-			{
-				Runtime().RemoveAll(d => d.Equals(pCall));
-			}
 		}
 
 		/// <summary>
@@ -307,18 +263,6 @@ namespace UnityEngine.Events
 			get { return Type.EmptyTypes; }
 		}
 
-		/// <summary>Adds a runtime listener.</summary>
-		public void AddListener(UnityAction pCall)
-		{
-			AddCall(pCall);
-		}
-
-		/// <summary>Removes a runtime listener added with AddListener.</summary>
-		public void RemoveListener(UnityAction pCall)
-		{
-			RemoveCall(pCall);
-		}
-
 		/// <summary>Calls every listener: persistent ones first, then runtime ones.</summary>
 		public void Invoke()
 		{
@@ -333,18 +277,6 @@ namespace UnityEngine.Events
 		protected override Type[] ArgumentTypes
 		{
 			get { return new[] { typeof(T0) }; }
-		}
-
-		/// <summary>Adds a runtime listener.</summary>
-		public void AddListener(UnityAction<T0> pCall)
-		{
-			AddCall(pCall);
-		}
-
-		/// <summary>Removes a runtime listener added with AddListener.</summary>
-		public void RemoveListener(UnityAction<T0> pCall)
-		{
-			RemoveCall(pCall);
 		}
 
 		/// <summary>Calls every listener with pArg0: persistent ones first, then runtime ones.</summary>
