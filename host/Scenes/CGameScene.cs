@@ -81,6 +81,8 @@ namespace CraftingDead.Host
 			var world = Add<CWorld>(worldObject);
 			var levelGenerator = Add<CLevelGenerator>(worldObject);
 			var chunkRecycler = Add<CChunkRecycler>(worldObject);
+			// Off until the start-up columns exist: OnDynamicWorldGenerated switches it on.
+			chunkRecycler.enabled = false;
 			var npcManager = Add<CNpcManager>(worldObject);
 			var bloodParticles = Add<CBloodParticleManager>(worldObject);
 			GameObject chunks = Child(worldObject, "Chunks");

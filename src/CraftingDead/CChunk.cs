@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 
 using SolvoTix;
 
@@ -53,7 +54,7 @@ namespace CraftingDead
 		private readonly SNeighboursInfo neighbours = new SNeighboursInfo();
 		private CSerializedChunk saveData;
 		private bool reduceQueued;
-		private volatile SaveState saveStateValue;
+		private int saveStateValue;
 		private CWorld worldValue;
 		#endregion Fields
 
@@ -73,11 +74,24 @@ namespace CraftingDead
 		/// <summary>The chunk waits in CWorld.chunksToUpdate for a new mesh.</summary>
 		public bool registeredToUpdate { get; private set; }
 
-		/// <summary>Written by the saving thread too.</summary>
+		/// <summary>
+		/// Written by the saving thread too: its Saved ends only a Saving, so a change asked for
+		/// while the file was being written (WantsToSave) is still saved afterwards.
+		/// </summary>
 		public SaveState saveState
 		{
-			get { return saveStateValue; }
-			set { saveStateValue = value; }
+			get { return (SaveState)Volatile.Read(ref saveStateValue); }
+			set
+			{
+				if (value == SaveState.Saved)
+				{
+					Interlocked.CompareExchange(ref saveStateValue, (int)SaveState.Saved, (int)SaveState.Saving);
+				}
+				else
+				{
+					Interlocked.Exchange(ref saveStateValue, (int)value);
+				}
+			}
 		}
 
 		/// <summary>Height of the building anchor above the chunk origin; -1 when the chunk has no building.</summary>
@@ -224,7 +238,7 @@ namespace CraftingDead
 
 			// A pending save would now write the emptied cells over the chunk's file.
 			world.chunksToSave.Remove(this);
-			saveState = SaveState.Saved;
+			Interlocked.Exchange(ref saveStateValue, (int)SaveState.Saved);
 			registeredToUpdate = false;
 			needsToLoad = false;
 			processed = false;
@@ -401,7 +415,9 @@ namespace CraftingDead
 		/// back instead of generated. A chunk in a column not generated yet (a tree or a building
 		/// reaching over from a neighbour, a block built at the edge) keeps its file but sets no bit:
 		/// a column with bits counts as saved and would never get its landscape, whereas generating
-		/// it reads the chunk files first and adds the landscape to them.
+		/// it reads the chunk files first and adds the landscape to them. Generating reads and
+		/// builds only up to the landscape's top, so chunks above it that were saved before the
+		/// column was generated (tree tops) get their bits with each save of a chunk below them.
 		/// </summary>
 		public void Save(bool pAsync)
 		{
@@ -410,6 +426,14 @@ namespace CraftingDead
 			if (world.allProcessedChunks2D.ContainsKey(new CPosition2(position.x / SIZE, position.z / SIZE)))
 			{
 				world.SetProcessedChunkBit(position);
+				for (CPosition3 above = position + CPosition3.up * SIZE; above.y <= world.MaxWorldSizeBlocks.y; above.y += SIZE)
+				{
+					CChunk chunk = world.GetChunkByChunkPosition(above);
+					if (chunk && !chunk.empty)
+					{
+						world.SetProcessedChunkBit(above);
+					}
+				}
 			}
 		}
 
