@@ -1,0 +1,291 @@
+// Tests of the in-game menu jobs 1-4 of issue 5 (pause and resume, options in the game, rename the
+// world, autosave) and of the rules they rest on, run through the host's scene builders and the
+// device, as the program runs them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using CraftingDead;
+using CraftingDead.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+	public class InGameMenuTests : IDisposable
+	{
+		private readonly string mDataPath = Path.Combine(Path.GetTempPath(), "ingamemenutests-" + Guid.NewGuid().ToString("N"));
+		private readonly TextWriter mConsole = Console.Out;
+		private readonly StringWriter mLog = new StringWriter();
+		private readonly CDevice mDevice;
+
+		public InGameMenuTests()
+		{
+			Directory.CreateDirectory(mDataPath);
+			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", mDataPath);
+			Console.SetOut(TextWriter.Synchronized(mLog));
+			mDevice = new CDevice(Console.Out);
+			EngineHost.Reset();
+		}
+
+		public void Dispose()
+		{
+			if (!CCraftingDead.IsNull)
+			{
+				DrainWorker();
+				CHost.Shutdown();
+			}
+			EngineHost.Reset();
+			Console.SetOut(mConsole);
+			try
+			{
+				Directory.Delete(mDataPath, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+
+		#region Helpers
+
+		private string Log
+		{
+			get { return mLog.ToString(); }
+		}
+
+		private string SavePath(string pWorld, string pFile = "")
+		{
+			return Path.Combine(mDataPath, "Saves", pWorld, pFile);
+		}
+
+		/// <summary>Runs device commands; a command the device cannot apply fails the test.</summary>
+		private void Do(params string[] pLines)
+		{
+			foreach (string line in pLines)
+			{
+				int mark = Log.Length;
+				Assert.True(mDevice.Execute(line));
+				Assert.DoesNotContain("device: ", Log.Substring(mark));
+			}
+		}
+
+		/// <summary>What <c>show</c> prints now.</summary>
+		private static string Show()
+		{
+			var text = new StringWriter();
+			new CDevice(text).Show();
+			return text.ToString();
+		}
+
+		private static CInGameController Game
+		{
+			get { return CInGameController.Instance; }
+		}
+
+		private static string Menu()
+		{
+			return Game.inGameManager.GetActualMenu() ?? "";
+		}
+
+		private static bool Loading
+		{
+			get { return SceneManager.GetActiveScene().name != CCraftingDead.C_GAME_SCENE || Show().Contains("Canvas/LoadingScreen/"); }
+		}
+
+		/// <summary>
+		/// Boots with a small render distance and creates the creative world pName (creative: no
+		/// first-start help), then runs frames until its loading screen has been shown and hidden.
+		/// </summary>
+		private void StartWorld(string pName)
+		{
+			CHost.Boot();
+			CCraftingDead.Instance.settings.RenderDistance = 20;
+			Do("click CreateWorld", "type WorldName " + pName, "click Creative", "click Create");
+			bool shown = false;
+			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
+			{
+				shown |= Loading;
+				Do("wait 0.05");
+			}
+			Assert.False(Loading, "the world was not generated\n" + Log);
+			Assert.Equal("InGameMenu", Menu());
+		}
+
+		/// <summary>Waits until the worker thread has written everything queued so far.</summary>
+		private static void DrainWorker()
+		{
+			using (var done = new ManualResetEventSlim())
+			{
+				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
+				Assert.True(done.Wait(10000));
+			}
+		}
+
+		#endregion
+
+		#region Jobs
+
+		[Fact]
+		public void Job1_PauseStopsTheGameAndResumeRestartsIt()
+		{
+			StartWorld("Kiwi777");
+			Assert.False(Game.paused);
+			for (int i = 0; i < 200 && !Game.npcManager.GetNpcsByType<CNpcBase>(true).Any(); i++)
+			{
+				Do("wait 0.1");
+			}
+
+			Do("click Pause");
+			Assert.Equal("PausaMenu", Menu());
+			Assert.True(Game.paused);
+			Assert.False(Game.firstPersonController.enabled);
+			float clock = Game.dayController.seconds;
+			float gameTime = Game.gameTime;
+			List<CNpcBase> npcs = Game.npcManager.GetNpcsByType<CNpcBase>(true).ToList();
+			Assert.NotEmpty(npcs);
+			// Their own motion stops (gravity still pulls, as in the engine).
+			Func<CNpcBase, Vector2> place = npc => new Vector2(npc.transform.position.x, npc.transform.position.z);
+			Vector2[] places = npcs.Select(place).ToArray();
+			Do("wait 1");
+			Assert.Equal(clock, Game.dayController.seconds);
+			Assert.Equal(gameTime, Game.gameTime);
+			Assert.Equal(places, npcs.Select(place).ToArray());
+
+			Do("click Resume");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+			Assert.True(Game.firstPersonController.enabled);
+			Do("wait 1");
+			Assert.True(Game.dayController.seconds > clock);
+
+			// Escape opens the pause menu from the HUD and closes it again; in the inventory it
+			// closes the inventory.
+			Do("key Escape");
+			Assert.Equal("PausaMenu", Menu());
+			Assert.True(Game.paused);
+			Do("key Escape");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+			Do("click Inventory");
+			Assert.Equal("CrossMenu", Menu());
+			Do("key Escape");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+
+			// A tap on a chest opens the chest menu this way (CHandPicker); Escape closes it and
+			// gives movement back.
+			Game.chestMenu.ToogleMenu();
+			Assert.Equal("ChestMenu", Menu());
+			Assert.False(Game.firstPersonController.enabled);
+			Do("key Escape");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.True(Game.firstPersonController.enabled);
+			Assert.False(Game.paused);
+		}
+
+		[Fact]
+		public void Job2_OptionsInTheGameApplyAndPersist()
+		{
+			StartWorld("Kiwi777");
+			Do("click Pause", "click Options");
+			Assert.Contains("Canvas/InGameOptionsMenu/RenderDistance [slider] 2 (2..10)", Show());
+
+			Do("slide RenderDistance 4", "slide Sensitivity 7", "slide Volume 0.25", "wait 0.1", "click Back");
+			Assert.Equal("PausaMenu", Menu());
+			Assert.Equal(40f, Camera.main.farClipPlane);
+			Assert.Equal(20f, RenderSettings.fogStartDistance);
+			Assert.Equal(23f, RenderSettings.fogEndDistance);
+			Assert.Equal((7f * 1.5f + 10f) * 0.75f, Game.firstPersonController.m_MouseLook.XSensitivity, 3);
+			Assert.Equal(0.25f, CCraftingDead.Instance.soundManager.MasterVolume, 3);
+
+			CHost.Shutdown();
+			EngineHost.Reset();
+			CHost.Boot();
+			CUserSettings settings = CCraftingDead.Instance.settings;
+			Assert.Equal(40f, settings.RenderDistance);
+			Assert.Equal(7f, settings.TouchSensitivity);
+			Assert.Equal(0.25f, settings.MasterVolume);
+		}
+
+		[Fact]
+		public void Job3_RenameMovesTheSaveFolderAndLaterSavesGoThere()
+		{
+			StartWorld("Kiwi777");
+			DrainWorker();
+			Do("click Pause", "click Rename");
+			Assert.Contains("Canvas/RenameMenu/WorldName [input] \"Kiwi777\"", Show());
+
+			Do("type WorldName Mango88", "click Rename");
+			DrainWorker();
+			Assert.Equal("PausaMenu", Menu());
+			Assert.Equal("Mango88", Game.world.worldName);
+			Assert.False(Directory.Exists(SavePath("Kiwi777")));
+			Assert.True(File.Exists(SavePath("Mango88", "ok")));
+			Assert.NotEmpty(Directory.GetFiles(SavePath("Mango88"), "chunk_*"));
+
+			Do("click MainMenu", "wait 0.1");
+			DrainWorker();
+			Assert.False(Directory.Exists(SavePath("Kiwi777")));
+			foreach (string file in new[] { "world", "player", "NPC" })
+			{
+				Assert.True(new FileInfo(SavePath("Mango88", file)).Length > 0, file);
+			}
+			Assert.Contains("ButtonLoadWorld_Mango88 [button] Mango88", Show());
+		}
+
+		[Fact]
+		public void Job4_AutosaveRewritesTheFilesWithTheGame()
+		{
+			StartWorld("Kiwi777");
+			DrainWorker();
+			// Until the first autosave the new world's files are the empty markers.
+			Assert.Equal(0, new FileInfo(SavePath("Kiwi777", "player")).Length);
+
+			Do("wait 61");
+			DrainWorker();
+			string player = File.ReadAllText(SavePath("Kiwi777", "player"));
+			Assert.NotEmpty(player);
+			Assert.True(new FileInfo(SavePath("Kiwi777", "world")).Length > 0);
+			Assert.True(new FileInfo(SavePath("Kiwi777", "NPC")).Length > 0);
+
+			Do("move 0 1 1", "wait 60");
+			DrainWorker();
+			Assert.NotEqual(player, File.ReadAllText(SavePath("Kiwi777", "player")));
+		}
+
+		#endregion
+
+		#region Rules
+
+		[Fact]
+		public void Rename_RefusedNameChangesNothing()
+		{
+			StartWorld("Kiwi777");
+			DrainWorker();
+			Do("click Pause", "click Rename", "type WorldName ab", "click Rename");
+			DrainWorker();
+			Assert.Equal("RenameMenu", Menu());
+			Assert.Contains("CallStatic(showToast", mLog.ToString());
+			Assert.Equal("Kiwi777", Game.world.worldName);
+			Assert.True(File.Exists(SavePath("Kiwi777", "ok")));
+			Assert.False(Directory.Exists(SavePath("ab")));
+
+			Do("click Back");
+			Assert.Equal("PausaMenu", Menu());
+		}
+
+		[Fact]
+		public void Autosave_PausedNothingIsWritten()
+		{
+			StartWorld("Kiwi777");
+			Do("click Pause", "wait 65");
+			DrainWorker();
+			Assert.Equal(0, new FileInfo(SavePath("Kiwi777", "player")).Length);
+			Assert.Equal(0, new FileInfo(SavePath("Kiwi777", "NPC")).Length);
+		}
+
+		#endregion
+	}
+}
