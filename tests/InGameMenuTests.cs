@@ -14,70 +14,9 @@ using Xunit;
 
 namespace Tests
 {
-	public class InGameMenuTests : IDisposable
+	public class InGameMenuTests : CHostTest
 	{
-		private readonly string mDataPath = Path.Combine(Path.GetTempPath(), "ingamemenutests-" + Guid.NewGuid().ToString("N"));
-		private readonly TextWriter mConsole = Console.Out;
-		private readonly StringWriter mLog = new StringWriter();
-		private readonly CDevice mDevice;
-
-		public InGameMenuTests()
-		{
-			Directory.CreateDirectory(mDataPath);
-			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", mDataPath);
-			Console.SetOut(TextWriter.Synchronized(mLog));
-			mDevice = new CDevice(Console.Out);
-			EngineHost.Reset();
-		}
-
-		public void Dispose()
-		{
-			if (!CCraftingDead.IsNull)
-			{
-				DrainWorker();
-				CHost.Shutdown();
-			}
-			EngineHost.Reset();
-			Console.SetOut(mConsole);
-			try
-			{
-				Directory.Delete(mDataPath, true);
-			}
-			catch (IOException)
-			{
-			}
-		}
-
 		#region Helpers
-
-		private string Log
-		{
-			get { return mLog.ToString(); }
-		}
-
-		private string SavePath(string pWorld, string pFile = "")
-		{
-			return Path.Combine(mDataPath, "Saves", pWorld, pFile);
-		}
-
-		/// <summary>Runs device commands; a command the device cannot apply fails the test.</summary>
-		private void Do(params string[] pLines)
-		{
-			foreach (string line in pLines)
-			{
-				int mark = Log.Length;
-				Assert.True(mDevice.Execute(line));
-				Assert.DoesNotContain("device: ", Log.Substring(mark));
-			}
-		}
-
-		/// <summary>What <c>show</c> prints now.</summary>
-		private static string Show()
-		{
-			var text = new StringWriter();
-			new CDevice(text).Show();
-			return text.ToString();
-		}
 
 		private static CInGameController Game
 		{
@@ -87,11 +26,6 @@ namespace Tests
 		private static string Menu()
 		{
 			return Game.inGameManager.GetActualMenu() ?? "";
-		}
-
-		private static bool Loading
-		{
-			get { return SceneManager.GetActiveScene().name != CCraftingDead.C_GAME_SCENE || Show().Contains("Canvas/LoadingScreen/"); }
 		}
 
 		/// <summary>
@@ -111,16 +45,6 @@ namespace Tests
 			}
 			Assert.False(Loading, "the world was not generated\n" + Log);
 			Assert.Equal("InGameMenu", Menu());
-		}
-
-		/// <summary>Waits until the worker thread has written everything queued so far.</summary>
-		private static void DrainWorker()
-		{
-			using (var done = new ManualResetEventSlim())
-			{
-				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
-				Assert.True(done.Wait(10000));
-			}
 		}
 
 		#endregion

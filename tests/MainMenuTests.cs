@@ -13,70 +13,9 @@ using Xunit;
 
 namespace Tests
 {
-	public class MainMenuTests : IDisposable
+	public class MainMenuTests : CHostTest
 	{
-		private readonly string mDataPath = Path.Combine(Path.GetTempPath(), "mainmenutests-" + Guid.NewGuid().ToString("N"));
-		private readonly TextWriter mConsole = Console.Out;
-		private readonly StringWriter mLog = new StringWriter();
-		private readonly CDevice mDevice;
-
-		public MainMenuTests()
-		{
-			Directory.CreateDirectory(mDataPath);
-			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", mDataPath);
-			Console.SetOut(TextWriter.Synchronized(mLog));
-			mDevice = new CDevice(Console.Out);
-			EngineHost.Reset();
-		}
-
-		public void Dispose()
-		{
-			if (!CCraftingDead.IsNull)
-			{
-				DrainWorker();
-				CHost.Shutdown();
-			}
-			EngineHost.Reset();
-			Console.SetOut(mConsole);
-			try
-			{
-				Directory.Delete(mDataPath, true);
-			}
-			catch (IOException)
-			{
-			}
-		}
-
 		#region Helpers
-
-		private string Log
-		{
-			get { return mLog.ToString(); }
-		}
-
-		private string SavePath(string pWorld, string pFile = "")
-		{
-			return Path.Combine(mDataPath, "Saves", pWorld, pFile);
-		}
-
-		/// <summary>Runs device commands; a command the device cannot apply fails the test.</summary>
-		private void Do(params string[] pLines)
-		{
-			foreach (string line in pLines)
-			{
-				int mark = Log.Length;
-				Assert.True(mDevice.Execute(line));
-				Assert.DoesNotContain("device: ", Log.Substring(mark));
-			}
-		}
-
-		/// <summary>What <c>show</c> prints now.</summary>
-		private static string Show()
-		{
-			var text = new StringWriter();
-			new CDevice(text).Show();
-			return text.ToString();
-		}
 
 		private static string MainMenu()
 		{
@@ -88,11 +27,6 @@ namespace Tests
 		{
 			CHost.Boot();
 			CCraftingDead.Instance.settings.RenderDistance = 20;
-		}
-
-		private static bool Loading
-		{
-			get { return SceneManager.GetActiveScene().name != CCraftingDead.C_GAME_SCENE || Show().Contains("Canvas/LoadingScreen/"); }
 		}
 
 		/// <summary>Runs frames until the game scene's loading screen has been shown and hidden.</summary>
@@ -122,16 +56,6 @@ namespace Tests
 				Do("wait 0.05");
 			}
 			Assert.True(quiet >= 10, "the world did not settle\n" + Log);
-		}
-
-		/// <summary>Waits until the worker thread has written everything queued so far.</summary>
-		private static void DrainWorker()
-		{
-			using (var done = new ManualResetEventSlim())
-			{
-				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
-				Assert.True(done.Wait(10000));
-			}
 		}
 
 		/// <summary>A save folder (Saves or Maps) as the game leaves it; pEmpty is left empty, pMissing out.</summary>

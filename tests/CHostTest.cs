@@ -1,0 +1,92 @@
+// The set-up the tests of the jobs share: each test boots the program through the host as it
+// runs, with its own data folder, captures the output and drives the device.
+using System;
+using System.IO;
+using System.Threading;
+using CraftingDead;
+using CraftingDead.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+	public abstract class CHostTest : IDisposable
+	{
+		protected readonly string mDataPath = Path.Combine(Path.GetTempPath(), "hosttests-" + Guid.NewGuid().ToString("N"));
+		protected readonly TextWriter mConsole = Console.Out;
+		protected readonly StringWriter mLog = new StringWriter();
+		protected readonly CDevice mDevice;
+
+		protected CHostTest()
+		{
+			Directory.CreateDirectory(mDataPath);
+			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", mDataPath);
+			Console.SetOut(TextWriter.Synchronized(mLog));
+			mDevice = new CDevice(Console.Out);
+			EngineHost.Reset();
+		}
+
+		public void Dispose()
+		{
+			if (!CCraftingDead.IsNull)
+			{
+				DrainWorker();
+				CHost.Shutdown();
+			}
+			EngineHost.Reset();
+			Console.SetOut(mConsole);
+			try
+			{
+				Directory.Delete(mDataPath, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+
+		protected string Log
+		{
+			get { return mLog.ToString(); }
+		}
+
+		protected string SavePath(string pWorld, string pFile = "")
+		{
+			return Path.Combine(mDataPath, "Saves", pWorld, pFile);
+		}
+
+		/// <summary>Runs device commands; a command the device cannot apply fails the test.</summary>
+		protected void Do(params string[] pLines)
+		{
+			foreach (string line in pLines)
+			{
+				int mark = Log.Length;
+				Assert.True(mDevice.Execute(line));
+				Assert.DoesNotContain("device: ", Log.Substring(mark));
+			}
+		}
+
+		/// <summary>What <c>show</c> prints now.</summary>
+		protected static string Show()
+		{
+			var text = new StringWriter();
+			new CDevice(text).Show();
+			return text.ToString();
+		}
+
+		protected static bool Loading
+		{
+			get { return SceneManager.GetActiveScene().name != CCraftingDead.C_GAME_SCENE || Show().Contains("Canvas/LoadingScreen/"); }
+		}
+
+		/// <summary>Waits until the worker thread has written everything queued so far.</summary>
+		protected static void DrainWorker()
+		{
+			using (var done = new ManualResetEventSlim())
+			{
+				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
+				Assert.True(done.Wait(10000));
+			}
+		}
+	}
+}
