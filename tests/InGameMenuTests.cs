@@ -69,13 +69,14 @@ namespace Tests
 			float gameTime = Game.gameTime;
 			List<CNpcBase> npcs = Game.npcManager.GetNpcsByType<CNpcBase>(true).ToList();
 			Assert.NotEmpty(npcs);
-			// Their own motion stops (gravity still pulls, as in the engine).
+			// Their own walking stops; physics still acts (gravity, bodies pushed apart), as in the
+			// engine, so only a walk-sized move counts.
 			Func<CNpcBase, Vector2> place = npc => new Vector2(npc.transform.position.x, npc.transform.position.z);
 			Vector2[] places = npcs.Select(place).ToArray();
 			Do("wait 1");
 			Assert.Equal(clock, Game.dayController.seconds);
 			Assert.Equal(gameTime, Game.gameTime);
-			Assert.Equal(places, npcs.Select(place).ToArray());
+			Assert.All(npcs.Select((npc, i) => (places[i] - place(npc)).magnitude), moved => Assert.True(moved < 0.1f));
 
 			Do("click Resume");
 			Assert.Equal("InGameMenu", Menu());

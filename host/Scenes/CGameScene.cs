@@ -71,7 +71,12 @@ namespace CraftingDead.Host
 			// The compass is a textured strip in front of the camera; the bed icon slides on it.
 			GameObject compassObject = Child(cameraObject, "Compass");
 			compassObject.transform.localPosition = new Vector3(0, 0.4f, 1);
-			Add<MeshFilter>(compassObject);
+			// A strip 0.6 wide: the bed icon slides up to half of it either way.
+			var compassMesh = new Mesh();
+			compassMesh.vertices = new[] { new Vector3(-0.3f, -0.03f, 0), new Vector3(-0.3f, 0.03f, 0), new Vector3(0.3f, 0.03f, 0), new Vector3(0.3f, -0.03f, 0) };
+			compassMesh.uv = new[] { Vector2.zero, new Vector2(0, 1), Vector2.one, new Vector2(1, 0) };
+			compassMesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+			Add<MeshFilter>(compassObject).sharedMesh = compassMesh;
 			Add<MeshRenderer>(compassObject).material = NewMaterial("Compass");
 			var compass = Add<CCompass>(compassObject);
 			Set(compass, "bedIcon", Child(compassObject, "BedIcon"));

@@ -117,8 +117,9 @@ namespace CraftingDead.Host
 				{
 					GameObject prefab = UIPrefab("InventoryItem", 75, 75);
 					var frame = Add<Image>(prefab);
-					Add<Button>(prefab);
+					var button = Add<Button>(prefab);
 					var item = Add<CInventoryItemComponent>(prefab);
+					button.onClick.AddPersistentListener(item, nameof(CInventoryItemComponent.Select));
 					Set(item, "frameImage", frame);
 					Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 60, 60)));
 					Set(item, "itemAmountText", Label(prefab, "Amount", ""));

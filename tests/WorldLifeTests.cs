@@ -1,0 +1,272 @@
+// Tests of the world's-life jobs 5-8 of issue 5 (load another save from the pause and death menus,
+// first-start help, loading screen, compass), run through the host's scene builders and the device,
+// as the program runs them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using CraftingDead;
+using CraftingDead.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+	public class WorldLifeTests : CHostTest
+	{
+		#region Helpers
+
+		private static CInGameController Game
+		{
+			get { return CInGameController.Instance; }
+		}
+
+		private static string Menu()
+		{
+			return Game.inGameManager.GetActualMenu() ?? "";
+		}
+
+		/// <summary>Boots the game with a small render distance (pSlider tenths), so worlds generate quickly.</summary>
+		private void Boot(int pSlider = 2)
+		{
+			CHost.Boot();
+			Do("click Options", "slide RenderDistance " + pSlider, "click Back");
+		}
+
+		/// <summary>Runs frames until the game scene's loading screen has been shown and hidden.</summary>
+		private void WaitForWorld()
+		{
+			bool shown = false;
+			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
+			{
+				shown |= Loading;
+				Do("wait 0.05");
+			}
+			Assert.False(Loading, "the world was not generated\n" + Log);
+		}
+
+		/// <summary>Creates a world from the main menu and waits until it is generated.</summary>
+		private void Create(string pName, bool pCreative = false)
+		{
+			Do("click CreateWorld", "type WorldName " + pName);
+			if (pCreative)
+			{
+				Do("click Creative");
+			}
+			Do("click Create");
+			WaitForWorld();
+		}
+
+		private static int Count(string pText, string pPart)
+		{
+			int count = 0;
+			for (int at = pText.IndexOf(pPart, StringComparison.Ordinal); at >= 0; at = pText.IndexOf(pPart, at + 1, StringComparison.Ordinal))
+			{
+				count++;
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Turns the player (as a user looks around, lowering the view by a step after each round,
+		/// walking on after two rounds) until the middle of the screen shows the top of the ground
+		/// away from the player with free room for a bed beside it and no creature near.
+		/// </summary>
+		private bool AimAtClearGround()
+		{
+			CWorld world = Game.world;
+			for (int turn = 0; turn < 96; turn++)
+			{
+				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+				RaycastHit hit;
+				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
+				{
+					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
+					Vector3 offset = hit.point - Game.playerTransform.position;
+					offset.y = 0;
+					bool clear = offset.magnitude > 1.5f && world.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z)) != null
+						&& world.GetBlock(cell) == null
+						&& world.GetBlock(new CPosition3(cell.x + 1, cell.y, cell.z)) == null
+						&& world.GetBlock(new CPosition3(cell.x - 1, cell.y, cell.z)) == null
+						&& world.GetBlock(new CPosition3(cell.x, cell.y, cell.z + 1)) == null
+						&& world.GetBlock(new CPosition3(cell.x, cell.y, cell.z - 1)) == null;
+					if (clear && Physics.OverlapBox(cell.ToVector3(), new Vector3(1.5f, 1f, 1.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
+					{
+						return true;
+					}
+				}
+				Do(turn % 12 == 11 ? "look 160 -60" : "look 160 0");
+				if (turn % 24 == 23)
+				{
+					// Nothing here: walk on a few steps and look again from the middle height.
+					Do("look 0 120", "move 0 1 1", "wait 0.5");
+				}
+			}
+			return false;
+		}
+
+		#endregion
+
+		#region Jobs
+
+		[Fact]
+		public void Job5_LoadAnotherSaveFromTheDeathAndPauseMenus()
+		{
+			Boot();
+			Create("World1", true);
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			Create("World2");
+			Do("click OK");
+
+			// Death saves the world and opens the death menu; its load list shows both saves.
+			Game.playerManager.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
+			Do("wait 0.1");
+			DrainWorker();
+			Assert.Equal("DeathMenu", Menu());
+			Do("click LoadGame");
+			Assert.Equal("LoadGameDeathMenu", Menu());
+			string shown = Show();
+			Assert.Contains("Canvas/LoadGameDeathMenu/LoadGameList/Container/ButtonLoadWorld_World1 [button] World1", shown);
+			Assert.Contains("Canvas/LoadGameDeathMenu/LoadGameList/Container/ButtonLoadWorld_World2 [button] World2", shown);
+			Do("click Back");
+			Assert.Equal("DeathMenu", Menu());
+			Do("click LoadGame", "click ButtonLoadWorld_World1");
+			WaitForWorld();
+			Assert.Equal("World1", Game.world.worldName);
+			Assert.Equal(CCraftingDead.EGameMode.CreativeMode, Game.gameMode);
+			Assert.Equal("InGameMenu", Menu());
+
+			// The same from the pause menu.
+			Do("click Pause", "click LoadGame");
+			Assert.Equal("LoadGamePausaMenu", Menu());
+			shown = Show();
+			Assert.Contains("Canvas/LoadGamePausaMenu/LoadGameList/Container/ButtonLoadWorld_World1 [button] World1", shown);
+			Assert.Contains("Canvas/LoadGamePausaMenu/LoadGameList/Container/ButtonLoadWorld_World2 [button] World2", shown);
+			Do("click Back");
+			Assert.Equal("PausaMenu", Menu());
+			Do("click LoadGame", "click ButtonLoadWorld_World2");
+			WaitForWorld();
+			Assert.Equal("World2", Game.world.worldName);
+			Assert.Equal(CCraftingDead.EGameMode.SurvivalMode, Game.gameMode);
+			Assert.True(CCraftingDead.Instance.loadAtStartup);
+		}
+
+		[Fact]
+		public void Job6_FirstStartHelpPausesANewSurvivalWorldOnce()
+		{
+			Boot();
+			Create("Helped1");
+			float clock = Game.gameTime;
+			Do("wait 2");
+			Assert.Equal("FirstStartHelp", Menu());
+			Assert.True(Game.paused);
+			Assert.Equal(clock, Game.gameTime);
+			Assert.Contains("Canvas/FirstStartHelp/OK [button] OK", Show());
+
+			Do("click OK", "wait 1");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+			Assert.True(Game.gameTime > clock);
+			Assert.Contains("\"FirstStartHelpShown\"", File.ReadAllText(Path.Combine(mDataPath, "PlayerPrefs.json")));
+
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			Create("Helped2");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+		}
+
+		[Fact]
+		public void Job7_LoadingScreenShowsProgressAsksTheInterstitialOnceAndGivesBackTheHud()
+		{
+			// Render distance 40: 5 x 5 start-up columns, 4 % each.
+			Boot(4);
+			Do("click CreateWorld", "type WorldName Loading1", "click Creative", "click Create");
+			var seen = new List<string>();
+			for (int i = 0; i < 1000 && (seen.Count == 0 || Loading); i++)
+			{
+				string shown = Show();
+				int at = shown.IndexOf("Canvas/LoadingScreen/Progress [text] ", StringComparison.Ordinal);
+				if (SceneManager.GetActiveScene().name == CCraftingDead.C_GAME_SCENE && at >= 0)
+				{
+					string line = shown.Substring(at).Split('\n')[0];
+					Assert.DoesNotContain("Canvas/InGameMenu/Pause", shown);
+					if (seen.Count == 0 || seen[seen.Count - 1] != line)
+					{
+						seen.Add(line);
+					}
+				}
+				Do("wait 0.05");
+			}
+			Assert.False(Loading);
+			Assert.Contains("Canvas/LoadingScreen/Progress [text] 4 %", seen);
+			Assert.Contains("Canvas/LoadingScreen/Progress [text] 52 %", seen);
+			Assert.Equal(1, Count(Log, "CallStatic(showInterstitial, intersLoading)"));
+			string after = Show();
+			Assert.Contains("Canvas/InGameMenu/Pause [button]", after);
+			Assert.Contains("Canvas/InGameMenu/Health [text] 100", after);
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+		}
+
+		[Fact]
+		public void Job8_CompassTurnsWithThePlayerAndPointsAtTheBed()
+		{
+			Boot();
+			Create("Compass1", true);
+			CCompass compass = UnityEngine.Object.FindObjectOfType<CCompass>();
+			Material material = compass.GetComponent<MeshRenderer>().material;
+			GameObject bedIcon = compass.transform.Find("BedIcon").gameObject;
+			Transform player = Game.playerTransform;
+			Do("wait 0.1");
+			float before = material.mainTextureOffset.x;
+			Assert.False(bedIcon.activeSelf);
+
+			Do("look 200 0");
+			float heading = player.rotation.eulerAngles.y;
+			Assert.True(heading > 10f, "the player did not turn: " + heading);
+			Assert.Equal((heading + 194f) / 360f, material.mainTextureOffset.x, 3);
+			Assert.NotEqual(before, material.mainTextureOffset.x);
+			Assert.False(bedIcon.activeSelf);
+
+			// The bed from the creative inventory on the hotbar, placed on a clear spot ahead.
+			Do("click Slot3", "click Inventory", "click BlocksTab", "click ItemBed", "click Back");
+			Assert.Equal(EBlockType.Bed, Game.bottomBar.SelectedItemType);
+			Do("look 0 -60");
+			Assert.True(AimAtClearGround(), "no clear ground in view from " + player.position);
+			Do("tap", "wait 0.1");
+			Assert.Single(Game.world.bedPositions);
+			Assert.True(bedIcon.activeSelf);
+			// Just placed ahead: the icon is near the middle of the strip.
+			Assert.True(Mathf.Abs(bedIcon.transform.localPosition.x) < 0.05f, bedIcon.transform.localPosition.ToString());
+
+			// Turned right by about a quarter, the bed is on the left: the icon slides left.
+			Do("look 480 0");
+			Assert.True(bedIcon.activeSelf);
+			Assert.True(bedIcon.transform.localPosition.x < -0.05f, bedIcon.transform.localPosition.ToString());
+			Do("look -960 0");
+			Assert.True(bedIcon.transform.localPosition.x > 0.05f, bedIcon.transform.localPosition.ToString());
+		}
+
+		#endregion
+
+		#region Rules
+
+		[Fact]
+		public void Help_ACreativeWorldNeitherShowsNorRecordsIt()
+		{
+			Boot();
+			Create("Helped3", true);
+			Assert.Equal("InGameMenu", Menu());
+			Assert.False(Game.paused);
+			Assert.False(CCraftingDead.Instance.firstStartHelpShown);
+
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			Create("Helped4");
+			Assert.Equal("FirstStartHelp", Menu());
+			Assert.True(Game.paused);
+		}
+
+		#endregion
+	}
+}
