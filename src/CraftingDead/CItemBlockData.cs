@@ -8,30 +8,11 @@ namespace CraftingDead
 	/// middle of the cell, seen from the front and from the back. It leaves its neighbours' faces
 	/// drawn (empty spaces) and has no collider.
 	/// </summary>
-	public sealed class CItemBlockData : CBlockDataBase
+	public sealed class CItemBlockData : CTileBlockData
 	{
-		private readonly CPosition2 tile;
-
 		public CItemBlockData(CPosition2 pSpritePos, SBlockInfo pBlockInfo, CPosition2 pTile)
-			: base(pSpritePos, pBlockInfo)
+			: base(pSpritePos, pBlockInfo, pTile)
 		{
-			tile = pTile;
-			hasEmptySpaces = true;
-		}
-
-		protected override Rect texRect
-		{
-			get { return TileRect(tile); }
-		}
-
-		protected override Rect spriteRect
-		{
-			get { return TileRect(spritePosition); }
-		}
-
-		protected override CPosition2 TexturePosition(EDirection pDirection)
-		{
-			return tile;
 		}
 
 		/// <summary>

@@ -7,30 +7,11 @@ namespace CraftingDead
 	/// each seen from both sides. It has empty spaces, so the faces of its neighbours stay drawn,
 	/// and it emits none of the six cube faces.
 	/// </summary>
-	public sealed class CPlantBlockData : CBlockDataBase
+	public sealed class CPlantBlockData : CTileBlockData
 	{
-		private readonly CPosition2 tile;
-
 		public CPlantBlockData(CPosition2 pSpritePos, SBlockInfo pBlockInfo, CPosition2 pTile)
-			: base(pSpritePos, pBlockInfo)
+			: base(pSpritePos, pBlockInfo, pTile)
 		{
-			tile = pTile;
-			hasEmptySpaces = true;
-		}
-
-		protected override Rect texRect
-		{
-			get { return TileRect(tile); }
-		}
-
-		protected override Rect spriteRect
-		{
-			get { return TileRect(spritePosition); }
-		}
-
-		protected override CPosition2 TexturePosition(EDirection pDirection)
-		{
-			return tile;
 		}
 
 		// Front is the -z side and left the -x side, as for the cube faces (CFullBlockData). Quad A
