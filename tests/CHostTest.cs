@@ -45,6 +45,48 @@ namespace Tests
 			}
 		}
 
+		protected static CInGameController Game
+		{
+			get { return CInGameController.Instance; }
+		}
+
+		/// <summary>The in-game menu shown now.</summary>
+		protected static string Menu()
+		{
+			return Game.inGameManager.GetActualMenu() ?? "";
+		}
+
+		/// <summary>Boots the game with a small render distance (pSlider tenths), so worlds generate quickly.</summary>
+		protected void Boot(int pSlider = 2)
+		{
+			CHost.Boot();
+			Do("click Options", "slide RenderDistance " + pSlider, "click Back");
+		}
+
+		/// <summary>Runs frames until the game scene's loading screen has been shown and hidden.</summary>
+		protected void WaitForWorld()
+		{
+			bool shown = false;
+			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
+			{
+				shown |= Loading;
+				Do("wait 0.05");
+			}
+			Assert.False(Loading, "the world was not generated\n" + Log);
+		}
+
+		/// <summary>Creates a world from the main menu and waits until it is generated.</summary>
+		protected void Create(string pName, bool pCreative = false)
+		{
+			Do("click CreateWorld", "type WorldName " + pName);
+			if (pCreative)
+			{
+				Do("click Creative");
+			}
+			Do("click Create");
+			WaitForWorld();
+		}
+
 		protected string Log
 		{
 			get { return mLog.ToString(); }

@@ -18,16 +18,6 @@ namespace Tests
 	{
 		#region Helpers
 
-		private static CInGameController Game
-		{
-			get { return CInGameController.Instance; }
-		}
-
-		private static string Menu()
-		{
-			return Game.inGameManager.GetActualMenu() ?? "";
-		}
-
 		/// <summary>
 		/// Boots with a small render distance and creates the creative world pName (creative: no
 		/// first-start help), then runs frames until its loading screen has been shown and hidden.
@@ -37,13 +27,7 @@ namespace Tests
 			CHost.Boot();
 			CCraftingDead.Instance.settings.RenderDistance = 20;
 			Do("click CreateWorld", "type WorldName " + pName, "click Creative", "click Create");
-			bool shown = false;
-			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
-			{
-				shown |= Loading;
-				Do("wait 0.05");
-			}
-			Assert.False(Loading, "the world was not generated\n" + Log);
+			WaitForWorld();
 			Assert.Equal("InGameMenu", Menu());
 		}
 

@@ -29,18 +29,6 @@ namespace Tests
 			CCraftingDead.Instance.settings.RenderDistance = 20;
 		}
 
-		/// <summary>Runs frames until the game scene's loading screen has been shown and hidden.</summary>
-		private void WaitForWorld()
-		{
-			bool shown = false;
-			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
-			{
-				shown |= Loading;
-				Do("wait 0.05");
-			}
-			Assert.False(Loading, "the world was not generated\n" + Log);
-		}
-
 		/// <summary>
 		/// Runs frames until the chunks queued around the player are made and the loading screen has
 		/// stayed hidden for half a second (a player dropped under the world respawns behind it).

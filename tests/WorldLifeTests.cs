@@ -17,47 +17,6 @@ namespace Tests
 	{
 		#region Helpers
 
-		private static CInGameController Game
-		{
-			get { return CInGameController.Instance; }
-		}
-
-		private static string Menu()
-		{
-			return Game.inGameManager.GetActualMenu() ?? "";
-		}
-
-		/// <summary>Boots the game with a small render distance (pSlider tenths), so worlds generate quickly.</summary>
-		private void Boot(int pSlider = 2)
-		{
-			CHost.Boot();
-			Do("click Options", "slide RenderDistance " + pSlider, "click Back");
-		}
-
-		/// <summary>Runs frames until the game scene's loading screen has been shown and hidden.</summary>
-		private void WaitForWorld()
-		{
-			bool shown = false;
-			for (int i = 0; i < 1000 && !(shown && !Loading); i++)
-			{
-				shown |= Loading;
-				Do("wait 0.05");
-			}
-			Assert.False(Loading, "the world was not generated\n" + Log);
-		}
-
-		/// <summary>Creates a world from the main menu and waits until it is generated.</summary>
-		private void Create(string pName, bool pCreative = false)
-		{
-			Do("click CreateWorld", "type WorldName " + pName);
-			if (pCreative)
-			{
-				Do("click Creative");
-			}
-			Do("click Create");
-			WaitForWorld();
-		}
-
 		private static int Count(string pText, string pPart)
 		{
 			int count = 0;
