@@ -354,12 +354,20 @@ namespace CraftingDead.Host
 		/// <summary>
 		/// Weapons in hand: per weapon kind a CWeaponController ("Knife", "Spear", ...) with four
 		/// models (wooden, stone, iron, diamond), each animated; the bow's models bend (CWeapon2).
-		/// The arrow is a prefab instantiated when shooting.
+		/// The arrow is a prefab instantiated when shooting. A blow's clip hits halfway (Attack) and
+		/// lets the hand strike again at its end (EnableDamage); the bow's release clip shoots.
 		/// </summary>
 		private static void BuildWeapons(GameObject pHand, CHandItemController pHandItems)
 		{
 			string[] kinds = { "knife", "spear", "shovel", "axe", "pickAxe", "hammer", "bow" };
 			string[] materials = { "Wooden", "Stone", "Iron", "Diamond" };
+			var blows = new RuntimeAnimatorController();
+			AnimationClip blow = Clip(0.4f, "Attack", 0.2f, "EnableDamage", 0.4f);
+			blows.AddTransition("Attack", blow);
+			blows.AddTransition("Swing", blow);
+			blows.AddTransition("Dig", blow);
+			var bowShots = new RuntimeAnimatorController();
+			bowShots.AddTransition("Shoot", Clip(0.2f, "Shoot", 0f, "EnableDamage", 0.2f));
 			foreach (string kind in kinds)
 			{
 				GameObject controllerObject = Child(pHand, char.ToUpperInvariant(kind[0]) + kind.Substring(1));
@@ -368,7 +376,7 @@ namespace CraftingDead.Host
 				for (int i = 0; i < materials.Length; i++)
 				{
 					models[i] = Child(controllerObject, materials[i], false);
-					Add<Animator>(models[i]);
+					Add<Animator>(models[i]).runtimeAnimatorController = kind == "bow" ? bowShots : blows;
 					var filter = Add<MeshFilter>(models[i]);
 					filter.sharedMesh = new Mesh();
 					Add<MeshRenderer>(models[i]);
@@ -378,11 +386,26 @@ namespace CraftingDead.Host
 						Set(bow, "offsetUV", new Vector2[materials.Length]);
 						Set(bow, "offsetUV2", new Vector2[materials.Length]);
 					}
+					else
+					{
+						Add<CWeapon>(models[i]);
+					}
 				}
 				Set(controller, "weapons", models);
 				Set(pHandItems, kind, controller);
 			}
 			Set(pHandItems, "arrowPrefab", CPrefabs.Arrow);
+		}
+
+		/// <summary>A clip of pLength seconds calling the methods pEvents names at the times after each name.</summary>
+		private static AnimationClip Clip(float pLength, params object[] pEvents)
+		{
+			var clip = new AnimationClip { length = pLength };
+			for (int i = 0; i < pEvents.Length; i += 2)
+			{
+				clip.AddEvent(new AnimationEvent { functionName = (string)pEvents[i], time = (float)pEvents[i + 1] });
+			}
+			return clip;
 		}
 
 		/// <summary>

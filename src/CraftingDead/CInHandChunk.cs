@@ -9,7 +9,8 @@ namespace CraftingDead
 	/// with the in-hand materials: an opaque MeshFilter on this object and one for see-through
 	/// pixels on a child (meshFilterTransparent). It is turned the way the block would be built
 	/// (the player's front side and X/Z rotation), bobs while the player stands or walks and swings
-	/// when it is used. Weapons are not drawn here; the weapon hand shows them.
+	/// when it is used; the end of a use swing lets the hand picker build and strike again. Weapons
+	/// are not drawn here; the weapon hand shows them.
 	/// </summary>
 	public class CInHandChunk : CMonoBehaviour
 	{
@@ -72,6 +73,13 @@ namespace CraftingDead
 			{
 				useElapsed += Time.deltaTime;
 				offset += useOffset * PingPong(Mathf.Min(useElapsed, USE_TIME) * 2f / USE_TIME);
+				if (useElapsed >= USE_TIME)
+				{
+					// The swing is over: the hand may build and strike again.
+					CHandPicker handPicker = CSingleton<CInGameController>.Instance.handPicker;
+					handPicker.EnableBuild();
+					handPicker.EnableDamage();
+				}
 			}
 			transform.localPosition = restPosition + offset;
 		}

@@ -1,17 +1,22 @@
-// Stand-in for UnityEngine.Animator & co: no animation runs; speed and triggers are kept, every state counts as finished.
+// Stand-in for UnityEngine.Animator & co: nothing is drawn; a trigger the controller knows plays its clip on game
+// time and fires the clip's animation events (SendMessage to the object's behaviours); every state counts as finished.
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
 	/// <summary>
-	/// The animation state machine. Nothing is animated headless: speed (default 1) and triggers are stored,
-	/// Play switches the current state, and the current state always reports normalizedTime 1 (finished).
+	/// The animation state machine. Nothing is drawn headless: speed (default 1) and triggers are stored, a trigger
+	/// that leads to a clip of the controller plays it (consuming the trigger) and fires its events on time, Play
+	/// switches the current state, and the current state always reports normalizedTime 1 (finished).
 	/// </summary>
 	public partial class Animator : Behaviour
 	{
+		private static readonly List<Animator> sPlaying = new List<Animator>();
 		private readonly HashSet<int> mTriggers = new HashSet<int>();
 		private int mStateHash;
+		private AnimationClip mClip;
+		private float mClipTime;
 
 		/// <summary>Playback speed multiplier (the game also scales movement by it).</summary>
 		public float speed { get; set; } = 1f;
@@ -33,10 +38,70 @@ namespace UnityEngine
 			return (int)(crc ^ 0xFFFFFFFFu);
 		}
 
-		/// <summary>Sets the trigger (it stays set until reset; no state machine consumes it).</summary>
+		/// <summary>Sets the trigger; one the controller leads to a clip from starts that clip at once.</summary>
 		public void SetTrigger(int pId)
 		{
-			mTriggers.Add(pId);
+			AnimationClip clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.ClipFor(pId);
+			if (clip == null)
+			{
+				mTriggers.Add(pId);
+				return;
+			}
+			mTriggers.Remove(pId);
+			mClip = clip;
+			mClipTime = 0f;
+			if (!sPlaying.Contains(this))
+			{
+				sPlaying.Add(this);
+			}
+			EngineHost.FrameUpdated -= Animate;
+			EngineHost.FrameUpdated += Animate;
+			EngineHost.Resetting -= StopAll;
+			EngineHost.Resetting += StopAll;
+		}
+
+		/// <summary>
+		/// Advances the playing clips by the frame's time (times speed) and sends each event whose time was passed to
+		/// the behaviours of the animator's object. A clip ends at its length; an inactive or destroyed animator stops.
+		/// </summary>
+		private static void Animate(float pDeltaTime)
+		{
+			foreach (Animator animator in sPlaying.ToArray())
+			{
+				AnimationClip clip = animator.mClip;
+				if (!animator.IsAlive || !animator.enabled || !animator.gameObject.activeInHierarchy || clip == null)
+				{
+					animator.mClip = null;
+					sPlaying.Remove(animator);
+					continue;
+				}
+				float from = animator.mClipTime;
+				float to = from + pDeltaTime * animator.speed;
+				animator.mClipTime = to;
+				foreach (AnimationEvent clipEvent in clip.events)
+				{
+					if (clipEvent.time >= from && (clipEvent.time < to || (to >= clip.length && clipEvent.time <= clip.length)) && animator.mClip == clip)
+					{
+						foreach (MonoBehaviour behaviour in animator.gameObject.GetComponents<MonoBehaviour>())
+						{
+							if (behaviour.enabled)
+							{
+								EngineHost.CallMessage(behaviour, clipEvent.functionName);
+							}
+						}
+					}
+				}
+				if (to >= clip.length && animator.mClip == clip)
+				{
+					animator.mClip = null;
+					sPlaying.Remove(animator);
+				}
+			}
+		}
+
+		private static void StopAll()
+		{
+			sPlaying.Clear();
 		}
 
 		public void ResetTrigger(int pId)
@@ -81,9 +146,48 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A controller asset an Animator runs.</summary>
+	/// <summary>A controller asset an Animator runs: the clip each trigger leads to (set by the host's prefabs).</summary>
 	public partial class RuntimeAnimatorController : Object
 	{
+		private readonly Dictionary<int, AnimationClip> mClips = new Dictionary<int, AnimationClip>();
+
+		/// <summary>The trigger pTrigger leads to a state that plays pClip.</summary>
+		public void AddTransition(string pTrigger, AnimationClip pClip)
+		{
+			mClips[Animator.StringToHash(pTrigger)] = pClip;
+		}
+
+		internal AnimationClip ClipFor(int pTrigger)
+		{
+			AnimationClip clip;
+			return mClips.TryGetValue(pTrigger, out clip) ? clip : null;
+		}
+	}
+
+	/// <summary>An animation clip: its length in seconds and its events.</summary>
+	public partial class AnimationClip : Object
+	{
+		private readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+
+		public float length { get; set; }
+
+		public AnimationEvent[] events
+		{
+			get { return mEvents.ToArray(); }
+		}
+
+		public void AddEvent(AnimationEvent pEvent)
+		{
+			mEvents.Add(pEvent);
+		}
+	}
+
+	/// <summary>A call of a method by name at a time of a clip.</summary>
+	public partial class AnimationEvent
+	{
+		public string functionName { get; set; }
+
+		public float time { get; set; }
 	}
 
 	/// <summary>A controller that replaces clips of another (asset only headless).</summary>
