@@ -44,7 +44,10 @@ namespace CraftingDead.Host
 			player.layer = Layer.Player;
 			player.transform.position = new Vector3(0, 40, 0);
 			Add<Rigidbody>(player);
-			Add<CapsuleCollider>(player);
+			// The body's own size (CDFpsController, CPlayerManager.halfHeightVec): 1.88 tall, radius 0.3.
+			var capsule = Add<CapsuleCollider>(player);
+			Set(capsule, "m_Height", 1.876831f);
+			Set(capsule, "m_Radius", 0.3f);
 			Add<CDFpsController>(player);
 			var firstPerson = Add<CFirstPersonController>(player);
 			var playerManager = Add<CPlayerManager>(player);
@@ -141,6 +144,10 @@ namespace CraftingDead.Host
 				Set(pickedItems[i], "moveYPosition", 40f);
 			}
 			var joystick = Add<Joystick>(UIChild(hud, "Joystick", 200, 200));
+			// The building buttons (CHandPicker.guiBuild), shown while a block is in hand: turn it.
+			GameObject rotate = UIChild(hud, "Rotate", 100, 200, false);
+			Button(rotate, "RotateForward", ">", playerManager, nameof(CPlayerManager.SwitchAxisMode), true);
+			Button(rotate, "RotateBack", "<", playerManager, nameof(CPlayerManager.SwitchAxisMode), false);
 			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30);
 			var healthSlider = Add<CHealthSlider>(healthSliderObject);
 			Set(healthSlider, "slider", Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30)));
@@ -149,7 +156,8 @@ namespace CraftingDead.Host
 			var playerInfo = Add<CInfoPlayerManager>(infoObject);
 			Set(playerInfo, "healthIcon", Add<Image>(UIChild(infoObject, "HealthIcon", 30, 30)).gameObject);
 			Set(playerInfo, "armorIcon", Add<Image>(UIChild(infoObject, "ArmorIcon", 30, 30)).gameObject);
-			GameObject healthAdObject = UIChild(hud, "HealthAd", 200, 60);
+			// Hidden until the player is hurt (CAdHealthController.ShowButton).
+			GameObject healthAdObject = UIChild(hud, "HealthAd", 200, 60, false);
 			var healthAd = Add<CAdHealthController>(healthAdObject);
 			Set(healthAd, "healthButton", Button(healthAdObject, "WatchAd", "+ health", healthAd, nameof(CAdHealthController.ButtonShowAdAction)));
 			Set(healthAd, "healthText", Label(healthAdObject, "Text", ""));
@@ -283,7 +291,7 @@ namespace CraftingDead.Host
 			Set(handPicker, "handChunk", handChunk);
 			Set(handPicker, "cameraTransform", cameraObject.transform);
 			Set(handPicker, "bloodParticleManager", bloodParticles);
-			Set(handPicker, "guiBuild", new GameObject[0]);
+			Set(handPicker, "guiBuild", new[] { rotate });
 			handPicker.handWeapon = handItems;
 			Set(handPicker, "joystick", joystick);
 			Set(handPicker, "healthSlider", healthSlider);
@@ -339,7 +347,7 @@ namespace CraftingDead.Host
 			Set(hudMenu, "hudObjects", new[]
 			{
 				pauseButton.gameObject, healthText.gameObject, armorText.gameObject, dayText.gameObject,
-				bottomBar.gameObject, joystick.gameObject, infoObject
+				bottomBar.gameObject, joystick.gameObject, infoObject, rotate
 			});
 			Set(hudMenu, "bannerBackground", UIChild(hud, "BannerBackground", 1280, 100, false).GetComponent<RectTransform>());
 			Set(pauseMenu, "versionText", version);

@@ -28,6 +28,7 @@ namespace CraftingDead
 
 		private const float C_SKIN = 0.02f;
 
+		private CPlayerManager playerManager;
 		private bool gravityActive;
 		private bool flyMode;
 		private float verticalSpeed;
@@ -37,6 +38,7 @@ namespace CraftingDead
 
 		private void Awake()
 		{
+			playerManager = GetComponent<CPlayerManager>();
 			// The motor alone moves the body: the engine neither pulls nor pushes it (it still meets
 			// triggers and other bodies).
 			Rigidbody body = GetComponent<Rigidbody>();
@@ -153,6 +155,7 @@ namespace CraftingDead
 				if (Physics.Raycast(origin, pDirection, out hit, radius + pDistance, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore))
 				{
 					free = Mathf.Min(free, Mathf.Max(0f, hit.distance - radius - C_SKIN));
+					OnBodyHit(hit);
 				}
 			}
 			return free;
@@ -173,9 +176,22 @@ namespace CraftingDead
 				{
 					pHitDistance = hit.distance;
 					found = true;
+					OnBodyHit(hit);
 				}
 			}
 			return found;
+		}
+
+		/// <summary>
+		/// What the body touches: the block it hit (spikes hurt, see CPlayerManager.TryToGetDamage),
+		/// at most once a second.
+		/// </summary>
+		private void OnBodyHit(RaycastHit pHit)
+		{
+			if (playerManager != null && playerManager.canGetDamage && playerManager.alive)
+			{
+				playerManager.TryToGetDamage(CInGameController.Instance.world.GetBlock(pHit.point - pHit.normal * 0.05f));
+			}
 		}
 	}
 }
