@@ -212,6 +212,7 @@ namespace CraftingDead.Host
 			var chestMenu = Add<CChestMenuManager>(chest);
 			chestMenu.inventoryChestMenuScript = ItemList(chest, "InventoryGrid", Menu.InventoryChest);
 			chestMenu.chestChestMenuScript = ItemList(chest, "ChestGrid", Menu.ChestChest);
+			Set(chestMenu.chestChestMenuScript, "itemNamePrefix", "ChestItem");
 			Button(chest, "Back", "Back", chestMenu, nameof(CChestMenuManager.Close));
 
 			// The load lists of the pause and death menus.
@@ -440,6 +441,9 @@ namespace CraftingDead.Host
 				Set(worn[i], "itemImage", Add<Image>(UIChild(slot, "Item", 60, 60)));
 				Set(worn[i], "itemAmountText", Label(slot, "Amount", ""));
 				Set(worn[i], "armorManager", armor);
+				// A worn slot holds its piece as equipped: tapping it takes the piece off.
+				worn[i].IsEquiped = true;
+				Add<Button>(slot).onClick.AddPersistentListener(worn[i], nameof(CArmorItemComponent.Select));
 			}
 			Set(armor, "blockManager", inventory);
 			Set(armor, "armorItemPrefab", CPrefabs.ArmorItem);
@@ -453,6 +457,10 @@ namespace CraftingDead.Host
 			GameObject craftPage = UIChild(pCross, "CraftPage", 1000, 500);
 			var crafting = Add<CCraftingManager>(craftPage);
 			GameObject craftTable = UIChild(craftPage, "Items", 700, 400);
+			Button(craftPage, "TabBlock", "Blocks", crafting, nameof(CCraftingManager.TabBlockClick));
+			Button(craftPage, "TabFood", "Food", crafting, nameof(CCraftingManager.TabFoodClick));
+			Button(craftPage, "TabArmor", "Armor", crafting, nameof(CCraftingManager.TabArmorClick));
+			Button(craftPage, "TabWeapon", "Weapons", crafting, nameof(CCraftingManager.TabWeaponClick));
 			Set(crafting, "craftingItemPrefab", CPrefabs.CraftingItem);
 			Set(crafting, "itemsTableTransform", craftTable.GetComponent<RectTransform>());
 			Set(crafting, "columns", 4);
@@ -462,6 +470,8 @@ namespace CraftingDead.Host
 			// Fusion (furnace): items to melt, the fuel, the queue.
 			GameObject fusionPage = UIChild(pCross, "FusionPage", 1000, 500);
 			var fusion = Add<CFusionManager>(fusionPage);
+			Button(fusionPage, "TabResource", "Resources", fusion, nameof(CFusionManager.TabResourceClick));
+			Button(fusionPage, "TabEnergy", "Energy", fusion, nameof(CFusionManager.TabEnergyClick));
 			Set(fusion, "itemsMenu", Grid<CItemListMenuScript>(fusionPage, "FusionGrid"));
 			Set(fusion, "resourceSource", Sources(fusionPage, 1)[0]);
 			Set(fusion, "energyText", Label(fusionPage, "Energy", ""));

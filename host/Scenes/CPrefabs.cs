@@ -130,7 +130,8 @@ namespace CraftingDead.Host
 		}
 
 		/// <summary>
-		/// A tile of the crafting tab: product image and name, ability and source icons, numbers.
+		/// A tile of the crafting tab: product image and name, ability and source icons, numbers;
+		/// the whole tile is a button.
 		/// </summary>
 		public static GameObject CraftingItem
 		{
@@ -140,8 +141,9 @@ namespace CraftingDead.Host
 				{
 					GameObject prefab = UIPrefab("CraftingItem", 150, 150);
 					Add<Image>(prefab);
-					Add<Button>(prefab);
+					var button = Add<Button>(prefab);
 					var item = Add<CCraftingItemComponent>(prefab);
+					button.onClick.AddPersistentListener(item, nameof(CCraftingItemComponent.Select));
 					Text name = Label(prefab, "Name", "");
 					Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 80, 80)));
 					Set(item, "itemName", Add<CTextTranslation>(name.gameObject));
@@ -160,7 +162,8 @@ namespace CraftingDead.Host
 		}
 
 		/// <summary>
-		/// A tile of the armour tab's list (its armorManager is set by the manager when made).
+		/// A tile of the armour tab's list (its armorManager is set by the manager when made); the
+		/// whole tile is a button.
 		/// </summary>
 		public static GameObject ArmorItem
 		{
@@ -170,8 +173,9 @@ namespace CraftingDead.Host
 				{
 					GameObject prefab = UIPrefab("ArmorItem", 75, 75);
 					var frame = Add<Image>(prefab);
-					Add<Button>(prefab);
+					var button = Add<Button>(prefab);
 					var item = Add<CArmorItemComponent>(prefab);
+					button.onClick.AddPersistentListener(item, nameof(CArmorItemComponent.Select));
 					Set(item, "frameImage", frame);
 					Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 60, 60)));
 					Set(item, "itemAmountText", Label(prefab, "Amount", ""));

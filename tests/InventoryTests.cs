@@ -1,0 +1,196 @@
+// Tests of the inventory jobs of issue 7 (inventory, hotbar, crafting, furnace, chests, armour,
+// weapons), run through the host's scene builders and the device, as the program runs them.
+using System;
+using CraftingDead;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class InventoryTests : CHostTest
+	{
+		#region Helpers
+
+		/// <summary>A new survival world past its first-start help.</summary>
+		private void Survival(string pName)
+		{
+			Boot();
+			Create(pName);
+			Do("click OK");
+		}
+
+		private static int Amount(EBlockType pType)
+		{
+			return Game.playerManager.GetAmountItem(pType);
+		}
+
+		/// <summary>How far the player has moved on the ground since pFrom.</summary>
+		private static float Walked(Vector3 pFrom)
+		{
+			Vector3 way = Game.playerTransform.position - pFrom;
+			way.y = 0;
+			return way.magnitude;
+		}
+
+		/// <summary>What `show` prints for a widget whose path ends with pName ("" when not shown).</summary>
+		private static string Shown(string pName)
+		{
+			foreach (string line in Show().Split('\n'))
+			{
+				int at = line.IndexOf("/" + pName + " [", StringComparison.Ordinal);
+				if (at >= 0)
+				{
+					return line.Substring(line.IndexOf("] ", at, StringComparison.Ordinal) + 2).Trim();
+				}
+			}
+			return "";
+		}
+
+		/// <summary>
+		/// Turns the view (as a user looks around) until the middle of the screen shows the top of
+		/// the ground 2 to 6 away with no creature on it, then taps there: the item in hand is built.
+		/// </summary>
+		private void PlaceAhead()
+		{
+			Do("look 0 -60");
+			for (int turn = 0; turn < 48; turn++)
+			{
+				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+				RaycastHit hit;
+				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f && hit.distance > 2f
+					&& Physics.OverlapBox(hit.point + Vector3.up, new Vector3(1f, 1f, 1f), Quaternion.identity, LayerMasks.Living).Length == 0)
+				{
+					Do("tap", "wait 0.1");
+					return;
+				}
+				Do(turn % 12 == 11 ? "look 160 -40" : "look 160 0");
+			}
+			Assert.Fail("no free ground in view");
+		}
+
+		#endregion
+
+		#region Jobs
+
+		[Fact]
+		public void Job1_TheInventoryButtonOpensTheCrossMenuAndStopsMovement()
+		{
+			Survival("Bagged1");
+			Do("click Inventory");
+			Assert.Equal("CrossMenu", Menu());
+			string shown = Show();
+			foreach (string tab in new[] { "ArmorTab", "CraftTab", "BlocksTab", "FusionTab" })
+			{
+				Assert.Contains("Canvas/CrossMenu/" + tab + " [button]", shown);
+			}
+			// The blocks tab is open first: the start kit not on the hotbar.
+			Assert.Contains("BlocksPage/InventoryGrid/Viewport/Table/ItemStonePickAxe [button] 1", shown);
+			Assert.False(Game.firstPersonController.enabled);
+			Vector3 before = Game.playerTransform.position;
+			Do("move 0 1 1");
+			Assert.True(Walked(before) < 0.01f);
+
+			Do("click Back");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.True(Game.firstPersonController.enabled);
+			Do("move 0 1 1");
+			Assert.True(Walked(before) > 0.5f);
+		}
+
+		[Fact]
+		public void Job2_AHotbarSlotPutsItsItemInHandAndGoesBackToTheGridWithTheInventoryOpen()
+		{
+			Survival("Bagged2");
+			Mesh handBlock = Game.handItemController.transform.Find("HandBlock").GetComponent<MeshFilter>().sharedMesh;
+			Do("click Slot1");
+			Assert.Empty(handBlock.vertices);
+			Do("click Slot0");
+			Assert.Equal(EBlockType.PlankWood, Game.bottomBar.SelectedItemType);
+			Assert.NotEmpty(handBlock.vertices);
+			Assert.False(Game.handItemController.IsAnyWeaponInHand);
+
+			// The pickaxe on slot 1: its stone model is in hand instead of a block.
+			Do("click Slot1", "click Inventory", "click ItemStonePickAxe", "click Back", "click Slot0", "click Slot1");
+			Assert.Empty(handBlock.vertices);
+			Assert.True(Game.handItemController.IsAnyWeaponInHand);
+			Assert.True(Game.handItemController.transform.Find("PickAxe/Stone").gameObject.activeInHierarchy);
+
+			// With the inventory open, a filled slot's item goes back to the grid.
+			Do("click Inventory", "click Slot4");
+			Assert.Equal("", Shown("Slot4"));
+			Assert.Equal("20", Shown("ItemTorch"));
+			Assert.Equal(20, Amount(EBlockType.Torch));
+		}
+
+		[Fact]
+		public void Job3_AGridTileSwapsIntoTheSelectedHotbarSlot()
+		{
+			Survival("Bagged3");
+			// Slot 0 holds the planks: the cactus takes its place and the planks go to the grid.
+			Do("click Slot0", "click Inventory", "click ItemCactus");
+			Assert.Equal(EBlockType.Cactus, Game.bottomBar.SelectedItemType);
+			Assert.Equal("8", Shown("Slot0"));
+			Assert.Equal("100", Shown("ItemPlankWood"));
+			Assert.Equal("", Shown("ItemCactus"));
+			Assert.Equal(100, Amount(EBlockType.PlankWood));
+			Assert.Equal(8, Amount(EBlockType.Cactus));
+		}
+
+		[Fact]
+		public void Job4_CraftingTakesTheResourcesAndQueuesTheProductWhenTheSourceIsNear()
+		{
+			Survival("Bagged4");
+			Do("click Inventory", "click CraftTab");
+			// The chest needs a crafting table near: nothing happens.
+			Do("click CraftChest");
+			Assert.Equal(100, Amount(EBlockType.PlankWood));
+			Assert.Equal("00:00", Shown("Waiting0/Time"));
+
+			// The table needs no source: 4 planks go at once, the table comes after 2 s.
+			Do("click CraftCraftingTable");
+			Assert.Equal(96, Amount(EBlockType.PlankWood));
+			Assert.Equal("02:00", Shown("Waiting0/Time"));
+			Assert.Equal(0, Amount(EBlockType.CraftingTable));
+			Do("wait 2.1");
+			Assert.Equal(1, Amount(EBlockType.CraftingTable));
+			Assert.Equal("00:00", Shown("Waiting0/Time"));
+
+			// Placed ahead, the table is near when the menu opens: the chest can be made.
+			Do("click BlocksTab", "click Slot1", "click ItemCraftingTable", "click Back");
+			PlaceAhead();
+			Assert.Equal(0, Amount(EBlockType.CraftingTable));
+			Do("click Inventory", "click CraftTab", "click CraftChest");
+			Assert.Equal(88, Amount(EBlockType.PlankWood));
+			Assert.Equal("03:00", Shown("Waiting0/Time"));
+
+			// Death drops the queue: the chest never comes.
+			Game.playerManager.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
+			Do("wait 0.1", "click Respawn");
+			WaitForWorld();
+			Do("click Inventory", "click CraftTab");
+			Assert.Equal("00:00", Shown("Waiting0/Time"));
+			Do("wait 3.5");
+			Assert.Equal(0, Amount(EBlockType.Chest));
+		}
+
+		[Fact]
+		public void Job7_WornArmourAddsItsPowerToThePercentShownAndThePlayer()
+		{
+			Boot();
+			Create("Armored7", true);
+			Do("click Inventory", "click ArmorTab", "click ItemAIronHelmet", "click ItemADiaVest");
+			Assert.Equal("Armor: 30 %", Shown("ArmorValue"));
+			Assert.Equal("30", Shown("Armor"));
+			Assert.Equal(30, Game.playerManager.damageHandler.armor);
+			// Another helmet takes the worn one's place.
+			Do("click ItemAGoldHelmet");
+			Assert.Equal("Armor: 33 %", Shown("ArmorValue"));
+			// Tapping a worn piece takes it off.
+			Do("click Worn0");
+			Assert.Equal("Armor: 25 %", Shown("ArmorValue"));
+			Assert.Equal(25, Game.playerManager.damageHandler.armor);
+		}
+
+		#endregion
+	}
+}
