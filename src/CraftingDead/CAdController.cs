@@ -50,6 +50,13 @@ namespace CraftingDead
             lastAdTime = CPlayerPrefsX.GetFloat("lastAdTime", 0);
             // Clamped so a zero or absurd reported dpi cannot divide by zero or give huge sizes.
             dpi = Mathf.Clamp(Screen.dpi, 25, 1000);
+            adMobBannerSize = CalculateAdSize();
+            adMob = new AdMob();
+            adMob.CreateInterstitialAd();
+            adColony = new AdColonyAds();
+            supersonic = new SupersonicAds();
+            supersonic.Register();
+            supersonic.InitAd();
         }
 
         void Start()

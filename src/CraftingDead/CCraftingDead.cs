@@ -93,6 +93,10 @@ namespace CraftingDead
 
 			ga = CGoogleAnalytics.Instance;
 
+			// The plug-ins no one else starts: Unity Ads and Facebook's app activation.
+			new CUnityAds();
+			new CFacebook().Init();
+
 			// Nothing else picks the language or sets up the cross-promotion.
 			CTranslation.Instance.SetLanguage(null);
 			CPromoManager.Instance.SetResponseParser(new CLinqPromoResponseParser());

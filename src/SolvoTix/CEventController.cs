@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using UnityEngine;
 
@@ -30,6 +31,11 @@ namespace SolvoTix
 		/// Seconds left when the countdown was paused (-1: nothing was running).
 		/// </summary>
 		private long pausedRemaining = -1;
+
+		/// <summary>
+		/// The running wait for the event (null: none).
+		/// </summary>
+		private Coroutine waiting;
 
 		#endregion
 
@@ -86,6 +92,32 @@ namespace SolvoTix
 		#endregion
 
 		#region Protected
+
+		/// <summary>
+		/// Starts the countdown (held while pPaused) from the stored due moment, or from now when
+		/// none is stored; when it is due and not paused, pOnEvent runs once in a frame. A wait
+		/// started earlier is replaced.
+		/// </summary>
+		protected void StartEventTimer(bool pPaused, Action pOnEvent)
+		{
+			ChangeState(pPaused);
+			ResetEventTime(false);
+			if(waiting != null)
+			{
+				StopCoroutine(waiting);
+			}
+			waiting = StartCoroutine(WaitForEvent(pOnEvent));
+		}
+
+		private IEnumerator WaitForEvent(Action pOnEvent)
+		{
+			while(paused || RemainingSeconds != 0)
+			{
+				yield return null;
+			}
+			waiting = null;
+			pOnEvent();
+		}
 
 		/// <summary>
 		/// Seconds left until the event (0 when due; -1 when no countdown is stored).

@@ -46,7 +46,16 @@ namespace SolvoTix
 
     public bool StartTimer( bool pPause, Action pUserCallback = null )
     {
-      return false;
+      if( PlayerPrefs.GetInt( menuShownStringX, 0 ) >= MaxMenuShow )
+        return false;
+      StartEventTimer( pPause || IsPaused, () => {
+        if( pUserCallback != null )
+          pUserCallback();
+        PlayerPrefs.SetInt( menuShownStringX, PlayerPrefs.GetInt( menuShownStringX, 0 ) + 1 );
+        ResetEventTime( true );
+        menuManager.ShowMenu( RateMenuName, HideParent );
+      } );
+      return true;
     }
 
     public void StartTimer2( bool pResetAnyway )

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB): nothing connects; each call is
-// logged and the SDK stays uninitialised.
+// logged; Init completes at once (its callback runs), so the app activation follows.
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -13,16 +13,18 @@ namespace Facebook.Unity
 	/// <summary>The SDK facade; it only logs.</summary>
 	public static partial class FB
 	{
-		/// <summary>Always false: headless there is no Facebook SDK to start.</summary>
-		public static bool IsInitialized
-		{
-			get { return false; }
-		}
+		/// <summary>True once Init has run.</summary>
+		public static bool IsInitialized { get; private set; }
 
-		/// <summary>Logs the request; no callback follows, as no SDK is there to finish it.</summary>
+		/// <summary>Logs the request, counts the SDK as started and calls onInitComplete.</summary>
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			Debug.Log("Facebook: Init");
+			IsInitialized = true;
+			if (onInitComplete != null)
+			{
+				onInitComplete();
+			}
 		}
 
 		/// <summary>Logs the app activation event.</summary>

@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.WWW: a real HTTP GET (System.Net.Http) on a background task; yield it to wait until done.
+// The setting WWW_HOSTS (environment, "host=http://localhost:PORT;...") points a host's addresses
+// at a server on this machine, as a hosts file would (e.g. the promo server stand-in).
 using System;
 using System.IO;
 using System.Net.Http;
@@ -20,7 +22,28 @@ namespace UnityEngine
 		/// <summary>Starts the download (http, https or file URLs).</summary>
 		public WWW(string pUrl)
 		{
-			Task.Run(() => Download(pUrl));
+			string url = MapHost(pUrl);
+			Task.Run(() => Download(url));
+		}
+
+		/// <summary>The URL with its scheme, host and port replaced when WWW_HOSTS names its host.</summary>
+		private static string MapHost(string pUrl)
+		{
+			Uri uri;
+			string hosts = Environment.GetEnvironmentVariable("WWW_HOSTS");
+			if (string.IsNullOrEmpty(hosts) || !Uri.TryCreate(pUrl, UriKind.Absolute, out uri))
+			{
+				return pUrl;
+			}
+			foreach (string entry in hosts.Split(';', ','))
+			{
+				string[] pair = entry.Split('=');
+				if (pair.Length == 2 && string.Equals(pair[0].Trim(), uri.Host, StringComparison.OrdinalIgnoreCase))
+				{
+					return pair[1].Trim().TrimEnd('/') + uri.PathAndQuery;
+				}
+			}
+			return pUrl;
 		}
 
 		private async Task Download(string pUrl)
