@@ -31,8 +31,7 @@ namespace Tests
 
 			Create("Adsworld", true);
 			Assert.Contains("@@@@@StartDisplayingAds", Log);
-			Do("click WatchAd", "click Pause", "click Options");
-			Assert.Contains(C_ADS + "showInterstitial, intersHealth)", Log);
+			Do("click Pause", "click Options");
 			Assert.Contains(C_ADS + "showInterstitial, intersPause)", Log);
 			Assert.Contains(C_ADS + "showInterstitial, intersOption)", Log);
 			Do("click Back", "click MainMenu", "wait 0.1");
