@@ -1,5 +1,6 @@
 // Tests of the jobs of issue 6 (building, mining and the player's life), run through the host's
 // scene builders and the device, as the program runs them.
+
 using CraftingDead;
 using UnityEngine;
 using Xunit;
@@ -11,27 +12,36 @@ namespace Tests
 		#region Helpers
 
 		/// <summary>
-		/// Turns the view (lowered a little after each round) until its centre aims at the top of
-		/// the ground 2 to 6 away with two free cells above it and no creature there; returns the
-		/// lower free cell, where a block would be built.
+		/// Turns the view (22.5 degrees down, lowered a little after each round, walking on after
+		/// two) until its centre aims at the top of the ground 2 to 6 away with two free cells above
+		/// it (and free cells around, for a bed) and no creature there; returns the lower free cell,
+		/// where a block would be built.
 		/// </summary>
 		private CPosition3 AimAtGround()
 		{
-			Do("look 0 -150");
-			for (int turn = 0; turn < 60; turn++)
+			Do("look 0 -1000", "look 0 450");
+			for (int turn = 0; turn < 80; turn++)
 			{
 				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
 				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f && hit.distance > 2f)
 				{
 					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
-					if (Game.world.GetBlock(cell) == null && Game.world.GetBlock(cell + CPosition3.up) == null
-						&& Physics.OverlapBox(cell.ToVector3(), new Vector3(1f, 1.5f, 1f), Quaternion.identity, LayerMasks.Living).Length == 0)
+					bool free = Physics.OverlapBox(cell.ToVector3(), new Vector3(1f, 1.5f, 1f), Quaternion.identity, LayerMasks.Living).Length == 0;
+					foreach (CPosition3 near in new[] { cell, cell + CPosition3.up, cell + CPosition3.left, cell + CPosition3.right, cell + CPosition3.forward, cell + CPosition3.back })
+					{
+						free &= Game.world.GetBlock(near) == null;
+					}
+					if (free)
 					{
 						return cell;
 					}
 				}
 				Do(turn % 20 == 19 ? "look 100 -40" : "look 100 0");
+				if (turn % 40 == 39)
+				{
+					Do("look 0 80", "move 0 1 1", "wait 0.5");
+				}
 			}
 			Assert.Fail("no ground to aim at\n" + Log);
 			return default(CPosition3);
@@ -110,6 +120,43 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job3_DoorsChestsCraftingTableAndFurnace()
+		{
+			Boot();
+			Create("Doors1", true);
+			Do("click Slot5");
+			CPosition3 door = AimAtGround();
+			Do("tap", "wait 0.5", "tap");
+			Assert.True(Game.world.IsDoorOpen(door));
+
+			// A chest keeps what is put in it.
+			Do("click Inventory", "click ItemChest", "click Inventory");
+			CPosition3 chest = AimAtGround();
+			Do("tap", "wait 0.5", "tap");
+			Assert.Equal("ChestMenu", Menu());
+			Do("click InventoryGrid/Viewport/Table/ItemStones", "click Back", "tap");
+			Assert.Matches("ChestMenu/ChestGrid/Viewport/Table/\\w*Stones ", Show());
+			Do("click Back");
+
+			// Crafting table and furnace open the crafting tab with that source near.
+			Do("click Inventory", "click ItemCraftingTable", "click Inventory");
+			AimAtGround();
+			Do("tap", "wait 0.5", "tap");
+			Assert.Equal("CrossMenu", Menu());
+			Assert.Contains("CraftPage/Items/CraftPlankWood", Show());
+			Assert.True(Game.crossMenu.GetCraftManager().IsNearCraftingTable);
+			Do("click Back", "click Inventory", "click BlocksTab", "click ItemFurnace", "click Inventory");
+			AimAtGround();
+			Do("tap", "wait 0.5", "tap");
+			Assert.True(Game.crossMenu.GetCraftManager().IsNearFurnace);
+			Do("click Back");
+
+			Reload("Doors1");
+			Assert.True(Game.world.IsDoorOpen(door));
+			Assert.Single(Game.world.GetChest(chest).items);
+		}
+
+		[Fact]
 		public void Job4_EatFood()
 		{
 			Boot();
@@ -141,6 +188,117 @@ namespace Tests
 			CPosition3 cell = AimAtGround();
 			Do("tap");
 			Assert.Equal(ERotation.R90, Game.world.GetBlock(cell).directions.blockRotationX);
+		}
+
+		[Fact]
+		public void Job6_SpikesHurtAndTheWorldCatchesTheFall()
+		{
+			Boot();
+			Create("Spiked1");
+			Do("click OK");
+			Player.AddItem(EBlockType.WoodSpikes, 1, false);
+			Do("click Inventory", "click ItemWoodSpikes", "click Inventory");
+			AimAtGround();
+			Do("tap", "look 0 300");
+			Transform camera = Camera.main.transform;
+			Vector3 rest = camera.localPosition;
+			for (int i = 0; i < 20 && Player.damageHandler.health == 100; i++)
+			{
+				Do("move 0 1 0.1");
+			}
+			Assert.Equal(95, Player.damageHandler.health);
+			Assert.Contains("InGameMenu/Health [text] 95", Show());
+			Assert.NotEqual(rest, camera.localPosition);
+
+			// Fallen out below the world: put back on top of the column.
+			Vector3 position = Player.transform.position;
+			Player.transform.position = new Vector3(position.x, -5, position.z);
+			Do("wait 0.5");
+			Assert.InRange(Player.bottomPosition.y - Game.world.GetHighestBlockHeight((int)position.x, (int)position.z), 0.4f, 0.6f);
+		}
+
+		[Fact]
+		public void Job7_DieAndRespawnAtTheBed()
+		{
+			Boot();
+			Create("Sleeper1");
+			Do("click OK");
+			Player.AddItem(EBlockType.Bed, 1, false);
+			Do("click Inventory", "click ItemBed", "click Inventory");
+			CPosition3 bed = AimAtGround();
+			Do("tap");
+			Assert.Equal(EBlockType.Bed, TypeAt(bed));
+
+			// Death while a crafting table is being made (2 s): the queue is dropped, the menu closes.
+			Do("click Inventory", "click CraftTab", "click CraftCraftingTable");
+			Assert.Equal(96, Player.GetAmountItem(EBlockType.PlankWood));
+			Player.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
+			Do("wait 0.1");
+			DrainWorker();
+			Assert.Equal("DeathMenu", Menu());
+			Do("click Respawn");
+			WaitForWorld();
+			Do("wait 3");
+			Assert.Equal("InGameMenu", Menu());
+			Assert.Equal(0, Player.GetAmountItem(EBlockType.CraftingTable));
+			Assert.Equal(100, Player.damageHandler.health);
+			Assert.Equal(new Vector2(bed.x, bed.z), new Vector2(Player.transform.position.x, Player.transform.position.z));
+
+			// A save made while dead respawns on load, at the bed.
+			Player.transform.position += Vector3.right * 3;
+			Player.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
+			Do("wait 0.1", "click MainMenu", "wait 0.1");
+			DrainWorker();
+			Do("click ButtonLoadWorld_Sleeper1");
+			WaitForWorld();
+			Assert.Equal(100, Player.damageHandler.health);
+			Assert.Equal(new Vector2(bed.x, bed.z), new Vector2(Player.transform.position.x, Player.transform.position.z));
+		}
+
+		[Fact]
+		public void Job8_AdForHealth()
+		{
+			Boot();
+			Create("Healed1");
+			Do("click OK");
+			Assert.DoesNotContain("WatchAd", Show());
+			Player.GetDamage(new DamageInfo(60, EWeaponType.Unspecified));
+			Do("wait 0.1");
+			int mark = Log.Length;
+			Do("click WatchAd");
+			Assert.Equal(90, Player.damageHandler.health);
+			Assert.Contains("showInterstitial, intersHealth", Log.Substring(mark));
+			// Still hurt: the button waits its cool-down; at full health it hides.
+			Assert.Contains("HealthAd/WatchAd [button, off]", Show());
+			Do("wait 20");
+			Do("click WatchAd");
+			Assert.Equal(100, Player.damageHandler.health);
+			Assert.DoesNotContain("WatchAd", Show());
+		}
+
+		[Fact]
+		public void Job9_PickedItemsAndTooltips()
+		{
+			Boot();
+			Create("Notes1");
+			Do("click OK", "click Slot0");
+			AimAtGround();
+			Do("tap", "hold 0.8");
+			Assert.Contains("Text [text] +1", Show());
+
+			// Out of arrows shows at once; the bed's notice waits its turn, each with its sound.
+			Player.AddItem(EBlockType.StoneBow, 1, false);
+			Player.AddItem(EBlockType.Bed, 1, false);
+			Do("click Inventory", "click ItemStoneBow", "click Inventory", "tap", "wait 0.1");
+			Assert.Contains("Tooltip/Text [text] Out of ", Show());
+			Do("click Inventory", "click ItemBed", "click Inventory");
+			AimAtGround();
+			int mark = Log.Length;
+			Do("tap", "wait 0.1");
+			Assert.Contains("Tooltip/Text [text] Out of ", Show());
+			Do("wait 3");
+			Assert.Contains("Tooltip/Text [text] Respawn point was set.", Show());
+			Assert.Contains("Audio: play EOthersSound.Tooltip", Log.Substring(mark));
 		}
 
 		#endregion

@@ -118,7 +118,6 @@ namespace CraftingDead.Host
 			canvasScaler.referenceResolution = new Vector2(1280, 720);
 			var menuManager = Add<CInGameManager>(canvasObject);
 			var rateController = Add<CRateController>(Child(canvasObject, "RateController"));
-			var tooltip = Add<CTooltipController>(canvasObject);
 
 			GameObject hud = CMainMenuScene.Menu(canvasObject, "InGameMenu");
 			hud.GetComponent<CAddMenuComponent>().PauseGame = false;
@@ -171,7 +170,9 @@ namespace CraftingDead.Host
 			GameObject nightFadeObject = UIChild(hud, "NightFade", 1280, 720);
 			var nightFade = Add<CFadeImageComponent>(nightFadeObject);
 			Set(nightFade, "image", Add<Image>(nightFadeObject));
+			// The tooltip sizes its own rectangle to its text.
 			GameObject tooltipObject = UIChild(hud, "Tooltip", 400, 60);
+			var tooltip = Add<CTooltipController>(tooltipObject);
 			Set(tooltip, "tooltipBg", Add<Image>(tooltipObject));
 			Set(tooltip, "tooltipText", Label(tooltipObject, "Text", ""));
 			GameObject blockParticles = Child(worldObject, "BlockParticles");

@@ -31,8 +31,8 @@ namespace CraftingDead
 		BushGenerator,
 		/// <summary>The local player acting through the client (door state, respawn tooltip).</summary>
 		PlayerClient,
-		/// <summary>A block built or destroyed by the player or an NPC.</summary>
-		PlayerOrNPC,
+		/// <summary>A block built or destroyed by the player or an NPC (the hand builds with it, so it is PlayerClient).</summary>
+		PlayerOrNPC = PlayerClient,
 		/// <summary>A block placed by the user's own hand (a torch takes its tilt from the aim).</summary>
 		User,
 		/// <summary>Start-up request that loads the saved world around the player: read at once.</summary>
