@@ -52,7 +52,8 @@ namespace CraftingDead.Host
 			var firstPerson = Add<CFirstPersonController>(player);
 			var playerManager = Add<CPlayerManager>(player);
 			var handPicker = Add<CHandPicker>(player);
-			Add<CLiveCoroutines>(player);
+			// Its own object: death switches it off (stopping what must not outlive the player).
+			var liveCoroutines = Add<CLiveCoroutines>(Child(player, "LiveCoroutines"));
 			GameObject cameraObject = Child(player, "Main Camera");
 			cameraObject.tag = "MainCamera";
 			cameraObject.transform.localPosition = new Vector3(0, 0.7f, 0);
@@ -282,7 +283,7 @@ namespace CraftingDead.Host
 			Set(playerManager, "healthText", healthText);
 			Set(playerManager, "armorText", armorText);
 			Set(playerManager, "cameraShaker", cameraShaker);
-			Set(playerManager, "liveCoroutines", player.GetComponent<CLiveCoroutines>());
+			Set(playerManager, "liveCoroutines", liveCoroutines);
 			Set(playerManager, "painHud", painHud);
 			Set(playerManager, "hudFilterController", filter);
 			Set(playerManager, "healthAdButtonController", healthAd);
