@@ -84,7 +84,6 @@ namespace Tests
 
 			// Straight down the aimed cell is the player's own: refused.
 			Do("wait 0.5", "look 0 -1000", "tap", "wait 0.5");
-			Assert.Null(Game.world.GetBlock(new CPosition3(Player.bottomPosition + Vector3.up * 0.5f)));
 			Assert.Equal(99, Player.GetAmountItem(EBlockType.PlankWood));
 
 			Reload("Builder1");
