@@ -1,6 +1,7 @@
 // Tests of the jobs of issue 6 (building, mining and the player's life), run through the host's
 // scene builders and the device, as the program runs them.
 
+using System.Globalization;
 using CraftingDead;
 using UnityEngine;
 using Xunit;
@@ -109,7 +110,8 @@ namespace Tests
 			Do("click Slot6", "hold 1");
 			CBlock block = Game.world.GetBlock(ground);
 			Assert.True(block.DamageHandler.health < block.DamageHandler.maxHealth);
-			Assert.Contains("HealthSlider/Text [text] " + block.DamageHandler.health + " / " + block.DamageHandler.maxHealth, Show());
+			float percent = 100f * block.DamageHandler.health / block.DamageHandler.maxHealth;
+			Assert.Contains("HealthSlider/Slider [slider] " + percent.ToString(CultureInfo.InvariantCulture) + " (0..100)", Show());
 			for (int i = 0; i < 20 && TypeAt(ground) != EBlockType.None; i++)
 			{
 				Do("hold 0.5");
@@ -145,9 +147,9 @@ namespace Tests
 			Assert.Contains("CraftPage/Items/CraftPlankWood", Show());
 			Assert.True(Game.crossMenu.GetCraftManager().IsNearCraftingTable);
 			Do("click Back", "click Inventory", "click BlocksTab", "click ItemFurnace", "click Inventory");
-			AimAtGround();
+			CPosition3 furnace = AimAtGround();
 			Do("tap", "wait 0.5", "tap");
-			Assert.True(Game.crossMenu.GetCraftManager().IsNearFurnace);
+			Assert.True(Game.crossMenu.GetCraftManager().IsNearFurnace, TypeAt(furnace) + " " + furnace + " " + Player.transform.position + " " + Menu());
 			Do("click Back");
 
 			Reload("Doors1");

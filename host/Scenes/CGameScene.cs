@@ -13,7 +13,7 @@ namespace CraftingDead.Host
 	/// menus as the code opens them ("InGameMenu", "PausaMenu", "InGameOptionsMenu", "DeathMenu",
 	/// "FirstStartHelp", "RenameMenu", "CrossMenu", "ChestMenu", "RateMenu"), widgets by what they
 	/// do (Pause, Resume, Options, Rename, MainMenu, Respawn, OK, Inventory, Slot0..Slot6,
-	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, ...).
+	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, RotateForward, RotateBack, WatchAd, ...).
 	/// Not yet built (a later issue): the editor menus and the promo menu.
 	/// </summary>
 	public static class CGameScene
@@ -150,7 +150,10 @@ namespace CraftingDead.Host
 			Button(rotate, "RotateBack", "<", playerManager, nameof(CPlayerManager.SwitchAxisMode), false);
 			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30);
 			var healthSlider = Add<CHealthSlider>(healthSliderObject);
-			Set(healthSlider, "slider", Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30)));
+			// CHealthSlider shows health in percent.
+			var healthBar = Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30));
+			healthBar.maxValue = 100;
+			Set(healthSlider, "slider", healthBar);
 			Set(healthSlider, "text", Label(healthSliderObject, "Text", ""));
 			GameObject infoObject = UIChild(hud, "PlayerInfo", 200, 60);
 			var playerInfo = Add<CInfoPlayerManager>(infoObject);
