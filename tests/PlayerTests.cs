@@ -1,6 +1,5 @@
 // Tests of the jobs of issue 6 (building, mining and the player's life), run through the host's
 // scene builders and the device, as the program runs them.
-
 using System.Globalization;
 using CraftingDead;
 using UnityEngine;
@@ -118,6 +117,13 @@ namespace Tests
 			}
 			Assert.Equal(EBlockType.None, TypeAt(ground));
 			Assert.Equal(1, Player.GetAmountItem(groundType));
+
+			// A tool strikes through its swing (the clip's Attack event).
+			Do("wait 0.5", "click Inventory", "click ItemStonePickAxe", "click Inventory");
+			block = Game.handPicker.aimedBlock;
+			int health = block.DamageHandler.health;
+			Do("hold 1");
+			Assert.True(block.DamageHandler.health < health);
 		}
 
 		[Fact]
