@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener: nothing is heard; play/stop calls are logged.
+// A sound counts as playing for one second of game time (looped: until stopped), so pausing finds it.
 namespace UnityEngine
 {
 	/// <summary>
 	/// A sound emitter. Settings are stored; Play/Stop/Pause/UnPause log "Audio: play &lt;clip&gt;" etc.
-	/// isPlaying is always false (a headless sound ends at once), so callers reuse their sources.
+	/// isPlaying is true for C_CLIP_SECONDS of game time after Play (looped: until Stop); Pause keeps
+	/// the time left for UnPause.
 	/// </summary>
 	public partial class AudioSource : Behaviour
 	{
@@ -18,10 +20,16 @@ namespace UnityEngine
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 
-		/// <summary>Always false: headless sounds end as soon as they start.</summary>
+		/// <summary>Game seconds a headless clip lasts (the blank clips have no length).</summary>
+		public const float C_CLIP_SECONDS = 1f;
+
+		private float mEndTime = float.NegativeInfinity;
+		private float mPausedLeft = -1f;
+
+		/// <summary>A clip was played and has not ended, been stopped or paused.</summary>
 		public bool isPlaying
 		{
-			get { return false; }
+			get { return clip != null && Time.time < mEndTime; }
 		}
 
 		private static string ClipName(AudioClip pClip)
@@ -32,21 +40,35 @@ namespace UnityEngine
 		public void Play()
 		{
 			Debug.Write("", "Audio: play " + ClipName(clip));
+			mEndTime = loop ? float.PositiveInfinity : Time.time + C_CLIP_SECONDS;
+			mPausedLeft = -1f;
 		}
 
 		public void Stop()
 		{
 			Debug.Write("", "Audio: stop " + ClipName(clip));
+			mEndTime = float.NegativeInfinity;
+			mPausedLeft = -1f;
 		}
 
 		public void Pause()
 		{
 			Debug.Write("", "Audio: pause " + ClipName(clip));
+			if (isPlaying)
+			{
+				mPausedLeft = mEndTime - Time.time;
+				mEndTime = float.NegativeInfinity;
+			}
 		}
 
 		public void UnPause()
 		{
 			Debug.Write("", "Audio: unpause " + ClipName(clip));
+			if (mPausedLeft >= 0f)
+			{
+				mEndTime = Time.time + mPausedLeft;
+				mPausedLeft = -1f;
+			}
 		}
 
 		/// <summary>Plays the clip when the source becomes live with playOnAwake set, as Unity does.</summary>
