@@ -195,6 +195,24 @@ namespace Tests
 			Assert.Equal(0, new FileInfo(SavePath("Kiwi777", "NPC")).Length);
 		}
 
+		[Fact]
+		public void Autosave_EditorModesNeverSave()
+		{
+			string asset = JsonUtility.ToJson(CConfigDebug.Instance);
+			CConfigDebug.Instance.gameMode = CCraftingDead.EGameMode.EditorPoi;
+			try
+			{
+				StartWorld("Kiwi777");
+				Do("wait 65");
+				DrainWorker();
+				Assert.Equal(0, new FileInfo(SavePath("Kiwi777", "world")).Length);
+			}
+			finally
+			{
+				JsonUtility.FromJsonOverwrite(asset, CConfigDebug.Instance);
+			}
+		}
+
 		#endregion
 	}
 }

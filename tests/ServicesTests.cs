@@ -68,6 +68,41 @@ namespace Tests
 		#region Jobs
 
 		[Fact]
+		public void Job1_EditorSavesABlueprintAndLoadsItBack()
+		{
+			string file = Path.Combine(CStorage.savePOIFolderName, "House1.bytes");
+			var brick = new CPosition3(0, 1, 3);
+			try
+			{
+				WithDebug(pDebug => pDebug.gameMode = CCraftingDead.EGameMode.EditorPoi, () =>
+				{
+					Boot();
+					Create("Editor1");
+					// The flat plane, the editor's kit (a pick, then bricks) and a brick built on it.
+					Assert.Equal(CCraftingDead.EGameMode.EditorPoi, Game.gameMode);
+					Assert.NotNull(Game.world.GetBlock(new CPosition3(14, 0, -15)));
+					Assert.Null(Game.world.GetBlock(new CPosition3(0, 1, 0)));
+					Do("click Slot1", "look 0 -200", "tap", "wait 0.5");
+					Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+
+					Do("click Pause", "click SaveEditor", "type Name House1", "click CreateNew", "click Yes");
+					Assert.Equal("InGameMenu", Menu());
+					Assert.True(File.Exists(file));
+					Do("click Slot0", "hold 3");
+					Assert.Null(Game.world.GetBlock(brick));
+
+					Do("click Pause", "click LoadEditor", "click ButtonLoadWorldPoi_House1", "wait 0.5");
+					Assert.Equal("InGameMenu", Menu());
+					Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+				});
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		[Fact]
 		public void Job2_MenusAndGameEventsReachAnalytics()
 		{
 			WithDebug(QuickDay, () =>

@@ -14,7 +14,7 @@ namespace CraftingDead.Host
 	/// "FirstStartHelp", "RenameMenu", "CrossMenu", "ChestMenu", "RateMenu"), widgets by what they
 	/// do (Pause, Resume, Options, Rename, MainMenu, Respawn, OK, Inventory, Slot0..Slot6,
 	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, ...).
-	/// Not yet built (a later issue): the editor menus and the promo menu.
+	/// The editor menus: <see cref="CEditorMenus"/>. Not yet built: the promo menu.
 	/// </summary>
 	public static class CGameScene
 	{
@@ -95,6 +95,10 @@ namespace CraftingDead.Host
 			GameObject ground = Child(worldObject, "GroundCollider");
 			Add<BoxCollider>(ground);
 			GameObject editorHelpers = Child(worldObject, "EditorHelpers", false);
+			// The centre mark and the X and Z guide bars (CLevelGenerator.SetEditorHelpers scales children 1 and 2).
+			Child(editorHelpers, "Center");
+			Child(editorHelpers, "AxisX");
+			Child(editorHelpers, "AxisZ");
 			BoxCollider north = Add<BoxCollider>(Child(worldObject, "NorthCollider"));
 			BoxCollider south = Add<BoxCollider>(Child(worldObject, "SouthCollider"));
 			BoxCollider east = Add<BoxCollider>(Child(worldObject, "EastCollider"));
@@ -332,6 +336,7 @@ namespace CraftingDead.Host
 				loadDeath.GetComponent<CAddMenuComponent>(),
 				rate.GetComponent<CAddMenuComponent>()
 			});
+			CEditorMenus.Build(canvasObject, menuManager);
 			Set(menuManager, "uiRectTransforms", new RectTransform[0]);
 			Set(menuManager, "rateController", rateController);
 			Set(rateController, "menuManager", menuManager);

@@ -138,7 +138,9 @@ namespace CraftingDead
 				}
 			}
 
-			// The point of interest is placed at the origin after the area has been cleared.
+			// The point of interest is read from its file (it may be new since the cache was
+			// filled) and placed at the origin after the area has been cleared.
+			UpdatePoi(pName);
 			GeneratePoi(infoController.world, CPosition3.zero, pName);
 		}
 
