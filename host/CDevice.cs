@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using SolvoTix;
 using SolvoTix.Mobile;
@@ -27,6 +28,8 @@ namespace CraftingDead.Host
 	/// look DX DY          drag the view by DX, DY pixels
 	/// wait SECONDS        run frames for that much game time
 	/// show                print the open menu and the texts of active UI elements
+	/// run CLASS [P=V ...] run the console Main of the game's class CLASS beside the game (its
+	///                     static properties P set to V first)
 	/// quit                end
 	/// </code>
 	/// NAME is an object's name, or the end of its path ("ButtonLoadWorld_A/Delete"). When several
@@ -75,6 +78,7 @@ namespace CraftingDead.Host
 					case "look": Look(Number(words, 1), Number(words, 2)); return true;
 					case "wait": EngineHost.RunFor(Number(words, 1)); return true;
 					case "show": Show(); break;
+					case "run": Run(words); break;
 					default: throw new ArgumentException("unknown command '" + words[0] + "'");
 				}
 			}
@@ -87,6 +91,24 @@ namespace CraftingDead.Host
 		}
 
 		#region Commands
+
+		/// <summary>
+		/// Runs the console entry Main(string[]) of the game's class pWords[1] between two frames, as
+		/// a console program started beside the running game would (its Console.ReadLine reads the
+		/// next input line); the words NAME=VALUE after it set its static properties first.
+		/// </summary>
+		private static void Run(string[] pWords)
+		{
+			Type type = typeof(CInGameController).Assembly.GetType(Arg(pWords, 1), true);
+			const BindingFlags C_STATIC = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+			for (int i = 2; i < pWords.Length; i++)
+			{
+				string[] pair = pWords[i].Split('=');
+				PropertyInfo property = type.GetProperty(pair[0], C_STATIC);
+				property.SetValue(null, Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture));
+			}
+			type.GetMethod("Main", C_STATIC).Invoke(null, new object[] { new string[0] });
+		}
 
 		/// <summary>
 		/// Runs a UI event inside the next frame, from the event system's Update, as Unity does

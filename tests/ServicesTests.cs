@@ -281,6 +281,35 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void Job9_PathTestFindsAPathOnTheWorldsGridAroundABlock()
+		{
+			WithDebug(pDebug => pDebug.gameMode = CCraftingDead.EGameMode.EditorPoi, () =>
+			{
+				Boot();
+				Create("Paths1");
+				// A brick at grid cell (0, 3) of the floor's row at height 1.
+				Do("click Slot1", "look 0 -200", "tap", "wait 0.5");
+				Assert.NotNull(Game.world.GetBlock(new CPosition3(0, 1, 3)));
+				TextReader input = Console.In;
+				Console.SetIn(new StringReader("\n"));
+				try
+				{
+					Do("run Games.Pathfinding.AStar2DTest.MainClass Z=1 Height=2");
+				}
+				finally
+				{
+					Console.SetIn(input);
+				}
+			});
+			string[] grid = Log.Substring(Log.IndexOf("Starting...", StringComparison.Ordinal)).Split('\n');
+			Assert.StartsWith("S ", grid[1]);
+			Assert.StartsWith("X ", grid[4]);
+			Assert.EndsWith("S ", grid[10].TrimEnd('\r'));
+			// The shortest way from corner to corner: 18 steps.
+			Assert.Equal(19, string.Join("", grid, 1, 10).Split('S').Length - 1);
+		}
+
 		#endregion
 	}
 }

@@ -27,17 +27,18 @@ namespace Games.Pathfinding.AStar2DTest
 		}
 
 		/// <summary>
-		/// Returns 1 when a character fits at (x, y): one of the two blocks below Z must be solid
-		/// and the Height cells from Z upward must be empty; otherwise -1.
+		/// Returns 1 when a character fits at grid cell (x, y), the world column (x, y) at height Z:
+		/// one of the two blocks below Z must be solid and the Height cells from Z upward must be
+		/// empty; otherwise -1.
 		/// </summary>
 		public static int GetMap(int x, int y)
 		{
-			if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, Z - 1), true) == null && SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, Z - 2), true) == null) {
+			if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, Z - 1, y), true) == null && SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, Z - 2, y), true) == null) {
 				return -1;
 			}
 
 			for (int i = Z; i < Z + Height; i++) {
-				if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, y, i), true) != null) {
+				if (SolvoTix.CSingleton<CraftingDead.CInGameController>.Instance.world.GetBlock(new CraftingDead.CPosition3(x, i, y), true) != null) {
 					return -1;
 				}
 			}
