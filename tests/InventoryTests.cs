@@ -46,26 +46,58 @@ namespace Tests
 			return "";
 		}
 
-		/// <summary>
-		/// Turns the view (as a user looks around) until the middle of the screen shows the top of
-		/// the ground 2 to 6 away with no creature on it, then taps there: the item in hand is built.
-		/// </summary>
-		private void PlaceAhead()
+		/// <summary>The block a hit on the screen's middle touches (null: none).</summary>
+		private static CBlock Touched(RaycastHit pHit)
 		{
-			Do("look 0 -60");
+			return Game.world.GetBlock((CPosition3)(pHit.point - pHit.normal * 0.05f));
+		}
+
+		private static bool IsChest(RaycastHit pHit)
+		{
+			return Touched(pHit) is CBlock chest && chest.type == EBlockType.Chest;
+		}
+
+		/// <summary>
+		/// Turns the view (as a user looks around, by pStep and lower after each round) until the
+		/// middle of the screen shows what pWanted accepts within reach, then taps there.
+		/// </summary>
+		private void TapOn(Func<RaycastHit, bool> pWanted, string pStep = "look 160 0")
+		{
 			for (int turn = 0; turn < 48; turn++)
 			{
 				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f && hit.distance > 2f
-					&& Physics.OverlapBox(hit.point + Vector3.up, new Vector3(1f, 1f, 1f), Quaternion.identity, LayerMasks.Living).Length == 0)
+				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && pWanted(hit))
 				{
 					Do("tap", "wait 0.1");
 					return;
 				}
-				Do(turn % 12 == 11 ? "look 160 -40" : "look 160 0");
+				Do(turn % 12 == 11 ? "look 160 -40" : pStep);
 			}
-			Assert.Fail("no free ground in view");
+			Assert.Fail("nothing to tap in view from " + Game.playerTransform.position);
+		}
+
+		/// <summary>
+		/// Builds the item in hand on the top of the ground 2 to 6 away (not on a station, which a
+		/// tap would open) with no creature on it.
+		/// </summary>
+		private void PlaceAhead()
+		{
+			Do("look 0 -60");
+			TapOn(hit => hit.normal.y > 0.9f && hit.distance > 2f && Touched(hit) is CBlock ground && ground.type < EBlockType.Chest
+				&& Physics.OverlapBox(hit.point + Vector3.up, Vector3.one, Quaternion.identity, LayerMasks.Living).Length == 0);
+		}
+
+		/// <summary>
+		/// Crafts pCount of the recipe on the crafting tab, waits pSeconds for it, then puts the
+		/// product on hotbar slot 1, closes the menu and builds it ahead.
+		/// </summary>
+		private void CraftAndPlace(string pRecipe, EBlockType pType, float pSeconds)
+		{
+			Do("click Inventory", "click CraftTab", "click Craft" + pRecipe, "wait " + pSeconds, "click BlocksTab", "click Slot1", "click Item" + pType, "click Back");
+			Assert.Equal(1, Amount(pType));
+			PlaceAhead();
+			Assert.Equal(0, Amount(pType));
 		}
 
 		#endregion
@@ -149,7 +181,7 @@ namespace Tests
 			// The table needs no source: 4 planks go at once, the table comes after 2 s.
 			Do("click CraftCraftingTable");
 			Assert.Equal(96, Amount(EBlockType.PlankWood));
-			Assert.Equal("02:00", Shown("Waiting0/Time"));
+			Assert.Equal("1x", Shown("Waiting0/Multiplier"));
 			Assert.Equal(0, Amount(EBlockType.CraftingTable));
 			Do("wait 2.1");
 			Assert.Equal(1, Amount(EBlockType.CraftingTable));
@@ -161,7 +193,7 @@ namespace Tests
 			Assert.Equal(0, Amount(EBlockType.CraftingTable));
 			Do("click Inventory", "click CraftTab", "click CraftChest");
 			Assert.Equal(88, Amount(EBlockType.PlankWood));
-			Assert.Equal("03:00", Shown("Waiting0/Time"));
+			Assert.Equal("1x", Shown("Waiting0/Multiplier"));
 
 			// Death drops the queue: the chest never comes.
 			Game.playerManager.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
@@ -171,6 +203,73 @@ namespace Tests
 			Assert.Equal("00:00", Shown("Waiting0/Time"));
 			Do("wait 3.5");
 			Assert.Equal(0, Amount(EBlockType.Chest));
+		}
+
+		[Fact]
+		public void Job5_TheFurnaceBurnsFuelAndMeltsAResourceOverItsTime()
+		{
+			Survival("Melted5");
+			// What mining would give: stones for the furnace and coal to melt.
+			Game.playerManager.AddItem(EBlockType.Stones, 8);
+			Game.playerManager.AddItem(EBlockType.Coal, 2);
+			Do("click Inventory", "click FusionTab", "click TabEnergy", "click ItemPlankWood");
+			// No furnace near: the fuel is kept.
+			Assert.Equal(100, Amount(EBlockType.PlankWood));
+			Assert.Equal("0", Shown("FusionPage/Energy"));
+			Do("click Back");
+
+			CraftAndPlace("CraftingTable", EBlockType.CraftingTable, 2.1f);
+			CraftAndPlace("Furnace", EBlockType.Furnace, 4.1f);
+			// Near the furnace but without energy: the coal stays.
+			Do("click Inventory", "click FusionTab", "click TabResource", "click ItemCoalIngot");
+			Assert.Equal(2, Amount(EBlockType.Coal));
+			Assert.Equal("1", Shown("FusionPage/Resource0/Amount"));
+
+			// A plank gives 1 energy; a coal ingot takes 15 s at 1 a minute.
+			Do("click TabEnergy", "click ItemPlankWood");
+			Assert.Equal(95, Amount(EBlockType.PlankWood));
+			Assert.Equal("1", Shown("FusionPage/Energy"));
+			Do("click TabResource", "click ItemCoalIngot");
+			Assert.Equal(1, Amount(EBlockType.Coal));
+			Assert.Equal("0.75", Shown("FusionPage/Energy"));
+			Assert.Equal("1x", Shown("FusionPage/Waiting0/Multiplier"));
+			Do("wait 14.5");
+			Assert.Equal(0, Amount(EBlockType.CoalIngot));
+			Do("wait 0.6");
+			Assert.Equal(1, Amount(EBlockType.CoalIngot));
+		}
+
+		[Fact]
+		public void Job6_AChestKeepsWhatIsMovedIntoItAcrossSaveAndLoad()
+		{
+			Survival("Stored6");
+			CraftAndPlace("CraftingTable", EBlockType.CraftingTable, 2.1f);
+			CraftAndPlace("Chest", EBlockType.Chest, 3.1f);
+			// The view is on the chest: a tap opens it.
+			TapOn(IsChest);
+			Assert.Equal("ChestMenu", Menu());
+			Assert.Equal("8", Shown("InventoryGrid/Viewport/Table/ItemCactus"));
+			Do("click ItemCactus", "click ItemTorch");
+			Assert.Equal("8", Shown("ChestGrid/Viewport/Table/ChestItemCactus"));
+			Assert.Equal("", Shown("ItemCactus"));
+			Assert.Equal(0, Amount(EBlockType.Cactus));
+			Do("click ChestItemTorch");
+			Assert.Equal(20, Amount(EBlockType.Torch));
+			Do("click Back");
+			Assert.Equal("InGameMenu", Menu());
+
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			DrainWorker();
+			Assert.Contains("\"type\":" + (int)EBlockType.Cactus + ",\"amount\":8", System.IO.File.ReadAllText(SavePath("Stored6", "world")));
+			Do("click ButtonLoadWorld_Stored6");
+			WaitForWorld();
+			// The load keeps the player's place and heading but not the camera's tilt: looking down finds the chest.
+			TapOn(IsChest, "look 0 -15");
+			Assert.Equal("ChestMenu", Menu());
+			Assert.Equal("8", Shown("ChestItemCactus"));
+			Assert.Equal("", Shown("ChestItemTorch"));
+			Do("click ChestItemCactus");
+			Assert.Equal(8, Amount(EBlockType.Cactus));
 		}
 
 		[Fact]
