@@ -302,6 +302,8 @@ namespace CraftingDead.Host
 			}
 			Set(npcManager, "poolManager", NewPool(pools.transform, npcPrefabs));
 			Set(npcManager, "spawningBlocks", new[] { EBlockType.Grass, EBlockType.Sand, EBlockType.SnowGround, EBlockType.Ground });
+			// A new animal or enemy is tried every 10 s (our number; left at 0 one was tried every frame).
+			Set(npcManager, "spawningTimer", 10f);
 			Set(bloodParticles, "poolManager", NewPool(pools.transform, CPrefabs.BloodPool));
 			Set(levelGenerator, "editorHelpers", editorHelpers);
 			Set(levelGenerator, "groundCollider", ground);

@@ -109,11 +109,13 @@ namespace CraftingDead.Host
 			T npc = Add<T>(prefab);
 			Set(npc, "maxHealth", pHealth);
 			Set(npc, "armor", pArmor);
-			Set(npc, "walkMovement", pWalk);
-			Set(npc, "runMovement", pRun);
+			// The script moves the body this far each physics step (one a frame here): pWalk and
+			// pRun are blocks a second. A jump lifts the body by jumpSpeed at once: a block and a bit.
+			Set(npc, "walkMovement", pWalk * EngineHost.FrameTime);
+			Set(npc, "runMovement", pRun * EngineHost.FrameTime);
 			Set(npc, "baseSpeedAnim", 1f);
 			Set(npc, "runningSpeedAnim", 1f);
-			Set(npc, "jumpSpeed", 5f);
+			Set(npc, "jumpSpeed", 1.1f);
 			Set(npc, "npcType", pType);
 			Set(npc, "movingType", pMoving);
 			Set(npc, "soundTimer", new RangedFloat { minValue = 5f, maxValue = 15f });

@@ -137,7 +137,7 @@ namespace CraftingDead
 
         private bool PositionTooCloseToPlayer(CPosition3 pos)
         {
-            return CVector3.Distance3D(CSingleton<CInGameController>.Instance.playerTransform.position, pos.ToVector3()) > 8;
+            return CVector3.Distance3D(CSingleton<CInGameController>.Instance.playerTransform.position, pos.ToVector3()) < 8;
         }
 
         //Hrac na chvilu "prestane existovat" pre vsetkych nepriatelov (napriklad, ked hralec spi, je volne pobehovat v okoli)

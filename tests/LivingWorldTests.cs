@@ -1,0 +1,253 @@
+// Tests of the living-world jobs of issue 8 (chunk streaming, buildings, day and night, ambient
+// NPCs, night waves, enemy behaviour, animals, melee on NPCs, torches), run through the host's
+// scene builders and the device, as the program runs them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using CraftingDead;
+using CraftingDead.NPC;
+using SolvoTix;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Tests
+{
+	public class LivingWorldTests : CHostTest
+	{
+		private readonly ITestOutputHelper mOut;
+
+		public LivingWorldTests(ITestOutputHelper pOut)
+		{
+			mOut = pOut;
+		}
+
+		#region Helpers
+
+		/// <summary>
+		/// Lowers the view step by step until the middle of the screen shows the ground two blocks
+		/// ahead or more; returns the cell a tap places a block in.
+		/// </summary>
+		private CPosition3 AimAtGroundAhead()
+		{
+			for (int i = 0; i < 30; i++)
+			{
+				Do("look 0 -20");
+				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+				RaycastHit hit;
+				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
+				{
+					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
+					Vector3 offset = cell.ToVector3() - Game.playerTransform.position;
+					offset.y = 0;
+					if (offset.magnitude >= 2f && Physics.OverlapBox(cell.ToVector3(), new Vector3(0.5f, 0.5f, 0.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
+					{
+						return cell;
+					}
+				}
+			}
+			throw new InvalidOperationException("no ground ahead of " + Game.playerTransform.position);
+		}
+
+		/// <summary>
+		/// Turns the player towards pTarget and moves on (in creative, flying) until he is within
+		/// 5 blocks of it on the ground plane; turns aside where something blocks the way.
+		/// </summary>
+		private void FlyTo(Vector3 pTarget)
+		{
+			Transform player = Game.playerTransform;
+			for (int i = 0; i < 60; i++)
+			{
+				Vector3 way = pTarget - player.position;
+				way.y = 0;
+				if (way.magnitude < 5f)
+				{
+					return;
+				}
+				float turn = ((Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg - player.eulerAngles.y) % 360f + 540f) % 360f - 180f;
+				Vector3 from = player.position;
+				Do("look " + Mathf.RoundToInt(turn / 0.15f) + " 0", "move 0 1 1");
+				if (Vector3.Distance(from, player.position) < 1f)
+				{
+					Do("look 600 0", "move 0 1 1");
+				}
+			}
+			throw new InvalidOperationException("could not reach " + pTarget + " from " + player.position);
+		}
+
+		/// <summary>The enemies following the player that are not among pBefore.</summary>
+		private static List<CEnemyNpc> Following(HashSet<CEnemyNpc> pBefore)
+		{
+			return Game.npcManager.GetNpcsByType<CEnemyNpc>(true).Where(n => n.movingState == EMovingState.Following && !pBefore.Contains(n)).ToList();
+		}
+
+		private static CWorld World
+		{
+			get { return Game.world; }
+		}
+
+		/// <summary>Switches the debug clock to quick days (10 s of day, about 7 s of night).</summary>
+		private static void QuickDays()
+		{
+			var dayNight = CConfigDebug.Instance.dayNight;
+			dayNight.enabled = true;
+			dayNight.quickDay = true;
+			dayNight.dayCount = 1;
+			CConfigDebug.Instance.dayNight = dayNight;
+		}
+
+		#endregion
+
+		#region Jobs
+
+		[Fact]
+		public void Job1_WalkingStreamsChunksAndKeepsAPlacedBlock()
+		{
+			Boot();
+			Create("Stream1", true);
+			Transform player = Game.playerTransform;
+			// Slot 3 of the creative hotbar holds red bricks.
+			Do("click Slot3");
+			CPosition3 cell = AimAtGroundAhead();
+			Do("tap", "wait 0.5");
+			Assert.Equal(EBlockType.RedBrick, World.GetBlock(cell).type);
+			CPosition3 column = CWorld.GetClosestChunkPosition(cell) / 10;
+			int files = Directory.GetFiles(SavePath("Stream1"), "chunk_*").Length;
+
+			// Flying off (creative, the view raised): the block's chunk is recycled, new columns come.
+			Do("look 0 1000", "look 0 -280");
+			FlyTo(cell.ToVector3() + new Vector3(0, 0, 45));
+			Assert.False(World.currentChunks.ContainsKey(column));
+			// The column under the player is new: generated from bedrock up and meshed.
+			CPosition3 here = CWorld.GetClosestChunkPosition(player.position);
+			CChunk bottom = World.GetChunkByChunkPosition(new CPosition3(here.x, 0, here.z));
+			Assert.Equal(EBlockType.Bedrock, World.GetBlock(bottom.position).type);
+			Assert.True(bottom.GetComponent<MeshFilter>().sharedMesh.vertices.Length > 0);
+			Assert.True(Directory.GetFiles(SavePath("Stream1"), "chunk_*").Length > files);
+
+			// Back: the column is loaded from its file with the block.
+			FlyTo(cell.ToVector3());
+			Do("wait 1");
+			Assert.True(World.currentChunks.ContainsKey(column));
+			Assert.Equal(EBlockType.RedBrick, World.GetBlock(cell).type);
+		}
+
+		[Fact]
+		public void Job3_TheClockTurnsDayToNightAndBackAndIsSaved()
+		{
+			// Quick days: 07:00 to 21:00 in 10 s, the night in about 7 s.
+			QuickDays();
+			Boot();
+			Create("Clock1");
+			Do("click OK");
+			CDayController day = Game.dayController;
+			Assert.Contains("Canvas/InGameMenu/Day [text] 07:", Show());
+			Assert.Equal(new Color(0.8f, 0.8f, 0.8f), RenderSettings.ambientSkyColor);
+			Assert.Contains("Audio: play MusicDay", Log);
+
+			// 20:00: dusk, half way to night, reddish.
+			Do("wait 9.3");
+			Assert.Contains("Canvas/InGameMenu/Day [text] 20:", Show());
+			Color dusk = RenderSettings.ambientSkyColor;
+			Assert.InRange(dusk.r, 0.4f, 0.5f);
+			Assert.True(dusk.g < dusk.r && dusk.b == dusk.g);
+			Assert.True(RenderSettings.fogColor.r < 178f);
+
+			// 21:00: night, its music, the sun and the chunks' light map at night.
+			Do("wait 1");
+			Assert.False(day.isDay);
+			Assert.Contains("Canvas/InGameMenu/Day [text] 21:", Show());
+			Assert.Contains(" Night 1", Show());
+			Assert.Contains("Audio: play MusicNight", Log);
+			Assert.Equal(0.1f, RenderSettings.ambientSkyColor.r, 2);
+			float seconds = day.seconds;
+
+			// Saved and loaded: still the first night, then the second day.
+			Do("click Pause", "click MainMenu", "wait 0.1", "click ButtonLoadWorld_Clock1");
+			WaitForWorld();
+			day = Game.dayController;
+			Assert.False(day.isDay);
+			Assert.Equal(1, day.dayCount);
+			Assert.InRange(day.seconds, seconds, seconds + 1f);
+			Do("wait 7");
+			Assert.True(day.isDay);
+			Assert.Equal(2, day.dayCount);
+			Assert.Contains(" Day 2", Show());
+			Assert.Equal(0.8f, RenderSettings.ambientSkyColor.r, 2);
+		}
+
+		[Fact]
+		public void Job4_AnimalsSpawnAwayFromThePlayerUpToTheCapAndComeBackOnLoad()
+		{
+			Boot();
+			Create("Herd01", true);
+			Vector3 player = Game.playerTransform.position;
+			var seen = new HashSet<CNpcBase>(Game.npcManager.GetNpcsByType<CNpcBase>(true));
+			int spawned = 0;
+			const string full = "Cannot generate new NPC, there is 6/6 NPCs in world";
+			for (int i = 0; i < 800 && (i % 20 != 0 || !Log.Contains(full)); i++)
+			{
+				Assert.True(mDevice.Execute("wait 0.5"));
+				foreach (CNpcBase npc in Game.npcManager.GetNpcsByType<CNpcBase>(true).Where(seen.Add))
+				{
+					// Just spawned (it walks at most a block in half a second): on the top, away from the player.
+					spawned++;
+					Assert.Equal(ENpcCategory.Friendly, CConfigNPC.GetCategory(npc.typeOfNpc));
+					Assert.True(Vector3.Distance(npc.transform.position, player) > 7f, npc + " at " + npc.transform.position);
+				}
+			}
+			// Up to the cap: 0.7 of the 9 columns of render distance 1.
+			Assert.True(spawned >= 3, spawned + " spawned");
+			Assert.Contains(full, Log);
+
+			// Saved in the NPC file on leaving, back on load.
+			var before = Game.npcManager.GetNpcsByType<CNpcBase>(true).Select(n => Tuple.Create(n.typeOfNpc, n.transform.position)).ToList();
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			Assert.True(File.Exists(SavePath("Herd01", "NPC")));
+			Do("click ButtonLoadWorld_Herd01");
+			WaitForWorld();
+			// Those whose chunk is not shown yet wait disabled.
+			List<CNpcBase> after = Game.npcManager.GetNpcsByType<CNpcBase>(false).ToList();
+			Assert.Equal(before.Count, after.Count);
+			Assert.All(before, n => Assert.Contains(after, m => m.typeOfNpc == n.Item1 && Vector3.Distance(m.transform.position, n.Item2) < 1.5f));
+		}
+
+		[Fact]
+		public void Job5_ANightWaveFollowsThePlayerAndStopsAtDawn()
+		{
+			QuickDays();
+			Boot(4);
+			Create("Waves1");
+			Transform player = Game.playerTransform;
+			Do("click OK", "wait 9.5");
+			var before = new HashSet<CEnemyNpc>(Game.npcManager.GetNpcsByType<CEnemyNpc>(false));
+			Do("wait 0.7");
+			// Day 1: two enemies, on a ring 10 to 20 blocks away, coming for the player (one may
+			// find no free room: then the next night's wave, one bigger).
+			Assert.Contains("CEnemyWaveManager: generate 2 enemies:", Log);
+			List<CEnemyNpc> wave = Following(before);
+			for (int night = 2; night <= 3 && wave.Count == 0; night++)
+			{
+				Do("wait 16.4");
+				before = new HashSet<CEnemyNpc>(Game.npcManager.GetNpcsByType<CEnemyNpc>(false));
+				Do("wait 0.7");
+				Assert.Contains("CEnemyWaveManager: generate " + (night + 1) + " enemies:", Log);
+				wave = Following(before);
+			}
+			Assert.NotEmpty(wave);
+			CEnemyNpc farthest = wave.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).Last();
+			float distance = Vector3.Distance(farthest.transform.position, player.position);
+			Assert.InRange(distance, 8f, 22f);
+			Do("wait 3");
+			Assert.True(Vector3.Distance(farthest.transform.position, player.position) < distance - 2f);
+
+			// Dawn: the engaged ones stop following or attacking.
+			Do("wait 5");
+			Assert.True(Game.dayController.isDay);
+			Assert.Contains("CEnemyWaveManager: stop ", Log);
+		}
+
+		#endregion
+	}
+}
