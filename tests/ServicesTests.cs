@@ -108,7 +108,10 @@ namespace Tests
 			WithDebug(QuickDay, () =>
 			{
 				Boot();
-				Create("Stats123");
+				Create("Stats123", true);
+				Do("click Slot1", "click RotateForward", "click Inventory", "click ArmorTab", "click ItemAIronHelmet", "click Back",
+					"click Pause", "click MainMenu", "wait 0.1");
+				Create("Stats456");
 				Do("click OK", "wait 18");
 				Game.playerManager.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
 				Do("wait 0.1", "click Respawn");
@@ -116,8 +119,10 @@ namespace Tests
 				Do("click Pause", "click MainMenu", "wait 0.1", "click ButtonLoadWorld_Stats123");
 				WaitForWorld();
 			});
-			foreach (string hit in new[] { "LogScreen MainMenu", "LogScreen CreateNewWorld", "LogScreen InGameMenu", "LogScreen FirstStartHelp",
-				"LogScreen DeathMenu", "LogScreen PausaMenu", "LogEvent category=Game action=Create New Game label=SurvivalMode",
+			foreach (string hit in new[] { "LogScreen MainMenu", "LogScreen CreateNewWorld", "LogScreen InGameMenu", "LogScreen CrossMenu",
+				"LogScreen FirstStartHelp", "LogScreen DeathMenu", "LogScreen PausaMenu", "LogEvent category=Game action=Create New Game label=CreativeMode",
+				"LogEvent category=Game action=Create New Game label=SurvivalMode",
+				"LogEvent category=Game action=Block Rotated label=GreyBrick", "LogEvent category=Game action=Player Used Armor label=IronHelmet",
 				"LogEvent category=Game action=Texture pack label=Normal", "LogEvent category=DayController action=NewDay label=2",
 				"LogEvent category=Game action=Player Respawned", "LogEvent category=Game action=Load Game label=Stats123" })
 			{
