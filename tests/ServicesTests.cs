@@ -187,10 +187,13 @@ namespace Tests
 			string due = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1).ToString();
 			PlayerPrefs.SetString("CRateControllerRateTime", due);
 			Boot();
+			Assert.Contains("menu: RateMenu", Show());
+			Do("click Later");
+			PlayerPrefs.SetString("CRateControllerRateTime", due);
 			Create("Rateworld", true);
 			Do("wait 0.1");
 			Assert.Equal("RateMenu", Menu());
-			Assert.Equal(1, PlayerPrefs.GetInt("CRateControllerRateMenuShown", 0));
+			Assert.Equal(2, PlayerPrefs.GetInt("CRateControllerRateMenuShown", 0));
 			// The next prompt is due a full period later.
 			Assert.True(long.Parse(PlayerPrefs.GetString("CRateControllerRateTime")) >= DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 28800 - 5);
 			Do("click Later");

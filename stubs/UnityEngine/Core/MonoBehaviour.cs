@@ -21,9 +21,11 @@ namespace UnityEngine
 		[NonSerialized]
 		internal MethodInfo[] mLoopMethods;
 
+		/// <summary>Awake, then OnApplicationPause(false), which Unity sends every behaviour just after Awake.</summary>
 		internal override void EngineAwake()
 		{
 			EngineHost.CallMessage(this, "Awake");
+			EngineHost.CallMessage(this, "OnApplicationPause", false);
 		}
 
 		internal override void EngineBecameLive()
