@@ -267,8 +267,10 @@ namespace Tests
 				var defaults = settings.SettingsData.video.Shadows;
 				settings.CurrentChanges.video.Shadows = CSettingsDataVideoBase.EShadowsQuality.Low;
 				settings.CurrentChanges.video.VerticalSync = true;
+				settings.CurrentChanges.video.Texture = CSettingsDataVideoBase.ETextureQuality.Low;
 				settings.ApplyChanges();
 				Assert.Equal(10f, QualitySettings.shadowDistance);
+				Assert.Equal(3, QualitySettings.masterTextureLimit);
 				Assert.Equal(1, QualitySettings.vSyncCount);
 
 				var again = new CSettings<CGraphicsSettings>();

@@ -66,11 +66,11 @@ namespace SolvoTix
 				QualitySettings.vSyncCount = t_VSyncValue;
 			}
 
-			// Maps Texture to a non-positive limit: with four names, Ultra 3 gives 0, Low 0 gives
-			// -3.
-			if(QualitySettings.masterTextureLimit != (int)Texture - System.Enum.GetNames(typeof (ETextureQuality)).Length + 1)
+			// Maps Texture to the number of times textures are halved: with four names, Ultra 3
+			// gives 0 (full size), Low 0 gives 3 (an eighth).
+			if(QualitySettings.masterTextureLimit != System.Enum.GetNames(typeof (ETextureQuality)).Length - 1 - (int)Texture)
 			{
-				QualitySettings.masterTextureLimit = (int)Texture - System.Enum.GetNames(typeof (ETextureQuality)).Length + 1;
+				QualitySettings.masterTextureLimit = System.Enum.GetNames(typeof (ETextureQuality)).Length - 1 - (int)Texture;
 			}
 
 			if(QualitySettings.anisotropicFiltering != AnisotropicFiltering)
