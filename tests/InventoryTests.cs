@@ -58,8 +58,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Turns the view (as a user looks around, by pStep and lower after each round) until the
-		/// middle of the screen shows what pWanted accepts within reach, then taps there.
+		/// Turns the view (as a user looks around, by pStep and lower after each round, walking on
+		/// after two rounds) until the middle of the screen shows what pWanted accepts within
+		/// reach, then taps there.
 		/// </summary>
 		private void TapOn(Func<RaycastHit, bool> pWanted, string pStep = "look 160 0")
 		{
@@ -73,6 +74,11 @@ namespace Tests
 					return;
 				}
 				Do(turn % 12 == 11 ? "look 160 -40" : pStep);
+				if (turn % 24 == 23)
+				{
+					// Nothing here: walk on a few steps and look again from the middle height.
+					Do("look 0 120", "move 0 1 1", "wait 0.5", "look 0 -60");
+				}
 			}
 			Assert.Fail("nothing to tap in view from " + Game.playerTransform.position);
 		}
@@ -288,6 +294,42 @@ namespace Tests
 			Do("click Worn0");
 			Assert.Equal("Armor: 25 %", Shown("ArmorValue"));
 			Assert.Equal(25, Game.playerManager.damageHandler.armor);
+		}
+
+		[Fact]
+		public void Job8_AWeaponHitsHarderAndTheBowShootsItsArrows()
+		{
+			Survival("Armed8");
+			// What mining would give: stones and leaves for a knife, a bow and four arrows.
+			Game.playerManager.AddItem(EBlockType.Stones, 2);
+			Game.playerManager.AddItem(EBlockType.Leaves, 2);
+			Do("click Inventory", "click CraftTab", "click TabWeapon", "click CraftStoneKnife", "click CraftStoneBow", "click CraftStoneArrow", "wait 6.2", "click Back");
+			Assert.Equal(4, Amount(EBlockType.StoneArrow));
+
+			// The bare hand (empty slot 1) takes 1 from a soft block of the ground, the stone knife 6.
+			CBlock block = null;
+			Do("click Slot1", "look 0 -60");
+			TapOn(hit => hit.normal.y > 0.9f && (block = Touched(hit)) != null && CConfigBlocks.GetDamageType(block.type) == EDamageType.DamageSoft && block.health > 7);
+			int full = block.blockData.maxHealth;
+			Assert.Equal(full - 1, block.health);
+			Do("click Slot2", "click Inventory", "click BlocksTab", "click ItemStoneKnife", "click Back", "tap", "wait 0.5");
+			Assert.Equal(full - 7, block.health);
+
+			// A shot takes a stone arrow and launches it.
+			Do("click Slot3", "click Inventory", "click ItemStoneBow", "click Back", "look 0 100", "tap", "wait 0.8");
+			Assert.Equal(3, Amount(EBlockType.StoneArrow));
+			GameObject arrow = GameObject.Find("Arrow(Clone)");
+			Assert.True(arrow != null && arrow.activeSelf);
+			Assert.True(Vector3.Distance(arrow.transform.position, Game.playerTransform.position) > 3f);
+			Do("tap", "wait 0.8", "tap", "wait 0.8", "tap", "wait 0.8");
+			Assert.Equal(0, Amount(EBlockType.StoneArrow));
+			Do("tap", "wait 0.1");
+			Assert.Equal("Out of Stone Arrow", Shown("Tooltip/Text"));
+
+			// A release with no bow in hand gives the arrow back.
+			Do("click Slot1");
+			Game.handPicker.Shoot(Vector2.zero);
+			Assert.Equal(1, Amount(EBlockType.StoneArrow));
 		}
 
 		#endregion
