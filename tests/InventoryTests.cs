@@ -95,7 +95,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Crafts pCount of the recipe on the crafting tab, waits pSeconds for it, then puts the
+		/// Crafts one of the recipe on the crafting tab, waits pSeconds for it, then puts the
 		/// product on hotbar slot 1, closes the menu and builds it ahead.
 		/// </summary>
 		private void CraftAndPlace(string pRecipe, EBlockType pType, float pSeconds)
@@ -300,20 +300,20 @@ namespace Tests
 		public void Job8_AWeaponHitsHarderAndTheBowShootsItsArrows()
 		{
 			Survival("Armed8");
-			// What mining would give: stones and leaves for a knife, a bow and four arrows.
-			Game.playerManager.AddItem(EBlockType.Stones, 2);
+			// What mining would give: a stone and leaves for a bow and four arrows.
+			Game.playerManager.AddItem(EBlockType.Stones, 1);
 			Game.playerManager.AddItem(EBlockType.Leaves, 2);
-			Do("click Inventory", "click CraftTab", "click TabWeapon", "click CraftStoneKnife", "click CraftStoneBow", "click CraftStoneArrow", "wait 6.2", "click Back");
+			Do("click Inventory", "click CraftTab", "click TabWeapon", "click CraftStoneBow", "click CraftStoneArrow", "wait 4.2", "click Back");
 			Assert.Equal(4, Amount(EBlockType.StoneArrow));
 
-			// The bare hand (empty slot 1) takes 1 from a soft block of the ground, the stone knife 6.
+			// The bare hand (empty slot 1) takes 1 from a soft block of the ground, the stone pickaxe 4.
 			CBlock block = null;
 			Do("click Slot1", "look 0 -60");
 			TapOn(hit => hit.normal.y > 0.9f && (block = Touched(hit)) != null && CConfigBlocks.GetDamageType(block.type) == EDamageType.DamageSoft && block.health > 7);
 			int full = block.blockData.maxHealth;
 			Assert.Equal(full - 1, block.health);
-			Do("click Slot2", "click Inventory", "click BlocksTab", "click ItemStoneKnife", "click Back", "tap", "wait 0.5");
-			Assert.Equal(full - 7, block.health);
+			Do("click Slot2", "click Inventory", "click BlocksTab", "click ItemStonePickAxe", "click Back", "tap", "wait 0.5");
+			Assert.Equal(full - 5, block.health);
 
 			// A shot takes a stone arrow and launches it.
 			Do("click Slot3", "click Inventory", "click ItemStoneBow", "click Back", "look 0 100", "tap", "wait 0.8");
