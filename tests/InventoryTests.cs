@@ -193,11 +193,14 @@ namespace Tests
 			Assert.Equal(1, Amount(EBlockType.CraftingTable));
 			Assert.Equal("00:00", Shown("Waiting0/Time"));
 
-			// Placed ahead, the table is near when the menu opens: the chest can be made.
+			// Placed ahead, the table is near when the menu opens.
 			Do("click BlocksTab", "click Slot1", "click ItemCraftingTable", "click Back");
 			PlaceAhead();
 			Assert.Equal(0, Amount(EBlockType.CraftingTable));
-			Do("click Inventory", "click CraftTab", "click CraftChest");
+			// The furnace's stones are missing: nothing happens.
+			Do("click Inventory", "click CraftTab", "click CraftFurnace");
+			Assert.Equal("", Shown("Waiting0/Multiplier"));
+			Do("click CraftChest");
 			Assert.Equal(88, Amount(EBlockType.PlankWood));
 			Assert.Equal("1x", Shown("Waiting0/Multiplier"));
 
