@@ -141,7 +141,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Destroys every object (scene objects with OnDisable/OnDestroy; DontDestroyOnLoad, prefabs and assets too),
-		/// clears registries, Time, Input, PlayerPrefs cache, Resources and pending coroutines, then raises Resetting.
+		/// clears registries, Time, Input, PlayerPrefs cache, Resources and pending coroutines, restarts Random from a
+		/// fixed seed, then raises Resetting.
 		/// </summary>
 		public static void Reset()
 		{
@@ -174,6 +175,7 @@ namespace UnityEngine
 			PlayerPrefs.Invalidate();
 			Resources.ResetRegistry();
 			SceneManager.ResetState();
+			Random.Restart();
 			Action resetting = Resetting;
 			if (resetting != null)
 			{

@@ -7,7 +7,16 @@ namespace UnityEngine
 	public static partial class Random
 	{
 		private static readonly object sLock = new object();
-		private static readonly System.Random sRandom = new System.Random();
+		private static System.Random sRandom = new System.Random();
+
+		/// <summary>Starts the sequence again from a fixed seed (EngineHost.Reset: each test meets the same numbers).</summary>
+		internal static void Restart()
+		{
+			lock (sLock)
+			{
+				sRandom = new System.Random(1);
+			}
+		}
 
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value
