@@ -289,7 +289,7 @@ namespace Tests
 			Boot();
 			Create("Notes1");
 			Do("click OK", "click Slot0");
-			AimAtGround();
+			CPosition3 cell = AimAtGround();
 			Do("tap", "hold 0.8");
 			Assert.Contains("Text [text] +1", Show());
 
@@ -298,10 +298,9 @@ namespace Tests
 			Player.AddItem(EBlockType.Bed, 1, false);
 			Do("click Inventory", "click ItemStoneBow", "click Inventory", "tap", "wait 0.1");
 			Assert.Contains("Tooltip/Text [text] Out of ", Show());
-			Do("click Inventory", "click ItemBed", "click Inventory");
-			AimAtGround();
 			int mark = Log.Length;
-			Do("tap", "wait 0.1");
+			Do("click Inventory", "click ItemBed", "click Inventory", "tap", "wait 0.1");
+			Assert.Equal(EBlockType.Bed, TypeAt(cell));
 			Assert.Contains("Tooltip/Text [text] Out of ", Show());
 			Do("wait 3");
 			Assert.Contains("Tooltip/Text [text] Respawn point was set.", Show());
