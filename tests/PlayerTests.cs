@@ -47,6 +47,19 @@ namespace Tests
 			return default(CPosition3);
 		}
 
+		/// <summary>Builds the spikes in hand ahead and walks on until the player touches them (they wear by one).</summary>
+		private void WalkIntoSpikes()
+		{
+			CPosition3 cell = AimAtGround();
+			Do("tap", "look 0 300");
+			CBlock spikes = Game.world.GetBlock(cell);
+			for (int i = 0; i < 20 && spikes.DamageHandler.health == spikes.DamageHandler.maxHealth; i++)
+			{
+				Do("move 0 1 0.1");
+			}
+			Assert.True(spikes.DamageHandler.health < spikes.DamageHandler.maxHealth);
+		}
+
 		private static CPlayerManager Player
 		{
 			get { return Game.playerManager; }
@@ -205,14 +218,9 @@ namespace Tests
 			Do("click OK");
 			Player.AddItem(EBlockType.WoodSpikes, 1, false);
 			Do("click Inventory", "click ItemWoodSpikes", "click Inventory");
-			AimAtGround();
-			Do("tap", "look 0 300");
 			Transform camera = Camera.main.transform;
 			Vector3 rest = camera.localPosition;
-			for (int i = 0; i < 20 && Player.damageHandler.health == 100; i++)
-			{
-				Do("move 0 1 0.1");
-			}
+			WalkIntoSpikes();
 			Assert.Equal(95, Player.damageHandler.health);
 			Assert.Contains("InGameMenu/Health [text] 95", Show());
 			Assert.NotEqual(rest, camera.localPosition);
@@ -222,6 +230,13 @@ namespace Tests
 			Player.transform.position = new Vector3(position.x, -5, position.z);
 			Do("wait 0.5");
 			Assert.InRange(Player.bottomPosition.y - Game.world.GetHighestBlockHeight((int)position.x, (int)position.z), 0.4f, 0.6f);
+
+			// Immortal in creative.
+			Do("click Pause", "click MainMenu", "wait 0.1");
+			Create("Spiked2", true);
+			Do("click Slot6");
+			WalkIntoSpikes();
+			Assert.Equal(100, Player.damageHandler.health);
 		}
 
 		[Fact]
