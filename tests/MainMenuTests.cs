@@ -170,7 +170,9 @@ namespace Tests
 			EBlockType? belowType = game.world.GetBlock(below)?.type;
 			Assert.True(game.world.RemoveBlock(top, ESource.PlayerOrNPC));
 			game.playerManager.RemoveItem(EBlockType.PlankWood, 7);
+			Do("look 0 -100");
 			Vector3 position = game.playerManager.transform.position;
+			Vector3 view = Camera.main.transform.forward;
 			Do("click Pause", "click MainMenu");
 
 			Do("click ButtonLoadWorld_Delta1");
@@ -180,6 +182,7 @@ namespace Tests
 			Assert.Equal("Delta1", game.world.worldName);
 			Vector3 loaded = game.playerManager.transform.position;
 			Assert.True(Vector3.Distance(position, loaded) < 0.2f, position + " / " + loaded);
+			Assert.True(Vector3.Distance(view, Camera.main.transform.forward) < 0.01f, view + " / " + Camera.main.transform.forward);
 			Settle();
 			Assert.Null(game.world.GetBlock(top));
 			Assert.Equal(belowType, game.world.GetBlock(below)?.type);

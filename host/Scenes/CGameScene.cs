@@ -51,13 +51,14 @@ namespace CraftingDead.Host
 			Add<CDFpsController>(player);
 			var firstPerson = Add<CFirstPersonController>(player);
 			var playerManager = Add<CPlayerManager>(player);
-			var handPicker = Add<CHandPicker>(player);
 			// Its own object: death switches it off (stopping what must not outlive the player).
 			var liveCoroutines = Add<CLiveCoroutines>(Child(player, "LiveCoroutines"));
 			GameObject cameraObject = Child(player, "Main Camera");
 			cameraObject.tag = "MainCamera";
 			cameraObject.transform.localPosition = new Vector3(0, 0.7f, 0);
 			var camera = Add<Camera>(cameraObject);
+			// The hand picker turns with the view (the player's save keeps its rotation as the camera's).
+			var handPicker = Add<CHandPicker>(cameraObject);
 			Add<AudioListener>(cameraObject);
 			var cameraShaker = Add<CCameraShaker>(cameraObject);
 			Add<CCameraCulling>(cameraObject);
