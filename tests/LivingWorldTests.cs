@@ -82,6 +82,12 @@ namespace Tests
 			return Game.npcManager.GetNpcsByType<CEnemyNpc>(true).Where(n => n.movingState == EMovingState.Following && !pBefore.Contains(n)).ToList();
 		}
 
+		/// <summary>The vertex colours of a chunk mesh: the torch light of each vertex.</summary>
+		private static Color[] Lights(Mesh pMesh)
+		{
+			return (Color[])typeof(Mesh).GetField("m_Colors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pMesh);
+		}
+
 		private static CWorld World
 		{
 			get { return Game.world; }
@@ -235,7 +241,7 @@ namespace Tests
 				Assert.Contains("CEnemyWaveManager: generate " + (night + 1) + " enemies:", Log);
 				wave = Following(before);
 			}
-			Assert.NotEmpty(wave);
+			Assert.True(wave.Count > 0, string.Join("\n", Log.Split('\n').Where(l => l.Contains("enerat"))));
 			CEnemyNpc farthest = wave.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).Last();
 			float distance = Vector3.Distance(farthest.transform.position, player.position);
 			Assert.InRange(distance, 8f, 22f);
@@ -246,6 +252,33 @@ namespace Tests
 			Do("wait 5");
 			Assert.True(Game.dayController.isDay);
 			Assert.Contains("CEnemyWaveManager: stop ", Log);
+		}
+
+		[Fact]
+		public void Job9_APlacedTorchLightsTheBlocksNearItAndFollowsTheDaylight()
+		{
+			QuickDays();
+			Boot();
+			Create("Torch1", true);
+			Do("click Slot3", "click Inventory", "click BlocksTab", "click ItemTorch", "click Back");
+			Assert.Equal(EBlockType.Torch, Game.bottomBar.SelectedItemType);
+			CPosition3 cell = AimAtGroundAhead();
+			MeshFilter ground = World.GetChunkByWorldPosition(new CPosition3(cell.x, cell.y - 1, cell.z)).GetComponent<MeshFilter>();
+			Assert.Equal(0f, Lights(ground.sharedMesh).Max(c => c.r));
+
+			Do("tap", "wait 0.5");
+			Assert.Equal(EBlockType.Torch, World.GetBlock(cell).type);
+			// The ground under the torch is lit in the chunk's mesh (1.1 one block away).
+			Assert.True(Lights(ground.sharedMesh).Max(c => c.r) >= 1.1f);
+			CTorchLight torch = UnityEngine.Object.FindObjectsOfType<CTorchLight>().Single(t => t.gameObject.activeInHierarchy);
+			Assert.Equal(cell.ToVector3(), torch.transform.position);
+			Light light = torch.GetComponent<Light>();
+			Assert.Equal(0f, light.intensity, 3);
+
+			// At night it shines fully.
+			Do("wait 11");
+			Assert.False(Game.dayController.isDay);
+			Assert.Equal(1f, light.intensity, 3);
 		}
 
 		#endregion

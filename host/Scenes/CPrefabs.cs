@@ -205,7 +205,7 @@ namespace CraftingDead.Host
 		}
 
 		/// <summary>
-		/// The world's object pool: the point light of a torch (layer and tag Light).
+		/// The world's object pool: the point light of a torch (layer and tag Light), following the daylight.
 		/// </summary>
 		public static CPoolIdBase[] WorldPool
 		{
@@ -219,6 +219,8 @@ namespace CraftingDead.Host
 					var light = Add<Light>(prefab);
 					light.type = LightType.Point;
 					light.range = 8f;
+					// Dims the light by day and brightens it at night (intensity: our number).
+					Add<CTorchLight>(prefab).intensity = 1f;
 					var poolId = Add<CObjectsPoolId>(prefab);
 					Set(poolId, "poolId", (EBlockType)CObjectsPoolId.EObjectPoolId.Light);
 					Set(poolId, "poolSize", 4);
