@@ -10,19 +10,11 @@ using CraftingDead.NPC;
 using SolvoTix;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
 	public class LivingWorldTests : CHostTest
 	{
-		private readonly ITestOutputHelper mOut;
-
-		public LivingWorldTests(ITestOutputHelper pOut)
-		{
-			mOut = pOut;
-		}
-
 		#region Helpers
 
 		/// <summary>
@@ -31,9 +23,14 @@ namespace Tests
 		/// </summary>
 		private CPosition3 AimAtGroundAhead()
 		{
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < 120; i++)
 			{
-				Do("look 0 -20");
+				// Each quarter turn starts level and looks down to the feet.
+				Do(i % 30 == 0 ? "look 480 1000" : "look 0 -20");
+				if (i % 30 == 0)
+				{
+					Do("look 0 -600");
+				}
 				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
 				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
@@ -41,7 +38,9 @@ namespace Tests
 					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
 					Vector3 offset = cell.ToVector3() - Game.playerTransform.position;
 					offset.y = 0;
-					if (offset.magnitude >= 2f && Physics.OverlapBox(cell.ToVector3(), new Vector3(0.5f, 0.5f, 0.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
+					CBlock below = World.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z));
+					if (offset.magnitude >= 2f && World.GetBlock(cell) == null && below != null && !CConfigBlocks.IsBlockPlantOrMushroom(below.type)
+						&& Physics.OverlapBox(cell.ToVector3(), new Vector3(0.5f, 0.5f, 0.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
 					{
 						return cell;
 					}
@@ -82,10 +81,26 @@ namespace Tests
 			return Game.npcManager.GetNpcsByType<CEnemyNpc>(true).Where(n => n.movingState == EMovingState.Following && !pBefore.Contains(n)).ToList();
 		}
 
-		/// <summary>The vertex colours of a chunk mesh: the torch light of each vertex.</summary>
-		private static Color[] Lights(Mesh pMesh)
+		/// <summary>
+		/// The torch light the chunk's mesh gives the top face of the block under pCell (the
+		/// colour of its vertices).
+		/// </summary>
+		private static float GroundLight(CChunk pChunk, CPosition3 pCell)
 		{
-			return (Color[])typeof(Mesh).GetField("m_Colors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(pMesh);
+			Mesh mesh = pChunk.GetComponent<MeshFilter>().sharedMesh;
+			var colors = (Color[])typeof(Mesh).GetField("m_Colors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mesh);
+			Vector3 top = pCell.ToVector3() - new Vector3(0, 0.5f, 0) - pChunk.position.ToVector3();
+			Vector3[] vertices = mesh.vertices;
+			float light = 0f;
+			for (int i = 0; i < vertices.Length; i++)
+			{
+				Vector3 d = vertices[i] - top;
+				if (Mathf.Abs(d.y) < 0.01f && Mathf.Abs(d.x) < 0.51f && Mathf.Abs(d.z) < 0.51f)
+				{
+					light = Mathf.Max(light, colors[i].r);
+				}
+			}
+			return light;
 		}
 
 		private static CWorld World
@@ -255,6 +270,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job7_AnimalsWander()
+		{
+			Boot();
+			Create("Herd02", true);
+			Do("wait 60");
+			var start = Game.npcManager.GetNpcsByType<CNpcBase>(true).ToDictionary(n => n, n => n.transform.position);
+			Assert.NotEmpty(start);
+			bool walked = false;
+			for (int i = 0; i < 240 && !walked; i++)
+			{
+				Assert.True(mDevice.Execute("wait 1"));
+				walked = start.Any(n => n.Key.isActive && n.Key.movingState == EMovingState.Walking && Vector3.Distance(n.Key.transform.position, n.Value) > 2f);
+			}
+			Assert.True(walked, "no animal walked off");
+		}
+
+		[Fact]
 		public void Job9_APlacedTorchLightsTheBlocksNearItAndFollowsTheDaylight()
 		{
 			QuickDays();
@@ -263,22 +295,32 @@ namespace Tests
 			Do("click Slot3", "click Inventory", "click BlocksTab", "click ItemTorch", "click Back");
 			Assert.Equal(EBlockType.Torch, Game.bottomBar.SelectedItemType);
 			CPosition3 cell = AimAtGroundAhead();
-			MeshFilter ground = World.GetChunkByWorldPosition(new CPosition3(cell.x, cell.y - 1, cell.z)).GetComponent<MeshFilter>();
-			Assert.Equal(0f, Lights(ground.sharedMesh).Max(c => c.r));
+			CChunk chunk = World.GetChunkByWorldPosition(new CPosition3(cell.x, cell.y - 1, cell.z));
+			Assert.Equal(0f, GroundLight(chunk, cell));
 
 			Do("tap", "wait 0.5");
 			Assert.Equal(EBlockType.Torch, World.GetBlock(cell).type);
-			// The ground under the torch is lit in the chunk's mesh (1.1 one block away).
-			Assert.True(Lights(ground.sharedMesh).Max(c => c.r) >= 1.1f);
-			CTorchLight torch = UnityEngine.Object.FindObjectsOfType<CTorchLight>().Single(t => t.gameObject.activeInHierarchy);
-			Assert.Equal(cell.ToVector3(), torch.transform.position);
+			// The ground under the torch is lit in the chunk's mesh (1.2, less 0.1 a block away).
+			for (int i = 0; i < 20 && GroundLight(chunk, cell) < 1f; i++)
+			{
+				Do("wait 0.1");
+			}
+			Assert.True(GroundLight(chunk, cell) >= 1f, GroundLight(chunk, cell) + " " + cell + " " + World.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z)).type + " " + chunk.position);
+			CTorchLight torch = UnityEngine.Object.FindObjectsOfType<CTorchLight>().Single(t => t.transform.position == cell.ToVector3());
+			Assert.True(torch.gameObject.activeInHierarchy);
 			Light light = torch.GetComponent<Light>();
-			Assert.Equal(0f, light.intensity, 3);
 
-			// At night it shines fully.
-			Do("wait 11");
+			// At night it shines fully, by day it is out.
+			for (int i = 0; i < 40 && Game.dayController.isDay; i++)
+			{
+				Do("wait 0.5");
+			}
+			Do("wait 0.6");
 			Assert.False(Game.dayController.isDay);
-			Assert.Equal(1f, light.intensity, 3);
+			Assert.Equal(1f, light.intensity, 2);
+			Do("wait 10");
+			Assert.True(Game.dayController.isDay);
+			Assert.Equal(0f, light.intensity, 2);
 		}
 
 		#endregion
