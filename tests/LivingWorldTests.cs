@@ -155,6 +155,74 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job2_GenerationPlacesBuildingsOnFilledGround()
+		{
+			// Render distance 2: 25 columns, most often with a building or two; else fly on.
+			Boot(4);
+			Create("Poi001", true);
+			Do("look 0 1000", "look 0 -280");
+			string name = null;
+			CPosition3 anchor = CPosition3.zero;
+			for (int step = 1; step <= 8 && name == null; step++)
+			{
+				foreach (CChunk chunk in World.currentChunks.Values.Where(c => c.poiY >= 0 && name == null))
+				{
+					name = FindPoi(chunk, out anchor);
+					Assert.True(name != null, "no whole building in " + chunk.position);
+				}
+				if (name == null)
+				{
+					FlyTo(new Vector3(0, 0, 25 * step));
+				}
+			}
+			Assert.NotNull(name);
+
+			// The ground under its footprint is filled up to its floor.
+			CSerializedPoi poi = CStorage.LoadPoi(name);
+			for (int x = poi._k[0].x; x <= poi._k[1].x; x++)
+			{
+				for (int z = poi._k[0].z; z <= poi._k[1].z; z++)
+				{
+					Assert.NotNull(World.GetBlock(new CPosition3(anchor.x + x, anchor.y - 1, anchor.z + z)));
+				}
+			}
+		}
+
+		/// <summary>
+		/// The building of CConfigTerrain that stands whole in pChunk (its anchor 2 to 7 blocks
+		/// inside the chunk, at the chunk's poiY), or null.
+		/// </summary>
+		private static string FindPoi(CChunk pChunk, out CPosition3 pAnchor)
+		{
+			foreach (string name in CConfigTerrain.GetAllPoiNames().Distinct())
+			{
+				CSerializedPoi poi = CStorage.LoadPoi(name);
+				for (int x = 2; x < 8; x++)
+				{
+					for (int z = 2; z < 8; z++)
+					{
+						pAnchor = new CPosition3(pChunk.position.x + x, pChunk.position.y + pChunk.poiY, pChunk.position.z + z);
+						bool whole = true;
+						for (int i = 2; i < poi._k.Length && whole; i++)
+						{
+							if (poi._v[i].t != EBlockType.None && poi._v[i].t != EBlockType.Placeholder)
+							{
+								CBlock block = World.GetBlock(pAnchor + poi._k[i]);
+								whole = block != null && block.type == poi._v[i].t;
+							}
+						}
+						if (whole)
+						{
+							return name;
+						}
+					}
+				}
+			}
+			pAnchor = CPosition3.zero;
+			return null;
+		}
+
+		[Fact]
 		public void Job3_TheClockTurnsDayToNightAndBackAndIsSaved()
 		{
 			// Quick days: 07:00 to 21:00 in 10 s, the night in about 7 s.
