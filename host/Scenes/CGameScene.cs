@@ -14,7 +14,7 @@ namespace CraftingDead.Host
 	/// "FirstStartHelp", "RenameMenu", "CrossMenu", "ChestMenu", "RateMenu"), widgets by what they
 	/// do (Pause, Resume, Options, Rename, MainMenu, Respawn, OK, Inventory, Slot0..Slot6,
 	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, ...).
-	/// Not yet built (a later issue): the editor menus and the promo menu.
+	/// The editor menus: <see cref="CEditorMenus"/>. Not yet built: the promo menu.
 	/// </summary>
 	public static class CGameScene
 	{
@@ -44,7 +44,10 @@ namespace CraftingDead.Host
 			player.layer = Layer.Player;
 			player.transform.position = new Vector3(0, 40, 0);
 			Add<Rigidbody>(player);
-			Add<CapsuleCollider>(player);
+			// The body's own size (CDFpsController, CPlayerManager.halfHeightVec): 1.88 tall, radius 0.3.
+			var capsule = Add<CapsuleCollider>(player);
+			Set(capsule, "m_Height", 1.876831f);
+			Set(capsule, "m_Radius", 0.3f);
 			Add<CDFpsController>(player);
 			var firstPerson = Add<CFirstPersonController>(player);
 			var playerManager = Add<CPlayerManager>(player);
@@ -95,6 +98,10 @@ namespace CraftingDead.Host
 			GameObject ground = Child(worldObject, "GroundCollider");
 			Add<BoxCollider>(ground);
 			GameObject editorHelpers = Child(worldObject, "EditorHelpers", false);
+			// The centre mark and the X and Z guide bars (CLevelGenerator.SetEditorHelpers scales children 1 and 2).
+			Child(editorHelpers, "Center");
+			Child(editorHelpers, "AxisX");
+			Child(editorHelpers, "AxisZ");
 			BoxCollider north = Add<BoxCollider>(Child(worldObject, "NorthCollider"));
 			BoxCollider south = Add<BoxCollider>(Child(worldObject, "SouthCollider"));
 			BoxCollider east = Add<BoxCollider>(Child(worldObject, "EastCollider"));
@@ -141,6 +148,10 @@ namespace CraftingDead.Host
 				Set(pickedItems[i], "moveYPosition", 40f);
 			}
 			var joystick = Add<Joystick>(UIChild(hud, "Joystick", 200, 200));
+			// The building buttons (CHandPicker.guiBuild), shown while a block is in hand: turn it.
+			GameObject rotate = UIChild(hud, "Rotate", 100, 200, false);
+			Button(rotate, "RotateForward", ">", playerManager, nameof(CPlayerManager.SwitchAxisMode), true);
+			Button(rotate, "RotateBack", "<", playerManager, nameof(CPlayerManager.SwitchAxisMode), false);
 			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30);
 			var healthSlider = Add<CHealthSlider>(healthSliderObject);
 			Set(healthSlider, "slider", Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30)));
@@ -149,7 +160,8 @@ namespace CraftingDead.Host
 			var playerInfo = Add<CInfoPlayerManager>(infoObject);
 			Set(playerInfo, "healthIcon", Add<Image>(UIChild(infoObject, "HealthIcon", 30, 30)).gameObject);
 			Set(playerInfo, "armorIcon", Add<Image>(UIChild(infoObject, "ArmorIcon", 30, 30)).gameObject);
-			GameObject healthAdObject = UIChild(hud, "HealthAd", 200, 60);
+			// Hidden until the player is hurt (CAdHealthController.ShowButton).
+			GameObject healthAdObject = UIChild(hud, "HealthAd", 200, 60, false);
 			var healthAd = Add<CAdHealthController>(healthAdObject);
 			Set(healthAd, "healthButton", Button(healthAdObject, "WatchAd", "+ health", healthAd, nameof(CAdHealthController.ButtonShowAdAction)));
 			Set(healthAd, "healthText", Label(healthAdObject, "Text", ""));
@@ -212,6 +224,7 @@ namespace CraftingDead.Host
 			var chestMenu = Add<CChestMenuManager>(chest);
 			chestMenu.inventoryChestMenuScript = ItemList(chest, "InventoryGrid", Menu.InventoryChest);
 			chestMenu.chestChestMenuScript = ItemList(chest, "ChestGrid", Menu.ChestChest);
+			Set(chestMenu.chestChestMenuScript, "itemNamePrefix", "ChestItem");
 			Button(chest, "Back", "Back", chestMenu, nameof(CChestMenuManager.Close));
 
 			// The load lists of the pause and death menus.
@@ -283,7 +296,7 @@ namespace CraftingDead.Host
 			Set(handPicker, "handChunk", handChunk);
 			Set(handPicker, "cameraTransform", cameraObject.transform);
 			Set(handPicker, "bloodParticleManager", bloodParticles);
-			Set(handPicker, "guiBuild", new GameObject[0]);
+			Set(handPicker, "guiBuild", new[] { rotate });
 			handPicker.handWeapon = handItems;
 			Set(handPicker, "joystick", joystick);
 			Set(handPicker, "healthSlider", healthSlider);
@@ -334,6 +347,7 @@ namespace CraftingDead.Host
 				loadDeath.GetComponent<CAddMenuComponent>(),
 				rate.GetComponent<CAddMenuComponent>()
 			});
+			CEditorMenus.Build(canvasObject, menuManager);
 			Set(menuManager, "uiRectTransforms", new RectTransform[0]);
 			Set(menuManager, "rateController", rateController);
 			Set(rateController, "menuManager", menuManager);
@@ -341,7 +355,7 @@ namespace CraftingDead.Host
 			Set(hudMenu, "hudObjects", new[]
 			{
 				pauseButton.gameObject, healthText.gameObject, armorText.gameObject, dayText.gameObject,
-				bottomBar.gameObject, joystick.gameObject, infoObject
+				bottomBar.gameObject, joystick.gameObject, infoObject, rotate
 			});
 			Set(hudMenu, "bannerBackground", UIChild(hud, "BannerBackground", 1280, 100, false).GetComponent<RectTransform>());
 			Set(pauseMenu, "versionText", version);
@@ -465,6 +479,9 @@ namespace CraftingDead.Host
 				Set(worn[i], "itemImage", Add<Image>(UIChild(slot, "Item", 60, 60)));
 				Set(worn[i], "itemAmountText", Label(slot, "Amount", ""));
 				Set(worn[i], "armorManager", armor);
+				// A worn slot holds its piece as equipped: tapping it takes the piece off.
+				worn[i].IsEquiped = true;
+				Add<Button>(slot).onClick.AddPersistentListener(worn[i], nameof(CArmorItemComponent.Select));
 			}
 			Set(armor, "blockManager", inventory);
 			Set(armor, "armorItemPrefab", CPrefabs.ArmorItem);
@@ -478,6 +495,10 @@ namespace CraftingDead.Host
 			GameObject craftPage = UIChild(pCross, "CraftPage", 1000, 500);
 			var crafting = Add<CCraftingManager>(craftPage);
 			GameObject craftTable = UIChild(craftPage, "Items", 700, 400);
+			Button(craftPage, "TabBlock", "Blocks", crafting, nameof(CCraftingManager.TabBlockClick));
+			Button(craftPage, "TabFood", "Food", crafting, nameof(CCraftingManager.TabFoodClick));
+			Button(craftPage, "TabArmor", "Armor", crafting, nameof(CCraftingManager.TabArmorClick));
+			Button(craftPage, "TabWeapon", "Weapons", crafting, nameof(CCraftingManager.TabWeaponClick));
 			Set(crafting, "craftingItemPrefab", CPrefabs.CraftingItem);
 			Set(crafting, "itemsTableTransform", craftTable.GetComponent<RectTransform>());
 			Set(crafting, "columns", 4);
@@ -487,6 +508,8 @@ namespace CraftingDead.Host
 			// Fusion (furnace): items to melt, the fuel, the queue.
 			GameObject fusionPage = UIChild(pCross, "FusionPage", 1000, 500);
 			var fusion = Add<CFusionManager>(fusionPage);
+			Button(fusionPage, "TabResource", "Resources", fusion, nameof(CFusionManager.TabResourceClick));
+			Button(fusionPage, "TabEnergy", "Energy", fusion, nameof(CFusionManager.TabEnergyClick));
 			Set(fusion, "itemsMenu", Grid<CItemListMenuScript>(fusionPage, "FusionGrid"));
 			Set(fusion, "resourceSource", Sources(fusionPage, 1)[0]);
 			Set(fusion, "energyText", Label(fusionPage, "Energy", ""));
