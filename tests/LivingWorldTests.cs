@@ -103,6 +103,15 @@ namespace Tests
 			return light;
 		}
 
+		/// <summary>Runs device commands without looking through the output (for long loops).</summary>
+		private void Step(params string[] pLines)
+		{
+			foreach (string line in pLines)
+			{
+				Assert.True(mDevice.Execute(line));
+			}
+		}
+
 		private static CWorld World
 		{
 			get { return Game.world; }
@@ -277,7 +286,7 @@ namespace Tests
 			const string full = "Cannot generate new NPC, there is 6/6 NPCs in world";
 			for (int i = 0; i < 800 && (i % 20 != 0 || !Log.Contains(full)); i++)
 			{
-				Assert.True(mDevice.Execute("wait 0.5"));
+				Step("wait 0.5");
 				foreach (CNpcBase npc in Game.npcManager.GetNpcsByType<CNpcBase>(true).Where(seen.Add))
 				{
 					// Just spawned (it walks at most a block in half a second): on the top, away from the player.
@@ -338,6 +347,77 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job8_HittingAnAnimalHurtsItMakesItFleeAndKillingItGivesItsMeat()
+		{
+			Boot();
+			Create("Hunt01");
+			Do("click OK");
+			Transform player = Game.playerTransform;
+			Transform camera = Camera.main.transform;
+			// Slot 1 of the survival hotbar is empty: the bare hand hits at once (a weapon hits from its animation).
+			Do("click Slot1");
+			CFriendlyNpc animal = null;
+			bool hit = false;
+			float nearest = float.MaxValue;
+			int stalled = 0;
+			var skipped = new HashSet<CFriendlyNpc>();
+			for (int i = 0; i < 1500 && (animal == null || animal.alive); i++)
+			{
+				// The nearest animal the player outruns (not the horse or the doe); another one when
+				// the chase gets nowhere.
+				if (animal == null || stalled > 20)
+				{
+					if (animal != null)
+					{
+						skipped.Add(animal);
+					}
+					animal = Game.npcManager.GetNpcsByType<CFriendlyNpc>(true).Where(n => n.typeOfNpc != ENpcType.Horse && n.typeOfNpc != ENpcType.Doe && !skipped.Contains(n))
+						.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).FirstOrDefault();
+					nearest = float.MaxValue;
+					stalled = 0;
+				}
+				if (animal == null)
+				{
+					skipped.Clear();
+					Step("wait 1");
+					continue;
+				}
+				// Turn to it and walk up to it; in reach, hit it.
+				Vector3 way = animal.transform.position + new Vector3(0, 0.5f, 0) - camera.position;
+				float yaw = ((Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg - player.eulerAngles.y) % 360f + 540f) % 360f - 180f;
+				float pitch = ((float)Math.Asin(way.normalized.y) - (float)Math.Asin(camera.forward.y)) * Mathf.Rad2Deg;
+				Step("look " + Mathf.RoundToInt(yaw / 0.15f) + " " + Mathf.RoundToInt(pitch / 0.15f));
+				float distance = new Vector3(way.x, 0, way.z).magnitude;
+				stalled = distance < nearest - 0.1f ? 0 : stalled + 1;
+				nearest = Mathf.Min(nearest, distance);
+				if (distance > 1.8f)
+				{
+					Step("move 0 1 0.2");
+					continue;
+				}
+				short health = animal.damageHandler.health;
+				Step("tap");
+				if (animal.damageHandler.health < health)
+				{
+					nearest = float.MaxValue;
+					stalled = 0;
+					if (!hit)
+					{
+						// The first hit: blood, and the animal runs off.
+						hit = true;
+						Assert.Equal(health - 1, animal.damageHandler.health);
+						Assert.Equal(EMovingState.Running, animal.movingState);
+						Assert.Contains(UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>(), b => b.gameObject.activeInHierarchy);
+					}
+				}
+				Step("wait 0.3");
+			}
+			Assert.True(hit && animal.dead, "the animal was not killed");
+			// Killed by the player: its meat is in the inventory.
+			Assert.True(Game.playerManager.GetAmountItem(EBlockType.RawMeat) > 0);
+		}
+
+		[Fact]
 		public void Job7_AnimalsWander()
 		{
 			Boot();
@@ -348,7 +428,7 @@ namespace Tests
 			bool walked = false;
 			for (int i = 0; i < 240 && !walked; i++)
 			{
-				Assert.True(mDevice.Execute("wait 1"));
+				Step("wait 1");
 				walked = start.Any(n => n.Key.isActive && n.Key.movingState == EMovingState.Walking && Vector3.Distance(n.Key.transform.position, n.Value) > 2f);
 			}
 			Assert.True(walked, "no animal walked off");
