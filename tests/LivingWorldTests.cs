@@ -347,6 +347,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job6_EnemiesComeForThePlayerAndHitHim()
+		{
+			QuickDays();
+			Boot(4);
+			Create("Enemy1");
+			Do("click OK", "wait 10.2");
+			CDamageEnemyHandler health = Game.playerManager.damageHandler;
+			Assert.Equal(100, health.health);
+			// At night they see him from afar, come and hit (half way through their attack).
+			CEnemyNpc attacker = null;
+			for (int i = 0; i < 120 && health.health == 100; i++)
+			{
+				Step("wait 0.25");
+				attacker = attacker ?? Game.npcManager.GetNpcsByType<CEnemyNpc>(true).FirstOrDefault(n => n.movingState == EMovingState.Attacking);
+			}
+			Assert.NotNull(attacker);
+			Assert.True(health.health < 100);
+			Assert.Contains("Canvas/InGameMenu/Health [text] " + health.health, Show());
+		}
+
+		[Fact]
 		public void Job8_HittingAnAnimalHurtsItMakesItFleeAndKillingItGivesItsMeat()
 		{
 			Boot();

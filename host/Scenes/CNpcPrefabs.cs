@@ -71,8 +71,16 @@ namespace CraftingDead.Host
 			Set(npc, "damageDelay", 0.3f);
 			Set(npc, "damageHeight", 1f);
 			Set(npc, "damageInfo", new DamageInfo(pDamage, EWeaponType.Hand, 3f));
-			Set(npc, "damageRange", 1.5f);
-			Set(npc, "playerRayOffset", new Vector3(0, 1.5f, 0));
+			// Reach from the body's centre (the skeleton shoots from afar); the rays to the player
+			// start a little above it.
+			Set(npc, "damageRange", npc is CShootingEnemy ? 8f : 2f);
+			Set(npc, "playerRayOffset", new Vector3(0, 0.2f, 0));
+			// The attack clip hits (or shoots) half way through.
+			var attacks = new RuntimeAnimatorController();
+			var attack = new AnimationClip { length = 1f };
+			attack.AddEvent(new AnimationEvent { functionName = "OnAttackAnimation", time = 0.5f });
+			attacks.AddTransition("Attack", attack);
+			npc.GetComponent<Animator>().runtimeAnimatorController = attacks;
 			var bee = npc as CBee;
 			if (bee != null)
 			{
