@@ -64,15 +64,22 @@ namespace Tests
 				{
 					return;
 				}
-				float turn = ((Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg - player.eulerAngles.y) % 360f + 540f) % 360f - 180f;
 				Vector3 from = player.position;
-				Do("look " + Mathf.RoundToInt(turn / 0.15f) + " 0", "move 0 1 1");
+				Do(Look(way, false), "move 0 1 1");
 				if (Vector3.Distance(from, player.position) < 1f)
 				{
 					Do("look 600 0", "move 0 1 1");
 				}
 			}
 			throw new InvalidOperationException("could not reach " + pTarget + " from " + player.position);
+		}
+
+		/// <summary>The look command that turns the view along pWay (0.15 degrees a pixel), up or down too if pPitch.</summary>
+		private static string Look(Vector3 pWay, bool pPitch)
+		{
+			float yaw = ((Mathf.Atan2(pWay.x, pWay.z) * Mathf.Rad2Deg - Game.playerTransform.eulerAngles.y) % 360f + 540f) % 360f - 180f;
+			float pitch = pPitch ? ((float)Math.Asin(pWay.normalized.y) - (float)Math.Asin(Camera.main.transform.forward.y)) * Mathf.Rad2Deg : 0f;
+			return "look " + Mathf.RoundToInt(yaw / 0.15f) + " " + Mathf.RoundToInt(pitch / 0.15f);
 		}
 
 		/// <summary>The enemies following the player that are not among pBefore.</summary>
@@ -405,9 +412,7 @@ namespace Tests
 				}
 				// Turn to it and walk up to it; in reach, hit it.
 				Vector3 way = animal.transform.position + new Vector3(0, 0.5f, 0) - camera.position;
-				float yaw = ((Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg - player.eulerAngles.y) % 360f + 540f) % 360f - 180f;
-				float pitch = ((float)Math.Asin(way.normalized.y) - (float)Math.Asin(camera.forward.y)) * Mathf.Rad2Deg;
-				Step("look " + Mathf.RoundToInt(yaw / 0.15f) + " " + Mathf.RoundToInt(pitch / 0.15f));
+				Step(Look(way, true));
 				float distance = new Vector3(way.x, 0, way.z).magnitude;
 				stalled = distance < nearest - 0.1f ? 0 : stalled + 1;
 				nearest = Mathf.Min(nearest, distance);
