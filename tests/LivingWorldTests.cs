@@ -250,6 +250,8 @@ namespace Tests
 			Assert.Contains("Canvas/InGameMenu/Day [text] 07:", Show());
 			Assert.Equal(new Color(0.8f, 0.8f, 0.8f), RenderSettings.ambientSkyColor);
 			Assert.Contains("Audio: play MusicDay", Log);
+			Light sun = Game.dayController.sun.GetComponent<Light>();
+			Assert.True(sun.enabled && sun.intensity == 1f);
 
 			// 20:00: dusk, half way to night, reddish.
 			Do("wait 9.3");
@@ -266,6 +268,7 @@ namespace Tests
 			Assert.Contains(" Night 1", Show());
 			Assert.Contains("Audio: play MusicNight", Log);
 			Assert.Equal(0.1f, RenderSettings.ambientSkyColor.r, 2);
+			Assert.False(sun.enabled);
 			float seconds = day.seconds;
 
 			// Saved and loaded: still the first night, then the second day.

@@ -331,6 +331,8 @@ namespace CraftingDead.Host
 			Set(dayController, "sun", sun);
 			Set(dayController, "nightBeginsFadeComponent", nightFade);
 			Set(sun, "sunLight", sunLight);
+			// Full daylight (our number; left at 0 the sun never shone).
+			Set(sun, "intensity", 1f);
 
 			// Menus.
 			Set(menuManager, "menus", new[]
