@@ -75,9 +75,9 @@ namespace CraftingDead.Host
 			// start a little above it.
 			Set(npc, "damageRange", npc is CShootingEnemy ? 8f : 2f);
 			Set(npc, "playerRayOffset", new Vector3(0, 0.2f, 0));
-			// The attack clip hits (or shoots) half way through.
+			// The attack state loops its clip, which hits (or shoots) half way through each round.
 			var attacks = new RuntimeAnimatorController();
-			var attack = new AnimationClip { length = 1f };
+			var attack = new AnimationClip { length = 1f, isLooping = true };
 			attack.AddEvent(new AnimationEvent { functionName = "OnAttackAnimation", time = 0.5f });
 			attacks.AddTransition("Attack", attack);
 			npc.GetComponent<Animator>().runtimeAnimatorController = attacks;

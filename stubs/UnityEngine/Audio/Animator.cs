@@ -38,12 +38,17 @@ namespace UnityEngine
 			return (int)(crc ^ 0xFFFFFFFFu);
 		}
 
-		/// <summary>Sets the trigger; one the controller leads to a clip from starts that clip at once.</summary>
+		/// <summary>Sets the trigger; one the controller leads to a clip from starts that clip at once, another ends a looping one.</summary>
 		public void SetTrigger(int pId)
 		{
 			AnimationClip clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.ClipFor(pId);
 			if (clip == null)
 			{
+				if (mClip != null && mClip.isLooping)
+				{
+					// The trigger leads out of the looping state.
+					mClip = null;
+				}
 				mTriggers.Add(pId);
 				return;
 			}
@@ -75,26 +80,40 @@ namespace UnityEngine
 					sPlaying.Remove(animator);
 					continue;
 				}
-				float from = animator.mClipTime;
-				float to = from + pDeltaTime * animator.speed;
+				float to = animator.mClipTime + pDeltaTime * animator.speed;
+				Fire(animator, clip, animator.mClipTime, to);
 				animator.mClipTime = to;
-				foreach (AnimationEvent clipEvent in clip.events)
-				{
-					if (clipEvent.time >= from && (clipEvent.time < to || (to >= clip.length && clipEvent.time <= clip.length)) && animator.mClip == clip)
-					{
-						foreach (MonoBehaviour behaviour in animator.gameObject.GetComponents<MonoBehaviour>())
-						{
-							if (behaviour.enabled)
-							{
-								EngineHost.CallMessage(behaviour, clipEvent.functionName);
-							}
-						}
-					}
-				}
 				if (to >= clip.length && animator.mClip == clip)
 				{
-					animator.mClip = null;
-					sPlaying.Remove(animator);
+					if (clip.isLooping && clip.length > 0f)
+					{
+						// A looping state starts over and stays until a trigger leads out of it.
+						animator.mClipTime = to - clip.length;
+						Fire(animator, clip, 0f, animator.mClipTime);
+					}
+					else
+					{
+						animator.mClip = null;
+						sPlaying.Remove(animator);
+					}
+				}
+			}
+		}
+
+		/// <summary>Sends the events of pClip from pFrom up to pTo (up to its end included once pTo reaches it).</summary>
+		private static void Fire(Animator pAnimator, AnimationClip pClip, float pFrom, float pTo)
+		{
+			foreach (AnimationEvent clipEvent in pClip.events)
+			{
+				if (clipEvent.time >= pFrom && (clipEvent.time < pTo || (pTo >= pClip.length && clipEvent.time <= pClip.length)) && pAnimator.mClip == pClip)
+				{
+					foreach (MonoBehaviour behaviour in pAnimator.gameObject.GetComponents<MonoBehaviour>())
+					{
+						if (behaviour.enabled)
+						{
+							EngineHost.CallMessage(behaviour, clipEvent.functionName);
+						}
+					}
 				}
 			}
 		}
@@ -170,6 +189,9 @@ namespace UnityEngine
 		private readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
 
 		public float length { get; set; }
+
+		/// <summary>Whether the state of this clip plays it over and over (set with the clip by the host).</summary>
+		public bool isLooping { get; set; }
 
 		public AnimationEvent[] events
 		{
