@@ -500,6 +500,60 @@ namespace Tests
 			Assert.Equal(0f, light.intensity, 2);
 		}
 
+		[Fact]
+		public void Job6_ASkeletonsArrowHurtsThePlayer()
+		{
+			Boot();
+			Create("Archer");
+			Do("click OK");
+			Transform player = Game.playerTransform;
+			CDamageEnemyHandler health = Game.playerManager.damageHandler;
+			// A skeleton comes through the NPC manager's spawn, six blocks ahead, on the ground.
+			Vector3 spot = player.position + player.forward * 6f;
+			CNpcBase skeleton = Game.npcManager.GenerateNPC(ENpcType.Skeleton, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			Assert.NotNull(skeleton);
+			// It sees him in its reach and shoots (half way through its attack); the arrow hurts him.
+			for (int i = 0; i < 40 && health.health == 100; i++)
+			{
+				Step("wait 0.25");
+			}
+			Assert.True(health.health < 100);
+			Assert.Equal(EMovingState.Attacking, skeleton.movingState);
+			Assert.True(Vector3.Distance(skeleton.transform.position, player.position) > 4f);
+			Assert.Contains("Audio: play EWeaponType.Bow", Log);
+		}
+
+		[Fact]
+		public void Job6_AnEnemyBreaksTheWallThePlayerBuiltAroundHimself()
+		{
+			QuickDays();
+			Boot();
+			Create("Walled");
+			Do("click OK");
+			// The player walls himself in with earth, two blocks high (as his hand builds: CWorld.CreateBlock).
+			Transform player = Game.playerTransform;
+			CPosition3 feet = Game.playerManager.bottomPosition + new Vector3(0, 0.5f, 0);
+			var wall = new List<CPosition3>();
+			for (int n = 0; n < 16; n++)
+			{
+				// The eight cells around his feet, and the eight above them.
+				int side = n / 2 < 4 ? n / 2 : n / 2 + 1;
+				wall.Add(new CPosition3(feet.x + side % 3 - 1, feet.y + n % 2, feet.z + side / 3 - 1));
+				Assert.NotNull(World.CreateBlock(EBlockType.Ground, wall[n], SDirectionInfo.defaultDirection, ESource.PlayerOrNPC));
+			}
+			Vector3 spot = player.position + player.forward * 6f;
+			CNpcBase zombie = Game.npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			// At night it comes, walks round the wall looking for a way, and at last breaks into it.
+			Do("wait 10.2");
+			for (int i = 0; i < 120 && wall.All(c => World.GetBlock(c) != null); i++)
+			{
+				Step("wait 0.25");
+			}
+			CPosition3 broken = wall.Single(c => World.GetBlock(c) == null);
+			Assert.True(CVector3.Distance2D(broken.ToVector3(), zombie.transform.position) < 2f, broken + " " + zombie.transform.position);
+			Assert.True(Vector3.Distance(zombie.transform.position, player.position) > 1.5f);
+		}
+
 		#endregion
 	}
 }
