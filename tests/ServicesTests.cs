@@ -103,6 +103,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job1_EditorSavesAMapAndLoadsItBack()
+		{
+			var brick = new CPosition3(0, 0, 3);
+			var later = new CPosition3(0, 0, 2);
+			WithDebug(pDebug => pDebug.gameMode = CCraftingDead.EGameMode.EditorMap, () =>
+			{
+				Boot();
+				Create("Editor2");
+				// A brick built into the bare plane (the ground collider spans the map); Escape opens the editor menu.
+				Assert.Equal(CCraftingDead.EGameMode.EditorMap, Game.gameMode);
+				Do("click Slot1", "look 0 -200", "tap", "wait 0.5");
+				Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+
+				Do("key Escape", "click SaveEditor", "type Name Castle", "click CreateNew", "click Yes");
+				Assert.Equal("InGameMenu", Menu());
+				DrainWorker();
+				Assert.True(File.Exists(Path.Combine(mDataPath, "Maps", "Castle", "world")));
+				// A brick built after the save goes only into a second map.
+				Do("tap", "wait 0.5", "key Escape", "click SaveEditor", "type Name Palace", "click CreateNew", "click Yes");
+				Assert.NotNull(Game.world.GetBlock(later));
+
+				Do("key Escape", "click LoadEditor", "click ButtonLoadWorldPoi_Castle", "wait 0.5");
+				Assert.Equal("InGameMenu", Menu());
+				Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+				Assert.Null(Game.world.GetBlock(later));
+			});
+		}
+
+		[Fact]
 		public void Job2_MenusAndGameEventsReachAnalytics()
 		{
 			WithDebug(QuickDay, () =>

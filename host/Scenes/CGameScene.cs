@@ -95,8 +95,9 @@ namespace CraftingDead.Host
 			var bloodParticles = Add<CBloodParticleManager>(worldObject);
 			GameObject chunks = Child(worldObject, "Chunks");
 			GameObject pools = Child(worldObject, "Pools");
+			// A flat 10 by 10 plane at the origin, which SetEditorHelpers scales per 10 units over the map editor's plane.
 			GameObject ground = Child(worldObject, "GroundCollider");
-			Add<BoxCollider>(ground);
+			Add<BoxCollider>(ground).size = new Vector3(10, 0, 10);
 			GameObject editorHelpers = Child(worldObject, "EditorHelpers", false);
 			// The centre mark and the X and Z guide bars (CLevelGenerator.SetEditorHelpers scales children 1 and 2).
 			Child(editorHelpers, "Center");

@@ -423,7 +423,10 @@ namespace CraftingDead
 		{
 			saveState = SaveState.Saving;
 			CSingleton<CCraftingDead>.Instance.storage.SaveChunk(this, world.worldName, world.SupportBinnarySave, !world.EditorLoadMap, pAsync);
-			if (world.allProcessedChunks2D.ContainsKey(new CPosition2(position.x / SIZE, position.z / SIZE)))
+			// The map editor's plane is generated whole at the start and registers no columns: each
+			// of its columns counts as generated.
+			if (world.allProcessedChunks2D.ContainsKey(new CPosition2(position.x / SIZE, position.z / SIZE))
+				|| world.gameMode == CCraftingDead.EGameMode.EditorMap)
 			{
 				world.SetProcessedChunkBit(position);
 				for (CPosition3 above = position + CPosition3.up * SIZE; above.y <= world.MaxWorldSizeBlocks.y; above.y += SIZE)

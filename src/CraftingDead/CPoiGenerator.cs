@@ -64,6 +64,8 @@ namespace CraftingDead
 				keyValue.Value.Disable();
 			}
 			CCraftingDead.Instance.storage.LoadWorld(pName, false);
+			// The world is now a map from the map folder, so its chunks are read from there too.
+			infoController.world.StartGenerate(true);
 
 			int sizeX = infoController.world.EditorMapSize.x;
 			int sizeZ = infoController.world.EditorMapSize.z;

@@ -87,27 +87,30 @@ namespace CraftingDead
             }
             else
             {
-                // Any existing save with this name is deleted first, so the new save replaces it
+                // Any existing map with this name is deleted first, so the new save replaces it
                 // instead of merging with it.
-                if (CStorage.WorldExistOnDisk(worldName))
+                if (CStorage.WorldExistOnDisk(worldName, false))
                 {
-                    CStorage.DeleteSave(worldName);
+                    CStorage.DeleteSave(worldName, false);
                 }
 
                 // Order matters: the folder and the storage world name must be set before the
-                // world, player and chunks are written into it.
-                storage.CreateWorldFolder(worldName);
-                storage.SetWorldName(worldName);
+                // world, player and chunks are written into it. Everything goes to the map folder,
+                // where the save and load lists look for maps.
+                storage.CreateWorldFolder(worldName, false);
+                storage.SetWorldName(worldName, false);
                 gameController.world.SetName(worldName, CCraftingDead.EGameMode.EditorMap, CSingleton<CCraftingDead>.Instance.selectedTexturePack);
 
-                storage.SaveWorld(gameController.world);
-                storage.SavePlayer(worldName);
+                //Ulozit svet
+                // The chunks go first: saving them records their columns in the world, which is
+                // written next.
+                gameController.world.SaveAllChunks();
+
+                storage.SaveWorld(gameController.world, false);
+                storage.SavePlayer(worldName, false);
 
                 //Ulozit nove jmeno sveta do nastaveni
-                storage.OnWorldGenerated(worldName);
-
-                //Ulozit svet
-                gameController.world.SaveAllChunks();
+                storage.OnWorldGenerated(worldName, false);
             }
 
             // Skryje menu ukladani sveta a poi
