@@ -10,19 +10,11 @@ using CraftingDead.NPC;
 using SolvoTix;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
 	public class LivingWorldTests : CHostTest
 	{
-		private readonly ITestOutputHelper mOut;
-
-		public LivingWorldTests(ITestOutputHelper pOut)
-		{
-			mOut = pOut;
-		}
-
 		#region Helpers
 
 		/// <summary>
@@ -31,9 +23,14 @@ namespace Tests
 		/// </summary>
 		private CPosition3 AimAtGroundAhead()
 		{
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < 120; i++)
 			{
-				Do("look 0 -20");
+				// Each quarter turn starts level and looks down to the feet.
+				Do(i % 30 == 0 ? "look 480 1000" : "look 0 -20");
+				if (i % 30 == 0)
+				{
+					Do("look 0 -600");
+				}
 				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
 				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
@@ -41,7 +38,9 @@ namespace Tests
 					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
 					Vector3 offset = cell.ToVector3() - Game.playerTransform.position;
 					offset.y = 0;
-					if (offset.magnitude >= 2f && Physics.OverlapBox(cell.ToVector3(), new Vector3(0.5f, 0.5f, 0.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
+					CBlock below = World.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z));
+					if (offset.magnitude >= 2f && World.GetBlock(cell) == null && below != null && !CConfigBlocks.IsBlockPlantOrMushroom(below.type)
+						&& Physics.OverlapBox(cell.ToVector3(), new Vector3(0.5f, 0.5f, 0.5f), Quaternion.identity, LayerMasks.Living).Length == 0)
 					{
 						return cell;
 					}
@@ -65,9 +64,8 @@ namespace Tests
 				{
 					return;
 				}
-				float turn = ((Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg - player.eulerAngles.y) % 360f + 540f) % 360f - 180f;
 				Vector3 from = player.position;
-				Do("look " + Mathf.RoundToInt(turn / 0.15f) + " 0", "move 0 1 1");
+				Do(Look(way, false), "move 0 1 1");
 				if (Vector3.Distance(from, player.position) < 1f)
 				{
 					Do("look 600 0", "move 0 1 1");
@@ -76,10 +74,49 @@ namespace Tests
 			throw new InvalidOperationException("could not reach " + pTarget + " from " + player.position);
 		}
 
+		/// <summary>The look command that turns the view along pWay (0.15 degrees a pixel), up or down too if pPitch.</summary>
+		private static string Look(Vector3 pWay, bool pPitch)
+		{
+			float yaw = ((Mathf.Atan2(pWay.x, pWay.z) * Mathf.Rad2Deg - Game.playerTransform.eulerAngles.y) % 360f + 540f) % 360f - 180f;
+			float pitch = pPitch ? ((float)Math.Asin(pWay.normalized.y) - (float)Math.Asin(Camera.main.transform.forward.y)) * Mathf.Rad2Deg : 0f;
+			return "look " + Mathf.RoundToInt(yaw / 0.15f) + " " + Mathf.RoundToInt(pitch / 0.15f);
+		}
+
 		/// <summary>The enemies following the player that are not among pBefore.</summary>
 		private static List<CEnemyNpc> Following(HashSet<CEnemyNpc> pBefore)
 		{
 			return Game.npcManager.GetNpcsByType<CEnemyNpc>(true).Where(n => n.movingState == EMovingState.Following && !pBefore.Contains(n)).ToList();
+		}
+
+		/// <summary>
+		/// The torch light the chunk's mesh gives the top face of the block under pCell (the
+		/// colour of its vertices).
+		/// </summary>
+		private static float GroundLight(CChunk pChunk, CPosition3 pCell)
+		{
+			Mesh mesh = pChunk.GetComponent<MeshFilter>().sharedMesh;
+			var colors = (Color[])typeof(Mesh).GetField("m_Colors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(mesh);
+			Vector3 top = pCell.ToVector3() - new Vector3(0, 0.5f, 0) - pChunk.position.ToVector3();
+			Vector3[] vertices = mesh.vertices;
+			float light = 0f;
+			for (int i = 0; i < vertices.Length; i++)
+			{
+				Vector3 d = vertices[i] - top;
+				if (Mathf.Abs(d.y) < 0.01f && Mathf.Abs(d.x) < 0.51f && Mathf.Abs(d.z) < 0.51f)
+				{
+					light = Mathf.Max(light, colors[i].r);
+				}
+			}
+			return light;
+		}
+
+		/// <summary>Runs device commands without looking through the output (for long loops).</summary>
+		private void Step(params string[] pLines)
+		{
+			foreach (string line in pLines)
+			{
+				Assert.True(mDevice.Execute(line));
+			}
 		}
 
 		private static CWorld World
@@ -134,6 +171,74 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job2_GenerationPlacesBuildingsOnFilledGround()
+		{
+			// Render distance 2: 25 columns, most often with a building or two; else fly on.
+			Boot(4);
+			Create("Poi001", true);
+			Do("look 0 1000", "look 0 -280");
+			string name = null;
+			CPosition3 anchor = CPosition3.zero;
+			for (int step = 1; step <= 8 && name == null; step++)
+			{
+				foreach (CChunk chunk in World.currentChunks.Values.Where(c => c.poiY >= 0 && name == null))
+				{
+					name = FindPoi(chunk, out anchor);
+					Assert.True(name != null, "no whole building in " + chunk.position);
+				}
+				if (name == null)
+				{
+					FlyTo(new Vector3(0, 0, 25 * step));
+				}
+			}
+			Assert.NotNull(name);
+
+			// The ground under its footprint is filled up to its floor.
+			CSerializedPoi poi = CStorage.LoadPoi(name);
+			for (int x = poi._k[0].x; x <= poi._k[1].x; x++)
+			{
+				for (int z = poi._k[0].z; z <= poi._k[1].z; z++)
+				{
+					Assert.NotNull(World.GetBlock(new CPosition3(anchor.x + x, anchor.y - 1, anchor.z + z)));
+				}
+			}
+		}
+
+		/// <summary>
+		/// The building of CConfigTerrain that stands whole in pChunk (its anchor 2 to 7 blocks
+		/// inside the chunk, at the chunk's poiY), or null.
+		/// </summary>
+		private static string FindPoi(CChunk pChunk, out CPosition3 pAnchor)
+		{
+			foreach (string name in CConfigTerrain.GetAllPoiNames().Distinct())
+			{
+				CSerializedPoi poi = CStorage.LoadPoi(name);
+				for (int x = 2; x < 8; x++)
+				{
+					for (int z = 2; z < 8; z++)
+					{
+						pAnchor = new CPosition3(pChunk.position.x + x, pChunk.position.y + pChunk.poiY, pChunk.position.z + z);
+						bool whole = true;
+						for (int i = 2; i < poi._k.Length && whole; i++)
+						{
+							if (poi._v[i].t != EBlockType.None && poi._v[i].t != EBlockType.Placeholder)
+							{
+								CBlock block = World.GetBlock(pAnchor + poi._k[i]);
+								whole = block != null && block.type == poi._v[i].t;
+							}
+						}
+						if (whole)
+						{
+							return name;
+						}
+					}
+				}
+			}
+			pAnchor = CPosition3.zero;
+			return null;
+		}
+
+		[Fact]
 		public void Job3_TheClockTurnsDayToNightAndBackAndIsSaved()
 		{
 			// Quick days: 07:00 to 21:00 in 10 s, the night in about 7 s.
@@ -145,6 +250,8 @@ namespace Tests
 			Assert.Contains("Canvas/InGameMenu/Day [text] 07:", Show());
 			Assert.Equal(new Color(0.8f, 0.8f, 0.8f), RenderSettings.ambientSkyColor);
 			Assert.Contains("Audio: play MusicDay", Log);
+			Light sun = Game.dayController.sun.GetComponent<Light>();
+			Assert.True(sun.enabled && sun.intensity == 1f);
 
 			// 20:00: dusk, half way to night, reddish.
 			Do("wait 9.3");
@@ -161,6 +268,7 @@ namespace Tests
 			Assert.Contains(" Night 1", Show());
 			Assert.Contains("Audio: play MusicNight", Log);
 			Assert.Equal(0.1f, RenderSettings.ambientSkyColor.r, 2);
+			Assert.False(sun.enabled);
 			float seconds = day.seconds;
 
 			// Saved and loaded: still the first night, then the second day.
@@ -188,7 +296,7 @@ namespace Tests
 			const string full = "Cannot generate new NPC, there is 6/6 NPCs in world";
 			for (int i = 0; i < 800 && (i % 20 != 0 || !Log.Contains(full)); i++)
 			{
-				Assert.True(mDevice.Execute("wait 0.5"));
+				Step("wait 0.5");
 				foreach (CNpcBase npc in Game.npcManager.GetNpcsByType<CNpcBase>(true).Where(seen.Add))
 				{
 					// Just spawned (it walks at most a block in half a second): on the top, away from the player.
@@ -235,7 +343,7 @@ namespace Tests
 				Assert.Contains("CEnemyWaveManager: generate " + (night + 1) + " enemies:", Log);
 				wave = Following(before);
 			}
-			Assert.NotEmpty(wave);
+			Assert.True(wave.Count > 0, string.Join("\n", Log.Split('\n').Where(l => l.Contains("enerat"))));
 			CEnemyNpc farthest = wave.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).Last();
 			float distance = Vector3.Distance(farthest.transform.position, player.position);
 			Assert.InRange(distance, 8f, 22f);
@@ -246,6 +354,150 @@ namespace Tests
 			Do("wait 5");
 			Assert.True(Game.dayController.isDay);
 			Assert.Contains("CEnemyWaveManager: stop ", Log);
+		}
+
+		[Fact]
+		public void Job6_EnemiesComeForThePlayerAndHitHim()
+		{
+			QuickDays();
+			Boot(4);
+			Create("Enemy1");
+			Do("click OK", "wait 10.2");
+			CDamageEnemyHandler health = Game.playerManager.damageHandler;
+			Assert.Equal(100, health.health);
+			// At night they see him from afar, come and hit (half way through their attack).
+			CEnemyNpc attacker = null;
+			for (int i = 0; i < 120 && health.health == 100; i++)
+			{
+				Step("wait 0.25");
+				attacker = attacker ?? Game.npcManager.GetNpcsByType<CEnemyNpc>(true).FirstOrDefault(n => n.movingState == EMovingState.Attacking);
+			}
+			Assert.NotNull(attacker);
+			Assert.True(health.health < 100);
+			Assert.Contains("Canvas/InGameMenu/Health [text] " + health.health, Show());
+		}
+
+		[Fact]
+		public void Job8_HittingAnAnimalHurtsItMakesItFleeAndKillingItGivesItsMeat()
+		{
+			Boot();
+			Create("Hunt01");
+			Do("click OK");
+			Transform player = Game.playerTransform;
+			Transform camera = Camera.main.transform;
+			// Slot 1 of the survival hotbar is empty: the bare hand hits at once (a weapon hits from its animation).
+			Do("click Slot1");
+			CFriendlyNpc animal = null;
+			bool hit = false;
+			float nearest = float.MaxValue;
+			int stalled = 0;
+			var skipped = new HashSet<CFriendlyNpc>();
+			for (int i = 0; i < 1500 && (animal == null || animal.alive); i++)
+			{
+				// The nearest animal the player outruns (not the horse or the doe); another one when
+				// the chase gets nowhere.
+				if (animal == null || stalled > 20)
+				{
+					if (animal != null)
+					{
+						skipped.Add(animal);
+					}
+					animal = Game.npcManager.GetNpcsByType<CFriendlyNpc>(true).Where(n => n.typeOfNpc != ENpcType.Horse && n.typeOfNpc != ENpcType.Doe && !skipped.Contains(n))
+						.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).FirstOrDefault();
+					nearest = float.MaxValue;
+					stalled = 0;
+				}
+				if (animal == null)
+				{
+					skipped.Clear();
+					Step("wait 1");
+					continue;
+				}
+				// Turn to it and walk up to it; in reach, hit it.
+				Vector3 way = animal.transform.position + new Vector3(0, 0.5f, 0) - camera.position;
+				Step(Look(way, true));
+				float distance = new Vector3(way.x, 0, way.z).magnitude;
+				stalled = distance < nearest - 0.1f ? 0 : stalled + 1;
+				nearest = Mathf.Min(nearest, distance);
+				if (distance > 1.8f)
+				{
+					Step("move 0 1 0.2");
+					continue;
+				}
+				short health = animal.damageHandler.health;
+				Step("tap");
+				if (animal.damageHandler.health < health)
+				{
+					nearest = float.MaxValue;
+					stalled = 0;
+					if (!hit)
+					{
+						// The first hit: blood, and the animal runs off.
+						hit = true;
+						Assert.Equal(health - 1, animal.damageHandler.health);
+						Assert.Equal(EMovingState.Running, animal.movingState);
+						Assert.Contains(UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>(), b => b.gameObject.activeInHierarchy);
+					}
+				}
+				Step("wait 0.3");
+			}
+			Assert.True(hit && animal.dead, "the animal was not killed");
+			// Killed by the player: its meat is in the inventory.
+			Assert.True(Game.playerManager.GetAmountItem(EBlockType.RawMeat) > 0);
+		}
+
+		[Fact]
+		public void Job7_AnimalsWander()
+		{
+			Boot();
+			Create("Herd02", true);
+			Do("wait 60");
+			var start = Game.npcManager.GetNpcsByType<CNpcBase>(true).ToDictionary(n => n, n => n.transform.position);
+			Assert.NotEmpty(start);
+			bool walked = false;
+			for (int i = 0; i < 240 && !walked; i++)
+			{
+				Step("wait 1");
+				walked = start.Any(n => n.Key.isActive && n.Key.movingState == EMovingState.Walking && Vector3.Distance(n.Key.transform.position, n.Value) > 2f);
+			}
+			Assert.True(walked, "no animal walked off");
+		}
+
+		[Fact]
+		public void Job9_APlacedTorchLightsTheBlocksNearItAndFollowsTheDaylight()
+		{
+			QuickDays();
+			Boot();
+			Create("Torch1", true);
+			Do("click Slot3", "click Inventory", "click BlocksTab", "click ItemTorch", "click Back");
+			Assert.Equal(EBlockType.Torch, Game.bottomBar.SelectedItemType);
+			CPosition3 cell = AimAtGroundAhead();
+			CChunk chunk = World.GetChunkByWorldPosition(new CPosition3(cell.x, cell.y - 1, cell.z));
+			Assert.Equal(0f, GroundLight(chunk, cell));
+
+			Do("tap", "wait 0.5");
+			Assert.Equal(EBlockType.Torch, World.GetBlock(cell).type);
+			// The ground under the torch is lit in the chunk's mesh (1.2, less 0.1 a block away).
+			for (int i = 0; i < 20 && GroundLight(chunk, cell) < 1f; i++)
+			{
+				Do("wait 0.1");
+			}
+			Assert.True(GroundLight(chunk, cell) >= 1f, GroundLight(chunk, cell) + " " + cell + " " + World.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z)).type + " " + chunk.position);
+			CTorchLight torch = UnityEngine.Object.FindObjectsOfType<CTorchLight>().Single(t => t.transform.position == cell.ToVector3());
+			Assert.True(torch.gameObject.activeInHierarchy);
+			Light light = torch.GetComponent<Light>();
+
+			// At night it shines fully, by day it is out.
+			for (int i = 0; i < 40 && Game.dayController.isDay; i++)
+			{
+				Do("wait 0.5");
+			}
+			Do("wait 0.6");
+			Assert.False(Game.dayController.isDay);
+			Assert.Equal(1f, light.intensity, 2);
+			Do("wait 10");
+			Assert.True(Game.dayController.isDay);
+			Assert.Equal(0f, light.intensity, 2);
 		}
 
 		#endregion

@@ -13,7 +13,7 @@ namespace CraftingDead.Host
 	/// menus as the code opens them ("InGameMenu", "PausaMenu", "InGameOptionsMenu", "DeathMenu",
 	/// "FirstStartHelp", "RenameMenu", "CrossMenu", "ChestMenu", "RateMenu"), widgets by what they
 	/// do (Pause, Resume, Options, Rename, MainMenu, Respawn, OK, Inventory, Slot0..Slot6,
-	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, ...).
+	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, RotateForward, RotateBack, WatchAd, ...).
 	/// The editor menus: <see cref="CEditorMenus"/>. Not yet built: the promo menu.
 	/// </summary>
 	public static class CGameScene
@@ -51,12 +51,14 @@ namespace CraftingDead.Host
 			Add<CDFpsController>(player);
 			var firstPerson = Add<CFirstPersonController>(player);
 			var playerManager = Add<CPlayerManager>(player);
-			var handPicker = Add<CHandPicker>(player);
-			Add<CLiveCoroutines>(player);
+			// Its own object: death switches it off (stopping what must not outlive the player).
+			var liveCoroutines = Add<CLiveCoroutines>(Child(player, "LiveCoroutines"));
 			GameObject cameraObject = Child(player, "Main Camera");
 			cameraObject.tag = "MainCamera";
 			cameraObject.transform.localPosition = new Vector3(0, 0.7f, 0);
 			var camera = Add<Camera>(cameraObject);
+			// The hand picker turns with the view (the player's save keeps its rotation as the camera's).
+			var handPicker = Add<CHandPicker>(cameraObject);
 			Add<AudioListener>(cameraObject);
 			var cameraShaker = Add<CCameraShaker>(cameraObject);
 			Add<CCameraCulling>(cameraObject);
@@ -123,7 +125,6 @@ namespace CraftingDead.Host
 			canvasScaler.referenceResolution = new Vector2(1280, 720);
 			var menuManager = Add<CInGameManager>(canvasObject);
 			var rateController = Add<CRateController>(Child(canvasObject, "RateController"));
-			var tooltip = Add<CTooltipController>(canvasObject);
 
 			GameObject hud = CMainMenuScene.Menu(canvasObject, "InGameMenu");
 			hud.GetComponent<CAddMenuComponent>().PauseGame = false;
@@ -155,7 +156,10 @@ namespace CraftingDead.Host
 			Button(rotate, "RotateBack", "<", playerManager, nameof(CPlayerManager.SwitchAxisMode), false);
 			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30);
 			var healthSlider = Add<CHealthSlider>(healthSliderObject);
-			Set(healthSlider, "slider", Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30)));
+			// CHealthSlider shows health in percent.
+			var healthBar = Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30));
+			healthBar.maxValue = 100;
+			Set(healthSlider, "slider", healthBar);
 			Set(healthSlider, "text", Label(healthSliderObject, "Text", ""));
 			GameObject infoObject = UIChild(hud, "PlayerInfo", 200, 60);
 			var playerInfo = Add<CInfoPlayerManager>(infoObject);
@@ -176,7 +180,9 @@ namespace CraftingDead.Host
 			GameObject nightFadeObject = UIChild(hud, "NightFade", 1280, 720);
 			var nightFade = Add<CFadeImageComponent>(nightFadeObject);
 			Set(nightFade, "image", Add<Image>(nightFadeObject));
+			// The tooltip sizes its own rectangle to its text.
 			GameObject tooltipObject = UIChild(hud, "Tooltip", 400, 60);
+			var tooltip = Add<CTooltipController>(tooltipObject);
 			Set(tooltip, "tooltipBg", Add<Image>(tooltipObject));
 			Set(tooltip, "tooltipText", Label(tooltipObject, "Text", ""));
 			GameObject blockParticles = Child(worldObject, "BlockParticles");
@@ -286,7 +292,7 @@ namespace CraftingDead.Host
 			Set(playerManager, "healthText", healthText);
 			Set(playerManager, "armorText", armorText);
 			Set(playerManager, "cameraShaker", cameraShaker);
-			Set(playerManager, "liveCoroutines", player.GetComponent<CLiveCoroutines>());
+			Set(playerManager, "liveCoroutines", liveCoroutines);
 			Set(playerManager, "painHud", painHud);
 			Set(playerManager, "hudFilterController", filter);
 			Set(playerManager, "healthAdButtonController", healthAd);
@@ -332,6 +338,8 @@ namespace CraftingDead.Host
 			Set(dayController, "sun", sun);
 			Set(dayController, "nightBeginsFadeComponent", nightFade);
 			Set(sun, "sunLight", sunLight);
+			// Full daylight (our number; left at 0 the sun never shone).
+			Set(sun, "intensity", 1f);
 
 			// Menus.
 			Set(menuManager, "menus", new[]
