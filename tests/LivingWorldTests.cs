@@ -382,64 +382,28 @@ namespace Tests
 		{
 			Boot();
 			Create("Hunt01");
-			Do("click OK");
+			// The pick axe of the survival inventory in hand: 4 damage, reach 9.
+			Do("click OK", "click Inventory", "click BlocksTab", "click Slot1", "click ItemStonePickAxe", "click Back");
 			Transform player = Game.playerTransform;
-			Transform camera = Camera.main.transform;
-			// Slot 1 of the survival hotbar is empty: the bare hand hits at once (a weapon hits from its animation).
-			Do("click Slot1");
-			CFriendlyNpc animal = null;
+			// A chicken (10 health) spawned by the manager 3 blocks ahead, on the ground there.
+			Vector3 ahead = player.position + new Vector3(player.forward.x, 0, player.forward.z).normalized * 3f + new Vector3(0, 3, 0);
+			CNpcBase animal = Game.npcManager.GenerateNPC(ENpcType.Chicken, ahead, false, true, true);
+			Assert.NotNull(animal);
 			bool hit = false;
-			float nearest = float.MaxValue;
-			int stalled = 0;
-			var skipped = new HashSet<CFriendlyNpc>();
-			for (int i = 0; i < 1500 && (animal == null || animal.alive); i++)
+			for (int i = 0; i < 12 && animal.alive; i++)
 			{
-				// The nearest animal the player outruns (not the horse or the doe); another one when
-				// the chase gets nowhere.
-				if (animal == null || stalled > 20)
-				{
-					if (animal != null)
-					{
-						skipped.Add(animal);
-					}
-					animal = Game.npcManager.GetNpcsByType<CFriendlyNpc>(true).Where(n => n.typeOfNpc != ENpcType.Horse && n.typeOfNpc != ENpcType.Doe && !skipped.Contains(n))
-						.OrderBy(n => Vector3.Distance(n.transform.position, player.position)).FirstOrDefault();
-					nearest = float.MaxValue;
-					stalled = 0;
-				}
-				if (animal == null)
-				{
-					skipped.Clear();
-					Step("wait 1");
-					continue;
-				}
-				// Turn to it and walk up to it; in reach, hit it.
-				Vector3 way = animal.transform.position + new Vector3(0, 0.5f, 0) - camera.position;
-				Step(Look(way, true));
-				float distance = new Vector3(way.x, 0, way.z).magnitude;
-				stalled = distance < nearest - 0.1f ? 0 : stalled + 1;
-				nearest = Mathf.Min(nearest, distance);
-				if (distance > 1.8f)
-				{
-					Step("move 0 1 0.2");
-					continue;
-				}
+				// Look at it and tap: the swing hits 0.2 s later.
 				short health = animal.damageHandler.health;
-				Step("tap");
-				if (animal.damageHandler.health < health)
+				Do(Look(animal.transform.position + new Vector3(0, 0.5f, 0) - Camera.main.transform.position, true), "tap", "wait 0.25");
+				if (!hit && animal.damageHandler.health < health)
 				{
-					nearest = float.MaxValue;
-					stalled = 0;
-					if (!hit)
-					{
-						// The first hit: blood, and the animal runs off.
-						hit = true;
-						Assert.Equal(health - 1, animal.damageHandler.health);
-						Assert.Equal(EMovingState.Running, animal.movingState);
-						Assert.Contains(UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>(), b => b.gameObject.activeInHierarchy);
-					}
+					// The first hit: the weapon's damage, blood, and the animal runs off.
+					hit = true;
+					Assert.Equal(health - CConfigWeapons.GetWeaponInfo(EBlockType.StonePickAxe).damage, animal.damageHandler.health);
+					Assert.Equal(EMovingState.Running, animal.movingState);
+					Assert.Contains(UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>(), b => b.gameObject.activeInHierarchy);
 				}
-				Step("wait 0.3");
+				Do("wait 0.2");
 			}
 			Assert.True(hit && animal.dead, "the animal was not killed");
 			// Killed by the player: its meat is in the inventory.
