@@ -513,9 +513,46 @@ namespace Tests
 			{
 				Step("wait 0.25");
 			}
+			// It, or one of the night's wave, stands by the broken block, outside.
 			CPosition3 broken = wall.Single(c => World.GetBlock(c) == null);
-			Assert.True(CVector3.Distance2D(broken.ToVector3(), zombie.transform.position) < 2f, broken + " " + zombie.transform.position);
+			Assert.Contains(Game.npcManager.GetNpcsByType<CEnemyNpc>(true), n => CVector3.Distance2D(broken.ToVector3(), n.transform.position) < 2f);
 			Assert.True(Vector3.Distance(zombie.transform.position, player.position) > 1.5f);
+		}
+
+		[Fact]
+		public void Job6_AClosedDoorInTheWallStopsTheEnemy()
+		{
+			QuickDays();
+			Boot();
+			Create("Walled");
+			Do("click OK");
+			// The same earth ring, with a wooden door in the cell ahead, set as his hand sets it: facing him.
+			Transform player = Game.playerTransform;
+			CPosition3 feet = Game.playerManager.bottomPosition + new Vector3(0, 0.5f, 0);
+			var door = new CPosition3(feet.x + Mathf.RoundToInt(player.forward.x), feet.y, feet.z + Mathf.RoundToInt(player.forward.z));
+			Assert.NotNull(World.CreateBlock(EBlockType.DoorWood, door, new SDirectionInfo(Game.handPicker.GetPlayerDirection(), EDirection.Front), ESource.PlayerOrNPC));
+			for (int n = 0; n < 18; n++)
+			{
+				// The nine columns around his feet, two blocks high, but his own and the door's.
+				var cell = new CPosition3(feet.x + n / 2 % 3 - 1, feet.y + n % 2, feet.z + n / 6 - 1);
+				if (n / 2 != 4 && (cell.x != door.x || cell.z != door.z))
+				{
+					World.CreateBlock(EBlockType.Ground, cell, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+				}
+			}
+			Vector3 spot = player.position + player.forward * 6f;
+			CNpcBase zombie = Game.npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			// At night it comes to the door and goes for it, but the door holds: it stays outside.
+			Do("wait 10.2");
+			bool atDoor = false;
+			for (int i = 0; i < 80; i++)
+			{
+				Step("wait 0.25");
+				atDoor |= zombie.movingState == EMovingState.Attacking && CVector3.Distance2D(zombie.transform.position, door.ToVector3()) < 1f;
+				Assert.True(CVector3.Distance2D(zombie.transform.position, player.position) > 1f, zombie.transform.position.ToString());
+			}
+			Assert.True(atDoor);
+			Assert.Equal(100, Game.playerManager.damageHandler.health);
 		}
 
 		#endregion

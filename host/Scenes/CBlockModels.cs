@@ -86,7 +86,8 @@ namespace CraftingDead.Host
 			var uvs = new List<Vector2>();
 			var triangles = new List<int>();
 			float tile = CBlockDataBase.TILE_SIZE;
-			// Each face: its normal axis and two edge directions (counter-clockwise seen from outside).
+			// Each face: its normal axis and two edge directions; its triangles wind clockwise seen
+			// from outside (Unity's front faces: colliders push bodies out along them).
 			Vector3[] normals = { Vector3.up, Vector3.down, Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
 			foreach (SBox box in pBoxes)
 			{
@@ -107,7 +108,7 @@ namespace CraftingDead.Host
 					uvs.Add(new Vector2(0, tile));
 					uvs.Add(new Vector2(tile, tile));
 					uvs.Add(new Vector2(tile, 0));
-					triangles.AddRange(new[] { first, first + 1, first + 2, first, first + 2, first + 3 });
+					triangles.AddRange(new[] { first, first + 2, first + 1, first, first + 3, first + 2 });
 				}
 			}
 			var mesh = new Mesh();

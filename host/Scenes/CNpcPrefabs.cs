@@ -127,7 +127,9 @@ namespace CraftingDead.Host
 			Set(npc, "npcType", pType);
 			Set(npc, "movingType", pMoving);
 			Set(npc, "soundTimer", new RangedFloat { minValue = 5f, maxValue = 15f });
-			Set(npc, "raycastPivot", new Vector3(0, 0.5f, pZ * 0.5f));
+			// The forward rays start at the collider's front face, not ahead of it inside what the
+			// body touches (a thin door), so they see it.
+			Set(npc, "raycastPivot", new Vector3(0, 0.5f, pZ * 0.45f));
 			Set(npc, "size", new CPosition3(pX, pY, pZ));
 			Set(npc, "meshRenderer", renderer);
 			Set(npc, "mainCollider", collider);

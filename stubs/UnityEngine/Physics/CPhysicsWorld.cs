@@ -623,6 +623,8 @@ namespace UnityEngine
 		{
 			Vector3 pos = new Vector3(0, 0, 0);
 			Vector3 neg = new Vector3(0, 0, 0);
+			Vector3 bodyPos = new Vector3(0, 0, 0);
+			Vector3 bodyNeg = new Vector3(0, 0, 0);
 			for (int b = 0; b < pBoxes.Count; b++)
 			{
 				SObb box = pBoxes[b].Moved(pOffset);
@@ -641,13 +643,28 @@ namespace UnityEngine
 					Vector3 push = other.Depenetrate(box);
 					if (CPhysicsMath.SqrLength(push) > 0)
 					{
-						pos = CPhysicsMath.Max(pos, push);
-						neg = CPhysicsMath.Min(neg, push);
+						if (ReferenceEquals(other.attachedRigidbody, null))
+						{
+							pos = CPhysicsMath.Max(pos, push);
+							neg = CPhysicsMath.Min(neg, push);
+						}
+						else
+						{
+							bodyPos = CPhysicsMath.Max(bodyPos, push);
+							bodyNeg = CPhysicsMath.Min(bodyNeg, push);
+						}
 						RecordContact(pOwn[b], other, false, other.ClosestPointShape(box.center), CPhysicsMath.Normalize(push));
 					}
 				}
 			}
 			Vector3 total = CPhysicsMath.Add(pos, neg);
+			// Static colliders do not give way, as in Unity's solver: another body's push is
+			// dropped where it would drive this one into them (through a thin door, say).
+			Vector3 shove = CPhysicsMath.Add(bodyPos, bodyNeg);
+			if (CPhysicsMath.SqrLength(shove) > 0 && !OverlapsStatic(pBody, pOwn, pBoxes, CPhysicsMath.Add(pOffset, CPhysicsMath.Add(total, shove)), pMask))
+			{
+				total = CPhysicsMath.Add(total, shove);
+			}
 			float length = CPhysicsMath.Length(total);
 			float limit = Math.Max(pBody.maxDepenetrationVelocity * pDeltaTime, 0f);
 			if (length > limit && length > 0)
@@ -655,6 +672,27 @@ namespace UnityEngine
 				total = CPhysicsMath.Scale(total, limit / length);
 			}
 			return total;
+		}
+
+		/// <summary>
+		/// Whether the body's boxes moved by pOffset overlap a solid collider that has no body.
+		/// </summary>
+		private static bool OverlapsStatic(Rigidbody pBody, List<Collider> pOwn, List<SObb> pBoxes, Vector3 pOffset, int pMask)
+		{
+			for (int b = 0; b < pBoxes.Count; b++)
+			{
+				SObb box = pBoxes[b].Moved(pOffset);
+				box.GetAabb(out Vector3 min, out Vector3 max);
+				foreach (Collider other in s_Colliders)
+				{
+					if (ReferenceEquals(other.attachedRigidbody, null) && Blocks(pBody, pOwn[b], other, pMask) && other.Refresh()
+						&& CPhysicsMath.AabbOverlap(min, max, other.m_AabbMin, other.m_AabbMax) && other.OverlapBox(box))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		private static void RecordContact(Collider pA, Collider pB, bool pTrigger, Vector3 pPoint, Vector3 pNormalTowardA)
