@@ -124,6 +124,34 @@ namespace Tests
 			get { return Game.world; }
 		}
 
+		/// <summary>An NPC of pType through the NPC manager's spawn, six blocks ahead of the player, on the ground there.</summary>
+		private static CNpcBase SpawnAhead(ENpcType pType)
+		{
+			Transform player = Game.playerTransform;
+			Vector3 spot = player.position + player.forward * 6f;
+			return Game.npcManager.GenerateNPC(pType, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+		}
+
+		/// <summary>
+		/// The player walls himself in with earth (as his hand builds: CWorld.CreateBlock): the eight
+		/// columns around his feet, two blocks high, but pDoor's; returns the wall's cells.
+		/// </summary>
+		private static List<CPosition3> WallIn(CPosition3? pDoor)
+		{
+			CPosition3 feet = Game.playerManager.bottomPosition + new Vector3(0, 0.5f, 0);
+			var wall = new List<CPosition3>();
+			for (int n = 0; n < 18; n++)
+			{
+				var cell = new CPosition3(feet.x + n / 2 % 3 - 1, feet.y + n % 2, feet.z + n / 6 - 1);
+				if (n / 2 != 4 && !(pDoor.HasValue && cell.x == pDoor.Value.x && cell.z == pDoor.Value.z))
+				{
+					wall.Add(cell);
+					Assert.NotNull(World.CreateBlock(EBlockType.Ground, cell, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC));
+				}
+			}
+			return wall;
+		}
+
 		/// <summary>Switches the debug clock to quick days (10 s of day, about 7 s of night).</summary>
 		private static void QuickDays()
 		{
@@ -472,9 +500,7 @@ namespace Tests
 			Do("click OK");
 			Transform player = Game.playerTransform;
 			CDamageEnemyHandler health = Game.playerManager.damageHandler;
-			// A skeleton comes through the NPC manager's spawn, six blocks ahead, on the ground.
-			Vector3 spot = player.position + player.forward * 6f;
-			CNpcBase skeleton = Game.npcManager.GenerateNPC(ENpcType.Skeleton, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			CNpcBase skeleton = SpawnAhead(ENpcType.Skeleton);
 			Assert.NotNull(skeleton);
 			// It sees him in its reach and shoots (half way through its attack); the arrow hurts him.
 			for (int i = 0; i < 40 && health.health == 100; i++)
@@ -494,19 +520,9 @@ namespace Tests
 			Boot();
 			Create("Walled");
 			Do("click OK");
-			// The player walls himself in with earth, two blocks high (as his hand builds: CWorld.CreateBlock).
 			Transform player = Game.playerTransform;
-			CPosition3 feet = Game.playerManager.bottomPosition + new Vector3(0, 0.5f, 0);
-			var wall = new List<CPosition3>();
-			for (int n = 0; n < 16; n++)
-			{
-				// The eight cells around his feet, and the eight above them.
-				int side = n / 2 < 4 ? n / 2 : n / 2 + 1;
-				wall.Add(new CPosition3(feet.x + side % 3 - 1, feet.y + n % 2, feet.z + side / 3 - 1));
-				Assert.NotNull(World.CreateBlock(EBlockType.Ground, wall[n], SDirectionInfo.defaultDirection, ESource.PlayerOrNPC));
-			}
-			Vector3 spot = player.position + player.forward * 6f;
-			CNpcBase zombie = Game.npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			List<CPosition3> wall = WallIn(null);
+			CNpcBase zombie = SpawnAhead(ENpcType.Zombie);
 			// At night it comes, walks round the wall looking for a way, and at last breaks into it.
 			Do("wait 10.2");
 			for (int i = 0; i < 120 && wall.All(c => World.GetBlock(c) != null); i++)
@@ -531,17 +547,8 @@ namespace Tests
 			CPosition3 feet = Game.playerManager.bottomPosition + new Vector3(0, 0.5f, 0);
 			var door = new CPosition3(feet.x + Mathf.RoundToInt(player.forward.x), feet.y, feet.z + Mathf.RoundToInt(player.forward.z));
 			Assert.NotNull(World.CreateBlock(EBlockType.DoorWood, door, new SDirectionInfo(Game.handPicker.GetPlayerDirection(), EDirection.Front), ESource.PlayerOrNPC));
-			for (int n = 0; n < 18; n++)
-			{
-				// The nine columns around his feet, two blocks high, but his own and the door's.
-				var cell = new CPosition3(feet.x + n / 2 % 3 - 1, feet.y + n % 2, feet.z + n / 6 - 1);
-				if (n / 2 != 4 && (cell.x != door.x || cell.z != door.z))
-				{
-					World.CreateBlock(EBlockType.Ground, cell, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
-				}
-			}
-			Vector3 spot = player.position + player.forward * 6f;
-			CNpcBase zombie = Game.npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(Mathf.Round(spot.x), spot.y + 4f, Mathf.Round(spot.z)), false, true, true);
+			WallIn(door);
+			CNpcBase zombie = SpawnAhead(ENpcType.Zombie);
 			// At night it comes to the door and goes for it, but the door holds: it stays outside.
 			Do("wait 10.2");
 			bool atDoor = false;
