@@ -350,6 +350,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job4_AnNpcFallingBelowTheWorldIsRemoved()
+		{
+			Boot();
+			Create("Fall1", true);
+			CNpcBase pig = SpawnAhead(ENpcType.Pig);
+			Assert.True(pig.isActive);
+			// Carried off to where no chunk is loaded, it falls through and is taken out of the world.
+			pig.transform.position += new Vector3(300f, 0, 0);
+			for (int i = 0; i < 60 && Game.npcManager.GetNpcsByType<CNpcBase>(false).Contains(pig); i++)
+			{
+				Step("wait 0.5");
+			}
+			Assert.True(pig.transform.position.y < 0, pig.transform.position.ToString());
+			Assert.DoesNotContain(pig, Game.npcManager.GetNpcsByType<CNpcBase>(false));
+		}
+
+		[Fact]
 		public void Job5_ANightWaveFollowsThePlayerAndStopsAtDawn()
 		{
 			QuickDays();
@@ -439,7 +456,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job7_AnimalsWander()
+		public void Job7_AnimalsWanderAndEatGrass()
 		{
 			Boot();
 			Create("Herd02", true);
@@ -447,12 +464,19 @@ namespace Tests
 			var start = Game.npcManager.GetNpcsByType<CNpcBase>(true).ToDictionary(n => n, n => n.transform.position);
 			Assert.NotEmpty(start);
 			bool walked = false;
-			for (int i = 0; i < 240 && !walked; i++)
+			// An animal grazing stands on grass, which is earth once it has eaten.
+			var pastures = new HashSet<CPosition3>();
+			bool grazed = false;
+			for (int i = 0; i < 600 && !(walked && grazed); i++)
 			{
-				Step("wait 1");
-				walked = start.Any(n => n.Key.isActive && n.Key.movingState == EMovingState.Walking && Vector3.Distance(n.Key.transform.position, n.Value) > 2f);
+				Step("wait 0.5");
+				walked |= start.Any(n => n.Key.isActive && n.Key.movingState == EMovingState.Walking && Vector3.Distance(n.Key.transform.position, n.Value) > 2f);
+				pastures.UnionWith(Game.npcManager.GetNpcsByType<CFriendlyNpc>(true).Where(n => n.movingState == EMovingState.Eating)
+					.Select(n => new CPosition3(n.transform.position + new Vector3(0, -0.5f, 0))));
+				grazed = pastures.Any(c => World.GetBlock(c).type == EBlockType.Earth);
 			}
 			Assert.True(walked, "no animal walked off");
+			Assert.True(grazed, "no animal ate grass");
 		}
 
 		[Fact]
@@ -534,9 +558,8 @@ namespace Tests
 			Assert.Contains(Game.npcManager.GetNpcsByType<CEnemyNpc>(true), n => CVector3.Distance2D(broken.ToVector3(), n.transform.position) < 2f);
 			Assert.True(Vector3.Distance(zombie.transform.position, player.position) > 1.5f);
 		}
-
 		[Fact]
-		public void Job6_AClosedDoorInTheWallStopsTheEnemy()
+		public void Job6_AnEnemyBreaksTheClosedDoorInTheWall()
 		{
 			QuickDays();
 			Boot();
@@ -549,17 +572,16 @@ namespace Tests
 			Assert.NotNull(World.CreateBlock(EBlockType.DoorWood, door, new SDirectionInfo(Game.handPicker.GetPlayerDirection(), EDirection.Front), ESource.PlayerOrNPC));
 			WallIn(door);
 			CNpcBase zombie = SpawnAhead(ENpcType.Zombie);
-			// At night it comes to the door and goes for it, but the door holds: it stays outside.
+			// At night it comes to the door and hits it (its top half first) until the whole door is gone, then him.
 			Do("wait 10.2");
-			bool atDoor = false;
-			for (int i = 0; i < 80; i++)
+			for (int i = 0; i < 80 && Game.playerManager.damageHandler.health == 100; i++)
 			{
 				Step("wait 0.25");
-				atDoor |= zombie.movingState == EMovingState.Attacking && CVector3.Distance2D(zombie.transform.position, door.ToVector3()) < 1f;
-				Assert.True(CVector3.Distance2D(zombie.transform.position, player.position) > 1f, zombie.transform.position.ToString());
 			}
-			Assert.True(atDoor);
-			Assert.Equal(100, Game.playerManager.damageHandler.health);
+			Assert.Null(World.GetBlock(door));
+			Assert.Null(World.GetBlock(new CPosition3(door.x, door.y + 1, door.z)));
+			Assert.True(Game.playerManager.damageHandler.health < 100);
+			Assert.True(CVector3.Distance2D(zombie.transform.position, door.ToVector3()) < 1f);
 		}
 
 		#endregion

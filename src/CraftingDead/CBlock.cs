@@ -295,7 +295,8 @@ namespace CraftingDead {
 			// persists.
 			chunk.SaveNext();
 			if (DamageHandler.dead) {
-				Remove(ESource.PlayerOrNPC);
+				// The handler is the whole object's, so the object goes from its first cell.
+				(parentBlock ?? this).Remove(ESource.PlayerOrNPC);
 				return true;
 			}
 			return false;

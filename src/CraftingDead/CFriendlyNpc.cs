@@ -123,12 +123,9 @@ namespace CraftingDead
 			if (eatsGrass && eatingBlock == null)
 			{
 				var position = transform.position;
-				// Rounds each coordinate up to reach the block cell the animal stands on; only
+				// The block cell the animal stands on: the cell half a block below its feet; only
 				// grass starts eating.
-				eatingBlock = gameController.world.GetBlock(new CPosition3(
-					(int) Math.Ceiling(position.x),
-					(int) Math.Ceiling(position.y),
-					(int) Math.Ceiling(position.z)), true);
+				eatingBlock = gameController.world.GetBlock(new CPosition3(position + CVector3.down * 0.5f), true);
 
 				if (eatingBlock == null || eatingBlock.type != EBlockType.Grass)
 				{

@@ -38,21 +38,24 @@ namespace UnityEngine
 			return (int)(crc ^ 0xFFFFFFFFu);
 		}
 
-		/// <summary>Sets the trigger; one the controller leads to a clip from starts that clip at once, another ends a looping one.</summary>
+		/// <summary>
+		/// Sets the trigger; one the controller leads to a clip from starts that clip at once, another leads out of a
+		/// looping one when its round ends (its exit time) unless it is reset before. A looping state's own trigger
+		/// does not restart it.
+		/// </summary>
 		public void SetTrigger(int pId)
 		{
 			AnimationClip clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.ClipFor(pId);
 			if (clip == null)
 			{
-				if (mClip != null && mClip.isLooping)
-				{
-					// The trigger leads out of the looping state.
-					mClip = null;
-				}
 				mTriggers.Add(pId);
 				return;
 			}
 			mTriggers.Remove(pId);
+			if (clip == mClip && clip.isLooping)
+			{
+				return;
+			}
 			mClip = clip;
 			mClipTime = 0f;
 			if (!sPlaying.Contains(this))
@@ -85,7 +88,7 @@ namespace UnityEngine
 				animator.mClipTime = to;
 				if (to >= clip.length && animator.mClip == clip)
 				{
-					if (clip.isLooping && clip.length > 0f)
+					if (clip.isLooping && clip.length > 0f && animator.mTriggers.Count == 0)
 					{
 						// A looping state starts over and stays until a trigger leads out of it.
 						animator.mClipTime = to - clip.length;
@@ -93,6 +96,8 @@ namespace UnityEngine
 					}
 					else
 					{
+						// A pending trigger leads out (and is used up).
+						animator.mTriggers.Clear();
 						animator.mClip = null;
 						sPlaying.Remove(animator);
 					}
