@@ -422,10 +422,16 @@ namespace Tests
 			Assert.Contains("Canvas/InGameMenu/Health [text] " + health.health, Show());
 		}
 
-		[Fact]
-		public void Job8_HittingAnAnimalHurtsItMakesItFleeAndKillingItGivesItsMeat()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void Job8_HittingAnAnimalHurtsItMakesItFleeAndKillingItGivesItsMeat(bool pBlood)
 		{
 			Boot();
+			if (!pBlood)
+			{
+				Do("click Options", "click Blood", "click Back");
+			}
 			Create("Hunt01");
 			// The pick axe of the survival inventory in hand: 4 damage, reach 9.
 			Do("click OK", "click Inventory", "click BlocksTab", "click Slot1", "click ItemStonePickAxe", "click Back");
@@ -442,11 +448,11 @@ namespace Tests
 				Do(Look(animal.transform.position + new Vector3(0, 0.5f, 0) - Camera.main.transform.position, true), "tap", "wait 0.25");
 				if (!hit && animal.damageHandler.health < health)
 				{
-					// The first hit: the weapon's damage, blood, and the animal runs off.
+					// The first hit: the weapon's damage, blood unless it is off in the options, and the animal runs off.
 					hit = true;
 					Assert.Equal(health - CConfigWeapons.GetWeaponInfo(EBlockType.StonePickAxe).damage, animal.damageHandler.health);
 					Assert.Equal(EMovingState.Running, animal.movingState);
-					Assert.Contains(UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>(), b => b.gameObject.activeInHierarchy);
+					Assert.Equal(pBlood, UnityEngine.Object.FindObjectsOfType<CBloodParticlePoolId>().Any(b => b.gameObject.activeInHierarchy));
 				}
 				Do("wait 0.2");
 			}
