@@ -350,6 +350,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Job4_InSurvivalTheEnemiesOfTheDayCountSpawnToo()
+		{
+			Boot();
+			Create("Wild1");
+			Do("click OK");
+			var spawned = new HashSet<ENpcType>();
+			for (int i = 0; i < 800 && (i % 20 != 0 || !Log.Contains("Cannot generate new NPC, there is 6/6")); i++)
+			{
+				Step("wait 0.5");
+				spawned.UnionWith(Game.npcManager.GetNpcsByType<CNpcBase>(false).Select(n => n.typeOfNpc));
+			}
+			// Day 1 by day: enemies whose first day is 1 come beside the animals, none of the later ones.
+			Assert.Contains(spawned, t => CConfigNPC.GetCategory(t) == ENpcCategory.Enemy);
+			Assert.All(spawned, t => Assert.Equal(1, CConfigNPC.npcGeneratorData[t].minDaysCount));
+		}
+
+		[Fact]
 		public void Job4_AnNpcFallingBelowTheWorldIsRemoved()
 		{
 			Boot();
@@ -395,10 +412,16 @@ namespace Tests
 			Do("wait 3");
 			Assert.True(Vector3.Distance(farthest.transform.position, player.position) < distance - 2f);
 
-			// Dawn: the engaged ones stop following or attacking.
+			// One more farther off, out of its sight: it only wanders.
+			CNpcBase straggler = Game.npcManager.GenerateNPC(ENpcType.Zombie, new Vector3(Mathf.Round(player.position.x) + 19f, player.position.y + 4f, Mathf.Round(player.position.z)), false, true, true);
+			Assert.NotNull(straggler);
+
+			// Dawn: the engaged ones stop following or attacking, the farthest others are removed.
 			Do("wait 5");
 			Assert.True(Game.dayController.isDay);
 			Assert.Contains("CEnemyWaveManager: stop ", Log);
+			Assert.Contains("CEnemyWaveManager: remove: " + straggler, Log);
+			Assert.DoesNotContain(straggler, Game.npcManager.GetNpcsByType<CNpcBase>(false));
 		}
 
 		[Fact]
