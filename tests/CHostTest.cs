@@ -108,6 +108,19 @@ namespace Tests
 			}
 		}
 
+		/// <summary>What the middle of the screen, where a tap aims, shows within pRange.</summary>
+		protected static bool CentreHit(float pRange, out RaycastHit pHit)
+		{
+			Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+			return Physics.Raycast(ray, out pHit, pRange, LayerMasks.WithoutLight);
+		}
+
+		/// <summary>The cell on top of the block whose top face pHit hit.</summary>
+		protected static CPosition3 CellOnTop(RaycastHit pHit)
+		{
+			return new CPosition3(Mathf.RoundToInt(pHit.point.x), Mathf.RoundToInt(pHit.point.y + 0.05f), Mathf.RoundToInt(pHit.point.z));
+		}
+
 		/// <summary>What <c>show</c> prints now.</summary>
 		protected static string Show()
 		{

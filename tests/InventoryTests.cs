@@ -66,9 +66,8 @@ namespace Tests
 		{
 			for (int turn = 0; turn < 48; turn++)
 			{
-				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && pWanted(hit))
+				if (CentreHit(6f, out hit) && pWanted(hit))
 				{
 					Do("tap", "wait 0.1");
 					return;

@@ -31,11 +31,10 @@ namespace Tests
 				{
 					Do("look 0 -600");
 				}
-				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
+				if (CentreHit(8f, out hit) && hit.normal.y > 0.9f)
 				{
-					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
+					var cell = CellOnTop(hit);
 					Vector3 offset = cell.ToVector3() - Game.playerTransform.position;
 					offset.y = 0;
 					CBlock below = World.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z));

@@ -22,11 +22,10 @@ namespace Tests
 			Do("look 0 -1000", "look 0 450");
 			for (int turn = 0; turn < 80; turn++)
 			{
-				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 6f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f && hit.distance > 2f)
+				if (CentreHit(6f, out hit) && hit.normal.y > 0.9f && hit.distance > 2f)
 				{
-					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
+					var cell = CellOnTop(hit);
 					bool free = Physics.OverlapBox(cell.ToVector3(), new Vector3(1f, 1.5f, 1f), Quaternion.identity, LayerMasks.Living).Length == 0;
 					foreach (CPosition3 near in new[] { cell, cell + CPosition3.up, cell + CPosition3.left, cell + CPosition3.right, cell + CPosition3.forward, cell + CPosition3.back })
 					{

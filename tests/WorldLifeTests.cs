@@ -37,11 +37,10 @@ namespace Tests
 			CWorld world = Game.world;
 			for (int turn = 0; turn < 96; turn++)
 			{
-				Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
 				RaycastHit hit;
-				if (Physics.Raycast(ray, out hit, 8f, LayerMasks.WithoutLight) && hit.normal.y > 0.9f)
+				if (CentreHit(8f, out hit) && hit.normal.y > 0.9f)
 				{
-					var cell = new CPosition3(Mathf.RoundToInt(hit.point.x), Mathf.RoundToInt(hit.point.y + 0.05f), Mathf.RoundToInt(hit.point.z));
+					var cell = CellOnTop(hit);
 					Vector3 offset = hit.point - Game.playerTransform.position;
 					offset.y = 0;
 					bool clear = offset.magnitude > 1.5f && world.GetBlock(new CPosition3(cell.x, cell.y - 1, cell.z)) != null
@@ -65,6 +64,24 @@ namespace Tests
 			return false;
 		}
 
+		/// <summary>
+		/// From the open menu pMenu: its load list (pListMenu) shows both saves, Back returns to
+		/// pMenu, and the list loads pWorld.
+		/// </summary>
+		private void LoadFromList(string pMenu, string pListMenu, string pWorld)
+		{
+			Do("click LoadGame");
+			Assert.Equal(pListMenu, Menu());
+			string shown = Show();
+			Assert.Contains("Canvas/" + pListMenu + "/LoadGameList/Container/ButtonLoadWorld_World1 [button] World1", shown);
+			Assert.Contains("Canvas/" + pListMenu + "/LoadGameList/Container/ButtonLoadWorld_World2 [button] World2", shown);
+			Do("click Back");
+			Assert.Equal(pMenu, Menu());
+			Do("click LoadGame", "click ButtonLoadWorld_" + pWorld);
+			WaitForWorld();
+			Assert.Equal(pWorld, Game.world.worldName);
+		}
+
 		#endregion
 
 		#region Jobs
@@ -83,30 +100,13 @@ namespace Tests
 			Do("wait 0.1");
 			DrainWorker();
 			Assert.Equal("DeathMenu", Menu());
-			Do("click LoadGame");
-			Assert.Equal("LoadGameDeathMenu", Menu());
-			string shown = Show();
-			Assert.Contains("Canvas/LoadGameDeathMenu/LoadGameList/Container/ButtonLoadWorld_World1 [button] World1", shown);
-			Assert.Contains("Canvas/LoadGameDeathMenu/LoadGameList/Container/ButtonLoadWorld_World2 [button] World2", shown);
-			Do("click Back");
-			Assert.Equal("DeathMenu", Menu());
-			Do("click LoadGame", "click ButtonLoadWorld_World1");
-			WaitForWorld();
-			Assert.Equal("World1", Game.world.worldName);
+			LoadFromList("DeathMenu", "LoadGameDeathMenu", "World1");
 			Assert.Equal(CCraftingDead.EGameMode.CreativeMode, Game.gameMode);
 			Assert.Equal("InGameMenu", Menu());
 
 			// The same from the pause menu.
-			Do("click Pause", "click LoadGame");
-			Assert.Equal("LoadGamePausaMenu", Menu());
-			shown = Show();
-			Assert.Contains("Canvas/LoadGamePausaMenu/LoadGameList/Container/ButtonLoadWorld_World1 [button] World1", shown);
-			Assert.Contains("Canvas/LoadGamePausaMenu/LoadGameList/Container/ButtonLoadWorld_World2 [button] World2", shown);
-			Do("click Back");
-			Assert.Equal("PausaMenu", Menu());
-			Do("click LoadGame", "click ButtonLoadWorld_World2");
-			WaitForWorld();
-			Assert.Equal("World2", Game.world.worldName);
+			Do("click Pause");
+			LoadFromList("PausaMenu", "LoadGamePausaMenu", "World2");
 			Assert.Equal(CCraftingDead.EGameMode.SurvivalMode, Game.gameMode);
 			Assert.True(CCraftingDead.Instance.loadAtStartup);
 		}

@@ -1,4 +1,3 @@
-using System;
 using SolvoTix;
 using UnityEngine;
 
