@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using SolvoTix;
 using SolvoTix.Mobile;
 using UnityEngine;
@@ -64,6 +65,7 @@ namespace CraftingDead.Host
 			{
 				return false;
 			}
+			DrainWorker();
 			try
 			{
 				switch (command)
@@ -88,6 +90,23 @@ namespace CraftingDead.Host
 			}
 			EngineHost.RunFrame();
 			return true;
+		}
+
+		/// <summary>
+		/// Lets the game's worker thread finish what it has queued (the saves), as it does in the
+		/// seconds between a user's commands; false when it did not within 10 s.
+		/// </summary>
+		public static bool DrainWorker()
+		{
+			if (CCraftingDead.IsNull)
+			{
+				return true;
+			}
+			using (var done = new ManualResetEventSlim())
+			{
+				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
+				return done.Wait(10000);
+			}
 		}
 
 		#region Commands

@@ -137,11 +137,7 @@ namespace Tests
 		/// <summary>Waits until the worker thread has written everything queued so far.</summary>
 		protected static void DrainWorker()
 		{
-			using (var done = new ManualResetEventSlim())
-			{
-				CCraftingDead.Instance.threadManager.InvokeAsync(() => done.Set());
-				Assert.True(done.Wait(10000));
-			}
+			Assert.True(CDevice.DrainWorker());
 		}
 	}
 }

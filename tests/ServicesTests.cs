@@ -105,24 +105,26 @@ namespace Tests
 		[Fact]
 		public void Job1_EditorSavesAMapAndLoadsItBack()
 		{
-			var brick = new CPosition3(0, 0, 3);
-			var later = new CPosition3(0, 0, 2);
+			var brick = new CPosition3(0, 1, 3);
+			var later = new CPosition3(0, 1, 2);
 			WithDebug(pDebug => pDebug.gameMode = CCraftingDead.EGameMode.EditorMap, () =>
 			{
 				Boot();
 				Create("Editor2");
-				// A brick built into the bare plane (the ground collider spans the map); Escape opens the editor menu.
+				// The map's plane of grass over ground; Escape opens the editor menu.
 				Assert.Equal(CCraftingDead.EGameMode.EditorMap, Game.gameMode);
+				Assert.Equal(EBlockType.Grass, Game.world.GetBlock(new CPosition3(29, 0, -30)).type);
 				Do("click Slot1", "look 0 -200", "tap", "wait 0.5");
 				Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
 
 				Do("key Escape", "click SaveEditor", "type Name Castle", "click CreateNew", "click Yes");
 				Assert.Equal("InGameMenu", Menu());
-				DrainWorker();
-				Assert.True(File.Exists(Path.Combine(mDataPath, "Maps", "Castle", "world")));
-				// A brick built after the save goes only into a second map.
+				// A brick built after the save goes only into a second map, loaded right after its save
+				// (the device lets the worker write it first).
 				Do("tap", "wait 0.5", "key Escape", "click SaveEditor", "type Name Palace", "click CreateNew", "click Yes");
-				Assert.NotNull(Game.world.GetBlock(later));
+				Do("key Escape", "click LoadEditor", "click ButtonLoadWorldPoi_Palace", "wait 0.5");
+				Assert.Equal("InGameMenu", Menu());
+				Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(later).type);
 
 				Do("key Escape", "click LoadEditor", "click ButtonLoadWorldPoi_Castle", "wait 0.5");
 				Assert.Equal("InGameMenu", Menu());

@@ -34,7 +34,6 @@ namespace CraftingDead.Host
 			// The scene sets the autosave interval; left at 0 the game would save every fourth frame.
 			Set(autosave, "autoSaveTimer", 60f);
 			var fps = Add<CDisplayFps>(controllerObject);
-			Add<CInputController>(controllerObject);
 
 			CSoundAssets.AddObserver();
 
@@ -154,7 +153,7 @@ namespace CraftingDead.Host
 			GameObject rotate = UIChild(hud, "Rotate", 100, 200, false);
 			Button(rotate, "RotateForward", ">", playerManager, nameof(CPlayerManager.SwitchAxisMode), true);
 			Button(rotate, "RotateBack", "<", playerManager, nameof(CPlayerManager.SwitchAxisMode), false);
-			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30);
+			GameObject healthSliderObject = UIChild(hud, "HealthSlider", 300, 30, false);
 			var healthSlider = Add<CHealthSlider>(healthSliderObject);
 			// CHealthSlider shows health in percent.
 			var healthBar = Add<Slider>(UIChild(healthSliderObject, "Slider", 300, 30));
@@ -211,6 +210,8 @@ namespace CraftingDead.Host
 			var startHelp = Add<CUIStartHelp>(help);
 			Label(help, "Text", "Build, mine and survive the nights.");
 			Button(help, "OK", "OK", startHelp, nameof(CUIStartHelp.ButtonOK));
+			// Made after the help, so the help's own Escape (which records it as shown) runs first.
+			Add<CInputController>(controllerObject);
 
 			GameObject rename = CMainMenuScene.Menu(canvasObject, "RenameMenu");
 			var renameMenu = Add<CUIRenameMenu>(rename);

@@ -88,6 +88,13 @@ namespace CraftingDead
 				return;
 			}
 
+			// A block built in the body's cell: the body is pushed up out of it, on top.
+			RaycastHit hit;
+			if (Physics.Raycast(transform.position + Vector3.up * (halfHeight - 0.1f), Vector3.down, out hit, 2f * halfHeight - 0.1f - C_SKIN, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore))
+			{
+				transform.position = new Vector3(transform.position.x, hit.point.y + halfHeight, transform.position.z);
+			}
+
 			verticalSpeed = Mathf.Max(verticalSpeed - gravity * Time.deltaTime, -maxFallSpeed);
 			MoveVertical(verticalSpeed * Time.deltaTime);
 		}

@@ -204,9 +204,9 @@ namespace CraftingDead
 				case EMovingState.Eating:
 					if (rand < .001f)
 					{
-						// Only reachable from Eating, which Eat sets only after finding a grass
-						// block, so eatingBlock is set here.
-						CompleteEat();
+						// Eat sets Eating after finding a grass block; an animal loaded while
+						// eating has none and just moves on.
+						if (eatingBlock != null) CompleteEat();
 						SetRandomLookingDirection();
 						MoveForward(false);
 					}

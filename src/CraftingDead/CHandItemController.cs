@@ -14,11 +14,6 @@ namespace CraftingDead
 	/// </summary>
 	public class CHandItemController : CMonoBehaviour
 	{
-		/// <summary>
-		/// The player's arrow starts this far along the aim ray, in front of the camera.
-		/// </summary>
-		private const float ARROW_SPAWN_DISTANCE = 0.6f;
-
 		private const float GRAVITY = 9.81f;
 
 		/// <summary>
@@ -266,10 +261,10 @@ namespace CraftingDead
 
 			Ray ray = camera.ScreenPointToRay(inGameController.firstPersonController.touchController.lastTouchPosition);
 			Vector3 direction = ray.direction;
-			Vector3 position = ray.origin + direction * ARROW_SPAWN_DISTANCE;
 
+			// The arrow leaves from the camera, so its first step hits what stands right in front of it.
 			bool shot = LaunchArrow(inGameController.playerTransform, inGameController.playerManager, CConfigWeapons.GetWeaponInfo(handedWeapon),
-				position, Quaternion.LookRotation(direction), pOffsetUV, LayerMasks.NotPlayer);
+				ray.origin, Quaternion.LookRotation(direction), pOffsetUV, LayerMasks.NotPlayer);
 
 			bowState = EBowState.Idle;
 			return shot;

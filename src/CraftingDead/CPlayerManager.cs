@@ -562,8 +562,10 @@ namespace CraftingDead {
         }
 
         public void GainHealth(int pValue) {
+            bool alive = this.damageHandler.alive;
             this.damageHandler.GainHealth(pValue);
             this.UpdateHealthGUI();
+            if (alive && this.damageHandler.dead) OnPlayerDead();
         }
 
         public void GainArmor(int pValue) {

@@ -169,6 +169,8 @@ namespace CraftingDead
             this.chunk_version = 1; 
             this.chunkSize = 10;
             this.EditorMapSize = new CPosition3(30, 1, 30);
+            this.EditorInsideBlock = EBlockType.Ground;
+            this.EditorTopBlock = EBlockType.Grass;
 		
             this.serializedWorld = new CSerializedWorld().Init();
 

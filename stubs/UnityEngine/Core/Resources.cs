@@ -82,7 +82,8 @@ namespace UnityEngine
 				return cached;
 			}
 			Object loaded = LoadFromDisk(key, pType);
-			if (loaded != null)
+			// A text asset is read afresh each time: the game writes some (the blueprints) while it runs.
+			if (loaded != null && pType != typeof(TextAsset))
 			{
 				sCache[cacheKey] = loaded;
 			}
