@@ -323,7 +323,16 @@ namespace Tests
 			GameObject arrow = GameObject.Find("Arrow(Clone)");
 			Assert.True(arrow != null && arrow.activeSelf);
 			Assert.True(Vector3.Distance(arrow.transform.position, Game.playerTransform.position) > 3f);
-			Do("tap", "wait 0.8", "tap", "wait 0.8", "tap", "wait 0.8");
+			// An enemy standing against the player, facing him, is hit as well.
+			Transform player = Game.playerTransform;
+			CNpcBase zombie = Game.npcManager.GenerateNPC(ENpcType.Zombie, player.position + player.forward * 3f, false, false, false);
+			Do("wait 0.5");
+			zombie.transform.position = Game.playerManager.bottomPosition + player.forward * 0.8f;
+			zombie.transform.rotation = Quaternion.LookRotation(-player.forward);
+			Vector3 aim = Camera.main.WorldToViewportPoint(zombie.transform.position + Vector3.up);
+			Do("tap " + aim.x * Screen.width + " " + aim.y * Screen.height, "wait 0.8");
+			Assert.True(zombie.damageHandler.health < zombie.damageHandler.maxHealth);
+			Do("tap", "wait 0.8", "tap", "wait 0.8");
 			Assert.Equal(0, Amount(EBlockType.StoneArrow));
 			Do("tap", "wait 0.1");
 			Assert.Equal("Out of Stone Arrow", Shown("Tooltip/Text"));

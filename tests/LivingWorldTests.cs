@@ -336,7 +336,10 @@ namespace Tests
 			Assert.True(spawned >= 3, spawned + " spawned");
 			Assert.Contains(full, Log);
 
-			// Saved in the NPC file on leaving, back on load.
+			// Saved in the NPC file on leaving, back on load; one saved grazing goes on from there.
+			CFriendlyNpc eating = Game.npcManager.GetNpcsByType<CFriendlyNpc>(true).First(n => n.movingState != EMovingState.Eating);
+			eating.SetMovingState(EMovingState.Eating);
+			Vector3 pasture = eating.transform.position;
 			var before = Game.npcManager.GetNpcsByType<CNpcBase>(true).Select(n => Tuple.Create(n.typeOfNpc, n.transform.position)).ToList();
 			Do("click Pause", "click MainMenu", "wait 0.1");
 			Assert.True(File.Exists(SavePath("Herd01", "NPC")));
@@ -346,6 +349,14 @@ namespace Tests
 			List<CNpcBase> after = Game.npcManager.GetNpcsByType<CNpcBase>(false).ToList();
 			Assert.Equal(before.Count, after.Count);
 			Assert.All(before, n => Assert.Contains(after, m => m.typeOfNpc == n.Item1 && Vector3.Distance(m.transform.position, n.Item2) < 1.5f));
+			CNpcBase grazer = after.Single(n => n.movingState == EMovingState.Eating && Vector3.Distance(n.transform.position, pasture) < 0.1f);
+			// It finishes eating on a rare random draw (a tenth of a percent of its decisions, four a second).
+			for (int i = 0; i < 2400 && grazer.movingState == EMovingState.Eating; i++)
+			{
+				Step("wait 0.5");
+			}
+			Assert.NotEqual(EMovingState.Eating, grazer.movingState);
+			Assert.DoesNotContain("NullReferenceException", Log);
 		}
 
 		[Fact]

@@ -97,6 +97,12 @@ namespace Tests
 			// Straight down the aimed cell is the player's own: refused.
 			Do("wait 0.5", "look 0 -1000", "tap", "wait 0.5");
 			Assert.Equal(99, Player.GetAmountItem(EBlockType.PlankWood));
+			// Unless a plant stands there: the block replaces it and the body is pushed up on top.
+			var feet = new CPosition3(Player.bottomPosition + new Vector3(0, 0.5f, 0));
+			Game.world.CreateBlock(EBlockType.GreenBush, feet, SDirectionInfo.defaultDirection, ESource.PlayerOrNPC);
+			Do("tap", "wait 0.5");
+			Assert.Equal(EBlockType.PlankWood, TypeAt(feet));
+			Assert.InRange(Player.bottomPosition.y - feet.y, 0.45f, 0.55f);
 
 			Reload("Builder1");
 			Assert.Equal(EBlockType.PlankWood, TypeAt(cell));
@@ -108,6 +114,7 @@ namespace Tests
 			Boot();
 			Create("Miner1");
 			Do("click OK", "click Slot0");
+			Assert.DoesNotContain("HealthSlider", Show());
 			CPosition3 cell = AimAtGround();
 			CPosition3 ground = cell - CPosition3.up;
 			EBlockType groundType = TypeAt(ground);
@@ -192,6 +199,12 @@ namespace Tests
 			Do("click Inventory", "click ItemRottenFlesh", "click Inventory", "tap");
 			Assert.Equal(70, Player.damageHandler.health);
 			Assert.Equal(0, Player.GetAmountItem(EBlockType.RottenFlesh));
+			// And kills as a hit does.
+			Player.AddItem(EBlockType.RottenFlesh, 1, false);
+			Player.GetDamage(new DamageInfo(62, EWeaponType.Unspecified));
+			Do("click Inventory", "click ItemRottenFlesh", "click Inventory", "tap", "wait 0.1");
+			Assert.Contains("Player died", Log);
+			Assert.Equal("DeathMenu", Menu());
 		}
 
 		[Fact]

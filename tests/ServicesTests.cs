@@ -72,6 +72,7 @@ namespace Tests
 		{
 			string file = Path.Combine(CStorage.savePOIFolderName, "House1.bytes");
 			var brick = new CPosition3(0, 1, 3);
+			var second = new CPosition3(0, 1, 2);
 			try
 			{
 				WithDebug(pDebug => pDebug.gameMode = CCraftingDead.EGameMode.EditorPoi, () =>
@@ -94,6 +95,13 @@ namespace Tests
 					Do("click Pause", "click LoadEditor", "click ButtonLoadWorldPoi_House1", "wait 0.5");
 					Assert.Equal("InGameMenu", Menu());
 					Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+
+					// Saved again with a second brick beside: the next load gives both.
+					Do("click Slot1", "tap", "wait 0.5", "click Pause", "click SaveEditor", "type Name House1", "click CreateNew", "click Yes");
+					Do("click Slot0", "hold 3");
+					Assert.Null(Game.world.GetBlock(second));
+					Do("click Pause", "click LoadEditor", "click ButtonLoadWorldPoi_House1", "wait 0.5");
+					Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(second).type);
 				});
 			}
 			finally

@@ -212,6 +212,15 @@ namespace Tests
 		#region Rules
 
 		[Fact]
+		public void Help_EscapeRecordsItAsOKDoes()
+		{
+			Boot();
+			Create("Helped5");
+			Do("key Escape");
+			Assert.True(CCraftingDead.Instance.firstStartHelpShown);
+		}
+
+		[Fact]
 		public void Help_ACreativeWorldNeitherShowsNorRecordsIt()
 		{
 			Boot();
