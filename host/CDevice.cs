@@ -7,13 +7,14 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using CraftingDead;
 using SolvoTix;
 using SolvoTix.Mobile;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Interprets device commands. Each command is applied and then one frame runs (wait, hold and

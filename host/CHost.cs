@@ -1,9 +1,10 @@
 // Stands in for the Unity player's start-up: the scene list of the build, the prefabs and assets
 // of the project, the first scene, and the end of the application.
+using CraftingDead;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Start and end of the game, shared by the program and the tests.

@@ -4,7 +4,7 @@ using System;
 using System.Text;
 using UnityEngine;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// The start: <c>dotnet run --project host</c>.

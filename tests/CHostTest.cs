@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Threading;
 using CraftingDead;
-using CraftingDead.Host;
+using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

@@ -7,7 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using CraftingDead;
-using CraftingDead.Host;
+using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

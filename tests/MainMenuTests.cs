@@ -5,7 +5,7 @@ using System;
 using System.IO;
 using System.Threading;
 using CraftingDead;
-using CraftingDead.Host;
+using Host;
 using SolvoTix;
 using UnityEngine;
 using UnityEngine.SceneManagement;

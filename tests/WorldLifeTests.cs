@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using CraftingDead;
-using CraftingDead.Host;
+using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

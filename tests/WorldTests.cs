@@ -26,7 +26,7 @@ namespace Tests
 			previousDataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
 			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 			// The scenes and the model prefabs CConfigBlocks loads, as the program registers them.
-			CraftingDead.Host.CHost.Register();
+			Host.CHost.Register();
 		}
 
 		public void Dispose()

@@ -1,10 +1,11 @@
 // Stands in for the block model prefabs under Resources/Prefabs (torch, doors, bed, chest, fence
 // pieces...): plain box meshes in place of the missing art.
 using System.Collections.Generic;
+using CraftingDead;
 using UnityEngine;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Registers "Prefabs/&lt;name&gt;" for every block drawn from a model (CConfigBlocks' Prefab

@@ -2,12 +2,13 @@
 // EditorMap) with their serialized references, list-button prefabs and UI bindings, made in code.
 using System.Linq;
 using System.Reflection;
+using CraftingDead;
 using SolvoTix;
 using UnityEngine;
 using UnityEngine.UI;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Builds the editor menus of the game scene, named as the code opens them: "EditorMenu" (the

@@ -1,12 +1,13 @@
 // Stands in for the game scene file: its objects, the game's components on them, their
 // serialized references and the UI bindings, made in code. A skeleton: see the notes below.
+using CraftingDead;
 using SolvoTix;
 using SolvoTix.Mobile;
 using UnityEngine;
 using UnityEngine.UI;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Builds the game scene. Names follow the main menu's scheme (<see cref="CMainMenuScene"/>):
@@ -14,7 +15,7 @@ namespace CraftingDead.Host
 	/// "FirstStartHelp", "RenameMenu", "CrossMenu", "ChestMenu", "RateMenu"), widgets by what they
 	/// do (Pause, Resume, Options, Rename, MainMenu, Respawn, OK, Inventory, Slot0..Slot6,
 	/// ArmorTab, CraftTab, BlocksTab, FusionTab, Back, RotateForward, RotateBack, WatchAd, ...).
-	/// The editor menus: <see cref="CEditorMenus"/>. Not yet built: the promo menu.
+	/// The editor menus: <see cref="CEditorMenus"/>.
 	/// </summary>
 	public static class CGameScene
 	{

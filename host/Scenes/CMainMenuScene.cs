@@ -1,11 +1,12 @@
 // Stands in for the main-menu scene file: its objects, the game's components on them, their
 // serialized references and the UI bindings, made in code.
+using CraftingDead;
 using SolvoTix;
 using UnityEngine;
 using UnityEngine.UI;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Builds the main-menu scene (CCraftingDead.C_MAIN_MENU_SCENE). Object names are what device

@@ -1,10 +1,11 @@
 // Stands in for the NPC prefabs of the project (animals and enemies): body, colliders, animator,
 // a box for the model, the NPC script with its tuning, and the pool id.
+using CraftingDead;
 using CraftingDead.NPC;
 using UnityEngine;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// NPC prefabs for CNpcManager's pool, one per ENpcType. Tuning (sizes in blocks, health,

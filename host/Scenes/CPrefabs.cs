@@ -1,14 +1,15 @@
 // Stands in for the project's prefab and asset files: prefabs the game instantiates or loads
 // through Resources, and the shared assets the scenes point at.
 using System.Collections.Generic;
+using CraftingDead;
 using SolvoTix;
 using SolvoTix.Audio;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Prefabs and assets, made once and kept until EngineHost.Reset destroys them (Unity's fake
@@ -115,15 +116,7 @@ namespace CraftingDead.Host
 			{
 				if (sInventoryItem == null)
 				{
-					GameObject prefab = UIPrefab("InventoryItem", 75, 75);
-					var frame = Add<Image>(prefab);
-					var button = Add<Button>(prefab);
-					var item = Add<CInventoryItemComponent>(prefab);
-					button.onClick.AddPersistentListener(item, nameof(CInventoryItemComponent.Select));
-					Set(item, "frameImage", frame);
-					Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 60, 60)));
-					Set(item, "itemAmountText", Label(prefab, "Amount", ""));
-					sInventoryItem = prefab;
+					sInventoryItem = ItemTile<CInventoryItemComponent>("InventoryItem", nameof(CInventoryItemComponent.Select));
 				}
 				return sInventoryItem;
 			}
@@ -171,18 +164,27 @@ namespace CraftingDead.Host
 			{
 				if (sArmorItem == null)
 				{
-					GameObject prefab = UIPrefab("ArmorItem", 75, 75);
-					var frame = Add<Image>(prefab);
-					var button = Add<Button>(prefab);
-					var item = Add<CArmorItemComponent>(prefab);
-					button.onClick.AddPersistentListener(item, nameof(CArmorItemComponent.Select));
-					Set(item, "frameImage", frame);
-					Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 60, 60)));
-					Set(item, "itemAmountText", Label(prefab, "Amount", ""));
-					sArmorItem = prefab;
+					sArmorItem = ItemTile<CArmorItemComponent>("ArmorItem", nameof(CArmorItemComponent.Select));
 				}
 				return sArmorItem;
 			}
+		}
+
+		/// <summary>
+		/// An item tile: frame, item image and amount on component T; the whole tile is a button
+		/// that calls T's pSelect.
+		/// </summary>
+		private static GameObject ItemTile<T>(string pName, string pSelect) where T : Component
+		{
+			GameObject prefab = UIPrefab(pName, 75, 75);
+			var frame = Add<Image>(prefab);
+			var button = Add<Button>(prefab);
+			var item = Add<T>(prefab);
+			button.onClick.AddPersistentListener(item, pSelect);
+			Set(item, "frameImage", frame);
+			Set(item, "itemImage", Add<Image>(UIChild(prefab, "Item", 60, 60)));
+			Set(item, "itemAmountText", Label(prefab, "Amount", ""));
+			return prefab;
 		}
 
 		/// <summary>

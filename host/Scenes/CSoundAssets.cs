@@ -2,11 +2,12 @@
 // and per music track, each with a blank AudioClip named after it.
 using System;
 using System.Collections.Generic;
+using CraftingDead;
 using SolvoTix.Audio;
 using UnityEngine;
-using static CraftingDead.Host.CSceneKit;
+using static Host.CSceneKit;
 
-namespace CraftingDead.Host
+namespace Host
 {
 	/// <summary>
 	/// Sound clip assets, registered with the sound manager by a CAudioObserver in each scene (as

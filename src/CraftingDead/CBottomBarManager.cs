@@ -131,7 +131,7 @@ namespace CraftingDead
             }
             else
             {
-                // Outside building mode the bar shows icons without counts and never empties
+                // Outside survival mode the bar shows icons without counts and never empties
                 // slots.
                 if (CInGameController.Instance.gameMode != CCraftingDead.EGameMode.SurvivalMode)
                 {

@@ -1,4 +1,3 @@
-// The game's own chest menu (missing from the first commit): written from CInGameController, CHandPicker and CInventoryMenuScript.
 using System.Collections;
 using System.Collections.Generic;
 using SolvoTix;

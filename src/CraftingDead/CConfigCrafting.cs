@@ -1,4 +1,3 @@
-// The game's own recipe table (missing from the first commit): written from CCraftingItemComponent and CCraftingManager.
 using System.Collections.Generic;
 using CraftingDead;
 

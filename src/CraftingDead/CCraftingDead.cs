@@ -1,4 +1,3 @@
-// The game's own application hub (missing from the first commit): written from its callers.
 using SolvoTix;
 using UnityEngine;
 using UnityEngine.SceneManagement;

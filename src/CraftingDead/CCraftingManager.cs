@@ -1,4 +1,3 @@
-// The game's own crafting tab (missing from the first commit): written from CCrossMenuManager, CBottomBarManager, CCraftingItemComponent and CInGameController.
 using System.Collections.Generic;
 using Common;
 using SolvoTix;

@@ -1,4 +1,3 @@
-// The game's own player body motor (missing from the first commit): written from CPlayerManager and CFirstPersonController.
 using UnityEngine;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// The game's own first-person controller (missing from the first commit): written from CInGameController and CPlayerManager.
 using SolvoTix.Mobile;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The game's own furnace (fusion) tab (missing from the first commit): written from CCrossMenuManager, CBottomBarManager and CConfigFusion.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;

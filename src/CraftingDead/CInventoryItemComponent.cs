@@ -1,4 +1,3 @@
-// The game's own inventory tile (missing from the first commit): written from CInventoryMenuScript, modelled on CArmorItemComponent.
 using SolvoTix;
 using UnityEngine;
 using UnityEngine.UI;

@@ -94,7 +94,7 @@ namespace CraftingDead
         }
 
         /// <summary>
-        /// Only counts in building mode; in any other mode the call does nothing and no GUI or
+        /// Only counts in survival mode; in any other mode the call does nothing and no GUI or
         /// armor update happens.
         /// </summary>
         public void AddItem(EBlockType pType, int pAmount = 1, bool pEquiped = false)

@@ -1,4 +1,3 @@
-// Part of the game's own chest and furnace menus (missing from the first commit): a grid of given items.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// The game's own view rotation (missing from the first commit): written from CInGameController and CInputController.
 using System;
 using UnityEngine;
 

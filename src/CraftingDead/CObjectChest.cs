@@ -1,4 +1,3 @@
-// The game's own chest contents (missing from the first commit): written from CHandPicker, CWorld and CSerializableChests.
 using System.Collections.Generic;
 using SolvoTix;
 using UnityEngine;

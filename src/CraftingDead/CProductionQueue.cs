@@ -1,4 +1,3 @@
-// Part of the game's own crafting and furnace tabs (missing from the first commit): the production queue they share.
 using System.Collections;
 using SolvoTix;
 using UnityEngine;

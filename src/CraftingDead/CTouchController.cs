@@ -1,4 +1,3 @@
-// The game's own touch tracker (missing from the first commit): written from CHandPicker and CInGameController.
 using System;
 using UnityEngine;
 

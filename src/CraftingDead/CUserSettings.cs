@@ -1,4 +1,3 @@
-// The game's own player settings (missing from the first commit): written from CUIOptionsMenu and the other readers.
 using UnityEngine;
 
 namespace CraftingDead

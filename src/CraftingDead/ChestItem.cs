@@ -1,4 +1,3 @@
-// The game's own chest content entry (missing from the first commit): written from CSerializedChest and CObjectChest.
 using System;
 
 namespace CraftingDead

@@ -1,4 +1,3 @@
-// The game's own cross-platform input switch (missing from the first commit): written from its callers.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The game's own recipe ids (missing from the first commit): written from CConfigCrafting's callers.
 namespace CraftingDead
 {
 	/// <summary>

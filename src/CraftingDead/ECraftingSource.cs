@@ -1,4 +1,3 @@
-// The game's own crafting stations (missing from the first commit): written from SCraftingCategory and CCraftingItemComponent.
 namespace CraftingDead
 {
 	/// <summary>Station the player must stand near to craft a recipe.</summary>

@@ -1,4 +1,3 @@
-// The game's own furnace tabs (missing from the first commit): written from CConfigFusion.
 namespace CraftingDead
 {
 	/// <summary>Tab of the fusion (furnace) menu.</summary>

@@ -1,4 +1,3 @@
-// The game's own on-screen movement joystick (missing from the first commit): written from its callers.
 using UnityEngine;
 
 namespace SolvoTix.Mobile

@@ -1,4 +1,3 @@
-// The game's own inventory menu ids (missing from the first commit): written from CInventoryMenuScript.
 namespace CraftingDead
 {
 	/// <summary>

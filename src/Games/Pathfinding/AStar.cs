@@ -1,4 +1,3 @@
-// The path-finding test's own A* search (missing from the first commit): written from AStar2DTest/MainClass.cs.
 using System.Collections;
 using System.Collections.Generic;
 

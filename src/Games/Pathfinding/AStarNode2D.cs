@@ -1,4 +1,3 @@
-// The path-finding test's own grid node (missing from the first commit): written from AStar2DTest/MainClass.cs.
 using System;
 using System.Collections.Generic;
 using Games.Pathfinding.AStar2DTest;
