@@ -17,8 +17,9 @@ using UnityEngine.UI;
 namespace Host
 {
 	/// <summary>
-	/// Interprets device commands. Each command is applied and then one frame runs (wait, hold and
-	/// move run frames for their duration, tap runs two: finger down, finger up):
+	/// Interprets device commands. The worker's queue runs empty first (<see cref="DrainWorker"/>),
+	/// then each command is applied and one frame runs (wait, hold and move run frames for their
+	/// duration, tap runs two: finger down, finger up):
 	/// <code>
 	/// click NAME          press the active Button or Toggle named NAME (runs its bound handler)
 	/// type NAME TEXT      set the text of the active InputField named NAME

@@ -122,7 +122,6 @@ namespace Tests
 		public void Job3_RenameMovesTheSaveFolderAndLaterSavesGoThere()
 		{
 			StartWorld("Kiwi777");
-			DrainWorker();
 			Do("click Pause", "click Rename");
 			Assert.Contains("Canvas/RenameMenu/WorldName [input] \"Kiwi777\"", Show());
 
@@ -172,7 +171,6 @@ namespace Tests
 		public void Rename_RefusedNameChangesNothing()
 		{
 			StartWorld("Kiwi777");
-			DrainWorker();
 			Do("click Pause", "click Rename", "type WorldName ab", "click Rename");
 			DrainWorker();
 			Assert.Equal("RenameMenu", Menu());

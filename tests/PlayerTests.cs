@@ -74,7 +74,6 @@ namespace Tests
 		private void Reload(string pName)
 		{
 			Do("click Pause", "click MainMenu", "wait 0.1");
-			DrainWorker();
 			Do("click ButtonLoadWorld_" + pName);
 			WaitForWorld();
 		}
@@ -282,7 +281,6 @@ namespace Tests
 			Player.transform.position += Vector3.right * 3;
 			Player.GetDamage(new DamageInfo(1000, EWeaponType.Unspecified));
 			Do("wait 0.1", "click MainMenu", "wait 0.1");
-			DrainWorker();
 			Do("click ButtonLoadWorld_Sleeper1");
 			WaitForWorld();
 			Assert.Equal(100, Player.damageHandler.health);
