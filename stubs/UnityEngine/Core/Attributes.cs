@@ -52,10 +52,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
 	public partial class SpaceAttribute : PropertyAttribute
 	{
-		public SpaceAttribute()
-		{
-		}
-
 		public SpaceAttribute(float pHeight)
 		{
 		}

@@ -8,16 +8,6 @@ namespace UnityEngine
 	{
 		private readonly byte[] mBytes;
 
-		public TextAsset() : this("")
-		{
-		}
-
-		/// <summary>An asset holding the given text.</summary>
-		public TextAsset(string pText)
-		{
-			mBytes = Encoding.UTF8.GetBytes(pText ?? "");
-		}
-
 		/// <summary>An asset holding the given bytes (as Resources.Load makes it from a file).</summary>
 		internal TextAsset(byte[] pBytes, string pName)
 		{

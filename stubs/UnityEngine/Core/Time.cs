@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Time: a game clock that EngineHost advances by a fixed step per frame.
-using System.Diagnostics;
-
 namespace UnityEngine
 {
 	/// <summary>Game time. Each frame lasts EngineHost.FrameTime (scaled by timeScale for time/deltaTime).</summary>
@@ -11,7 +9,6 @@ namespace UnityEngine
 		private static double sUnscaledTime;
 		private static int sFrameCount;
 		private static float sTimeScale = 1f;
-		private static readonly Stopwatch sClock = Stopwatch.StartNew();
 
 		/// <summary>Scaled game time at the start of this frame.</summary>
 		public static float time
@@ -49,7 +46,6 @@ namespace UnityEngine
 			sUnscaledTime = 0;
 			sFrameCount = 0;
 			sTimeScale = 1f;
-			sClock.Restart();
 		}
 	}
 }

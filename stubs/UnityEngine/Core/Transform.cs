@@ -323,10 +323,6 @@ namespace UnityEngine
 	/// <summary>Engine error (e.g. a child index out of range).</summary>
 	public partial class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
 		public UnityException(string pMessage) : base(pMessage)
 		{
 		}

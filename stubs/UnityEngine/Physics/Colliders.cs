@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.BoxCollider, SphereCollider, CapsuleCollider and MeshCollider:
+// Stand-in for UnityEngine.BoxCollider, CapsuleCollider and MeshCollider:
 // the shapes the headless physics tests rays and boxes against.
 using System;
 
@@ -69,61 +69,6 @@ namespace UnityEngine
 		internal override SObb MovingBox()
 		{
 			return m_Box;
-		}
-	}
-
-	/// <summary>
-	/// A sphere (centre in local space; radius scaled by the largest scale component).
-	/// </summary>
-	public partial class SphereCollider : Collider
-	{
-		[SerializeField] private Vector3 m_Center = new Vector3(0, 0, 0);
-		[SerializeField] private float m_Radius = 0.5f;
-		[NonSerialized] private Vector3 m_WorldCenter;
-		[NonSerialized] private float m_WorldRadius;
-
-		internal override bool RebuildShape()
-		{
-			m_WorldCenter = m_Pose.TransformPoint(m_Center);
-			float scale = Math.Max(Math.Abs(m_Pose.scale.x), Math.Max(Math.Abs(m_Pose.scale.y), Math.Abs(m_Pose.scale.z)));
-			m_WorldRadius = Math.Abs(m_Radius) * scale;
-			Vector3 r = new Vector3(m_WorldRadius, m_WorldRadius, m_WorldRadius);
-			m_AabbMin = CPhysicsMath.Sub(m_WorldCenter, r);
-			m_AabbMax = CPhysicsMath.Add(m_WorldCenter, r);
-			return true;
-		}
-
-		internal override bool RaycastShape(Vector3 pOrigin, Vector3 pDir, float pMaxDist, ref RaycastHit pHit)
-		{
-			if (!CPhysicsMath.RaySphere(pOrigin, pDir, m_WorldCenter, m_WorldRadius, pMaxDist, out float distance, out Vector3 normal))
-			{
-				return false;
-			}
-			FillHit(ref pHit, pOrigin, pDir, distance, normal);
-			return true;
-		}
-
-		internal override bool OverlapBox(in SObb pBox)
-		{
-			return CPhysicsMath.SqrLength(CPhysicsMath.Sub(pBox.ClosestPoint(m_WorldCenter), m_WorldCenter)) <= m_WorldRadius * m_WorldRadius;
-		}
-
-		internal override Vector3 ClosestPointShape(Vector3 pPoint)
-		{
-			Vector3 d = CPhysicsMath.Sub(pPoint, m_WorldCenter);
-			float len = CPhysicsMath.Length(d);
-			return len <= m_WorldRadius ? pPoint : CPhysicsMath.Add(m_WorldCenter, CPhysicsMath.Scale(d, m_WorldRadius / len));
-		}
-
-		internal override SObb MovingBox()
-		{
-			return SObb.From(m_WorldCenter, new Vector3(m_WorldRadius, m_WorldRadius, m_WorldRadius), m_Pose.rotation);
-		}
-
-		internal override SObb InnerBox()
-		{
-			float h = m_WorldRadius * 0.57735f;
-			return SObb.From(m_WorldCenter, new Vector3(h, h, h), m_Pose.rotation);
 		}
 	}
 
