@@ -96,16 +96,15 @@ namespace CraftingDead
 		}
 
 		/// <summary>
-		/// Clears the flag as soon as playback starts, so WaitForAdClose returns while the video is
-		/// still on screen.
+		/// The flag stays set while the video plays; OnVideoFinished clears it.
 		/// </summary>
 		void OnVideoStarted()
 		{
-			isShowingVideo = false;
+			isShowingVideo = true;
 		}
 
 		/// <summary>
-		/// onCloseAction is kept here, so it runs again after every later video.
+		/// onCloseAction is cleared after use, so it runs at most once per video.
 		/// </summary>
 		void OnVideoFinished( bool adWasShown )
 		{
@@ -113,6 +112,7 @@ namespace CraftingDead
 			if( onCloseAction != null ){
 				onCloseAction();	
 			}
+			onCloseAction = null;
 		}
 
 		void OnVideoFinishedWithInfo( AdColonyAd ad )

@@ -45,6 +45,7 @@ namespace CraftingDead
 
 		public void HideBanner()
 		{
+			isShowingBanner = false;
 			if( banner != null )
 				banner.Hide();
 		}
@@ -84,6 +85,10 @@ namespace CraftingDead
 			isShowingAd = true;
 			// Shows with no IsLoaded check; callers should check isLoaded first.
 			interstitial.Show();
+
+			// Creating the next interstitial destroys this one, so it waits until this one closes.
+			while( isShowingAd )
+				yield return null;
 
 			// must be inside the coroutine!
 			CreateInterstitialAd();
@@ -129,7 +134,6 @@ namespace CraftingDead
 		{
 			return new AdRequest.Builder()
 				.AddTestDevice( AdRequest.TestDeviceSimulator )
-				.AddTestDevice( SystemInfo.deviceUniqueIdentifier )
 				.AddKeyword( "game" )
 				.Build();
 		}

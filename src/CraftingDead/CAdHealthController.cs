@@ -40,6 +40,8 @@ namespace CraftingDead {
 
 		//Skryti tlacitka
 		public void HideButton() {
+			// Hiding stops a running check, so it no longer blocks the next ShowButton.
+			coroutine = null;
 			gameObject.SetActive(false);
 		}
 
@@ -84,7 +86,7 @@ namespace CraftingDead {
 						this.Timer(() => { healthButton.interactable = true; }, 20f, true);
 						healthButton.interactable = false;
 				} else {
-					gameObject.SetActive(false);
+					HideButton();
 				}
 			});
 		}

@@ -136,6 +136,13 @@ namespace CraftingDead {
             }
 
             this.UnloadItemPrefab(pArmor);
+            // A worn piece that is used up leaves its body slot and its protection too.
+            foreach (CArmorItemComponent slot in this.playerArmor) {
+                if (slot.Type == pArmor) {
+                    slot.Reset();
+                    this.RecalculateArmor();
+                }
+            }
             this.needToReloadGUI = true;
         }
 

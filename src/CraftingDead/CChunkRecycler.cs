@@ -181,7 +181,7 @@ namespace CraftingDead
 				nearPosition.x = (nearPosition.x * 10) + chunkPosition.x;
 				nearPosition.y = (nearPosition.y * 10) + chunkPosition.z;
 
-				ActualChunkGenerator = biomeController.GetRandomGenerator(chunkPosition);
+				ActualChunkGenerator = biomeController.GetRandomGenerator(new CPosition3(nearPosition.x, chunkPosition.y, nearPosition.y));
 				ActualChunkGenerator.GenerateVerticalChunks(nearPosition.x, nearPosition.y, ESource.ChunkRecycler);
 			}
 		}

@@ -107,8 +107,8 @@ namespace CraftingDead
 
         /// <summary>
         /// pBiomeType is left out of both the weight sum and the pick, e.g. excluding Desert gives
-        /// a sum of 11 and Field a share of 1/11. Each share is compared with the random value on
-        /// its own in dictionary order, and when no share passes, Desert is returned.
+        /// a sum of 11 and Field a share of 1/11. The shares add up in dictionary order until they
+        /// reach the random value, and when none does, Desert is returned.
         /// </summary>
         public static CChunkGenerator       GetRandomBiomeGenerator(EBiomeType pBiomeType=EBiomeType.None)
         {
@@ -118,9 +118,10 @@ namespace CraftingDead
                     maxSum  += el.Value;
 
             float   rnd = UnityEngine.Random.value;
+            float   sum = 0f;
             CChunkGenerator     gen;
             foreach( KeyValuePair<EBiomeType, float> el in chunkGeneratorsChances )
-                if( (el.Value / maxSum) >= rnd && pBiomeType != el.Key ) {
+                if( pBiomeType != el.Key && (sum += el.Value / maxSum) >= rnd ) {
                     chunkGenerators.TryGetValue(el.Key, out gen);
                     return gen;
                 }

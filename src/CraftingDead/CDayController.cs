@@ -29,11 +29,11 @@ namespace CraftingDead
 
         [TooltipAttribute("Koncova barva mlhy pres den")]
         [SerializeField]
-        private Color FogColorDay = new Color(178, 205, 215);
+        private Color FogColorDay = new Color32(178, 205, 215, 255);
 
         [TooltipAttribute("Koncova barva mlhy v noci")]
         [SerializeField]
-        private Color FogColorNight = new Color(9, 7, 17);
+        private Color FogColorNight = new Color32(9, 7, 17, 255);
 
         [TooltipAttribute("Zadava TEXT kde bude informace ohledně dne/noci")]
         [SerializeField]

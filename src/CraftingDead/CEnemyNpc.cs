@@ -457,7 +457,7 @@ namespace CraftingDead
 				if (distance > damageRange) {
 					if (!OnPlayerOutOfDamageWhileFollowing()) return;
 				}
-				else if(PlayerIsCloseWhileFollowing()) return;
+				else if(!PlayerIsCloseWhileFollowing()) return;
 
 				if (pathfindingState == 10 || pathfindingState == -10) {
 					StopPathfinding(false);

@@ -27,9 +27,8 @@ namespace CraftingDead {
         
 		//Zobrazeni slideru
 		public void ShowSlider(CDamageHandlerBase pTargetObject) {
-			// If the values already match the shown ones, nothing changes, even when a different
-			// target has equal numbers.
-			if(this.health == pTargetObject.health && this.maxHealth == pTargetObject.maxHealth) {
+			// If the same target still has the shown values, nothing changes.
+			if(this.lastTarget == pTargetObject && this.health == pTargetObject.health && this.maxHealth == pTargetObject.maxHealth) {
 				return;
 			}
 			this.gameObject.SetActive(true);

@@ -313,6 +313,7 @@ namespace CraftingDead
                     // Items has to be active and reloaded in grid
                     inventoryItemListInactive.Remove(item);
                     inventoryItemList.Add(item);
+                    needToReloadGUI = true;
 
                     return;
                 }

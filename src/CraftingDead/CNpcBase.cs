@@ -694,7 +694,7 @@ namespace CraftingDead
 		public void Pause(bool pValue)
 		{
 			if (anim != null)
-				anim.speed = !pValue ? 1f : 0f;
+				anim.speed = !pValue ? animSpeed : 0f;
 		}
 
 		protected virtual void RecomputeVelocity()

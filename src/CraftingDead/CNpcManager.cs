@@ -345,7 +345,7 @@ namespace CraftingDead
 
                             if (Array.IndexOf(spawningBlocks, downBlock.type) >= 0)
                             {
-                                pPosition.y = downPos.y + 1;
+                                pPosition.y = downBlock.globalPosition.y + 1;
                                 break;
                             }
 

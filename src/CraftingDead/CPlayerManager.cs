@@ -160,9 +160,9 @@ namespace CraftingDead {
 
             if (block != null) {
                 CDebug.LogWarning("Player is under world, fixing his position");
-                // The player is placed half a unit above the centre of the highest block, on its
-                // top face. A column with no block at all triggers a full respawn.
-                worldPosition.y = block.globalPosition.y + 0.5f;
+                // The player's feet are placed half a unit above the centre of the highest block, on
+                // its top face. A column with no block at all triggers a full respawn.
+                worldPosition.y = block.globalPosition.y + 0.5f + this.halfHeightVec.y;
                 this.transform.position = worldPosition;
             }
             else {

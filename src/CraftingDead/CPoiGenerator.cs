@@ -93,12 +93,12 @@ namespace CraftingDead
 				CChunk chunk = pair.Value;
 
 				// The ground fill is clamped to the range -visibility..visibility around the
-				// origin; it writes at local x,z and row 0.
+				// origin; it fills the chunk's row 0 at local x,z.
 				int extremeLToGenerate = Math.Abs((chunk.position.x < -visibility) ? chunk.position.x + visibility : 0);
-				int totalChunkLength = Math.Abs((chunk.position.x + 10 <= visibility) ? 10 : extremeLToGenerate + (visibility - chunk.position.x));
+				int totalChunkLength = (chunk.position.x + 10 <= visibility) ? 10 : extremeLToGenerate + (visibility - chunk.position.x);
 				
 				int extremeHToGenerate = Math.Abs((chunk.position.z < -visibility) ? chunk.position.z + visibility : 0);
-				int totalChunkHeight = Math.Abs((chunk.position.z + 10 <= visibility) ? 10 : extremeHToGenerate + (visibility - chunk.position.z));
+				int totalChunkHeight = (chunk.position.z + 10 <= visibility) ? 10 : extremeHToGenerate + (visibility - chunk.position.z);
 
 				for (int x = extremeLToGenerate; x < totalChunkLength; x++)
 				{
@@ -109,7 +109,7 @@ namespace CraftingDead
 						// so the point of interest rests on a full floor.
 						if(block == null || block.type != EBlockType.Grass)
 						{
-							infoController.world.CreateBlock(EBlockType.Ground, x, 0, z, SDirectionInfo.defaultDirection, ESource.PoiGenerator);
+							infoController.world.CreateBlock(EBlockType.Ground, chunk.position.x + x, chunk.position.y, chunk.position.z + z, SDirectionInfo.defaultDirection, ESource.PoiGenerator);
 						}
 					}
 				}

@@ -482,7 +482,6 @@ namespace CraftingDead
 
     /// <summary>
     /// Creates the expected files and the "ok" marker so the fresh save passes CheckSaveValidity.
-    /// The handles returned by File.Create are left open.
     /// </summary>
     public void OnWorldGenerated(string pWorldName, bool isSave = true)
     {
@@ -492,16 +491,16 @@ namespace CraftingDead
       {
         okFile = actualWorldFolderName + "ok";
         
-        File.Create(actualWorldFileName);
-        File.Create(actualPlayerFileName);
-        File.Create(actualNpcFileName);
+        File.Create(actualWorldFileName).Dispose();
+        File.Create(actualPlayerFileName).Dispose();
+        File.Create(actualNpcFileName).Dispose();
       }
       else
       {
         okFile = GetMapFolderName(pWorldName) + "ok";
       }
 
-      File.Create(okFile);
+      File.Create(okFile).Dispose();
     }
 
     public void LoadWorld(string pWorldName, bool isSave = true)

@@ -32,15 +32,15 @@ namespace CraftingDead {
         }
 
         /// <summary>
-        /// sharedMesh is shared by every user of the mesh, so the active offset is removed again
-        /// here to return the asset to its base UVs.
+        /// sharedMesh is shared by every user of the mesh, so the active offset's difference from the
+        /// first material's is removed again here to return the asset to its base UVs.
         /// </summary>
         void OnDestroy() {
             if (meshRenderer != null) {
                 Vector2[] meshUV = meshRenderer.sharedMesh.uv;
 
                 for (int i = 0, length = meshUV.Length; i < length; i++) {
-                    meshUV[i] -= offsetUV[activeMaterial];
+                    meshUV[i] -= offsetUV[activeMaterial] - offsetUV[0];
                 }
 
                 meshRenderer.sharedMesh.uv = meshUV;

@@ -222,8 +222,8 @@ namespace CraftingDead
             {
                 this.MinWorldSizeChunks = save.minWorldSize;
                 this.MaxWorldSizeChunks = save.maxWorldSize;
-                this.MinWorldSizeBlocks = save.minWorldSize * save.chunkSize;
-                this.MaxWorldSizeBlocks = save.maxWorldSize * save.chunkSize;
+                this.MinWorldSizeBlocks = save.minWorldSize * this.chunkSize;
+                this.MaxWorldSizeBlocks = save.maxWorldSize * this.chunkSize;
                 this.WorldSizeBlocks = this.MaxWorldSizeBlocks - this.MinWorldSizeBlocks;
             }
 
@@ -452,10 +452,11 @@ namespace CraftingDead
             catch
             {
                 // dalsi najblizsi
+                var failedChunkPos = closestChunkPos;
                 minDistance = float.MaxValue;
                 foreach (var kvp in this.chunksToLoad)
                 {
-                    if (kvp == null || kvp.Item1 == closestChunkPos.Item1)
+                    if (kvp == null || kvp.Item1 == failedChunkPos.Item1)
                         continue;
 
                     tmpCurrentKey.x = kvp.Item1.x + 5;
@@ -468,6 +469,13 @@ namespace CraftingDead
                         minDistance = currentDistance;
                         closestChunkPos = kvp;
                     }
+                }
+
+                // The next closest loads in its place; the failed chunk stays queued for a retry.
+                if (closestChunkPos != failedChunkPos)
+                {
+                    CSingleton<CCraftingDead>.Instance.storage.LoadChunkFromSave(this, closestChunkPos.Item1, closestChunkPos.Item2, this.SupportBinnarySave);
+                    this.chunksToLoad.Remove(closestChunkPos);
                 }
             }
         }
