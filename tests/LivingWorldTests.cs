@@ -286,7 +286,7 @@ namespace Tests
 			Color dusk = RenderSettings.ambientSkyColor;
 			Assert.InRange(dusk.r, 0.4f, 0.5f);
 			Assert.True(dusk.g < dusk.r && dusk.b == dusk.g);
-			Assert.True(RenderSettings.fogColor.r < 178f);
+			Assert.InRange(RenderSettings.fogColor.r, 9f / 255f, 178f / 255f);
 
 			// 21:00: night, its music, the sun and the chunks' light map at night.
 			Do("wait 1");
@@ -453,6 +453,10 @@ namespace Tests
 			Assert.NotNull(attacker);
 			Assert.True(health.health < 100);
 			Assert.Contains("Canvas/InGameMenu/Health [text] " + health.health, Show());
+			// Paused and resumed, it keeps its night pace.
+			Assert.True(Game.dayController.isNight);
+			Do("click Pause", "click Resume");
+			Assert.Equal(1.3f, attacker.GetComponent<Animator>().speed, 3);
 		}
 
 		[Theory]
@@ -586,6 +590,9 @@ namespace Tests
 			Transform player = Game.playerTransform;
 			List<CPosition3> wall = WallIn(null);
 			CNpcBase zombie = SpawnAhead(ENpcType.Zombie);
+			// It stands on the ground found below the spot it was asked for.
+			Vector3 spawned = zombie.transform.position;
+			Assert.Equal(World.GetHighestBlockHeight(Mathf.RoundToInt(spawned.x), Mathf.RoundToInt(spawned.z)) + 1, spawned.y, 3);
 			// At night it comes, walks round the wall looking for a way, and at last breaks into it.
 			Do("wait 10.2");
 			for (int i = 0; i < 120 && wall.All(c => World.GetBlock(c) != null); i++)

@@ -239,6 +239,8 @@ namespace Tests
 			// Fallen out below the world: put back on top of the column.
 			Vector3 position = Player.transform.position;
 			Player.transform.position = new Vector3(position.x, -5, position.z);
+			EngineHost.RunFrame();
+			Assert.InRange(Player.bottomPosition.y - Game.world.GetHighestBlockHeight((int)position.x, (int)position.z), 0.4f, 0.6f);
 			Do("wait 0.5");
 			Assert.InRange(Player.bottomPosition.y - Game.world.GetHighestBlockHeight((int)position.x, (int)position.z), 0.4f, 0.6f);
 
@@ -306,6 +308,10 @@ namespace Tests
 			Do("click WatchAd");
 			Assert.Equal(100, Player.damageHandler.health);
 			Assert.DoesNotContain("WatchAd", Show());
+			// Hurt again: the button comes back.
+			Player.GetDamage(new DamageInfo(10, EWeaponType.Unspecified));
+			Do("wait 0.1");
+			Assert.Contains("HealthAd/WatchAd [button", Show());
 		}
 
 		[Fact]

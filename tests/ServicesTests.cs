@@ -91,10 +91,14 @@ namespace Tests
 					Assert.True(File.Exists(file));
 					Do("click Slot0", "hold 3");
 					Assert.Null(Game.world.GetBlock(brick));
+					// A hole in the floor beside the origin, filled with ground by the load.
+					var hole = new CPosition3(-1, 0, -1);
+					Assert.True(Game.world.RemoveBlock(hole, ESource.PlayerOrNPC));
 
 					Do("click Pause", "click LoadEditor", "click ButtonLoadWorldPoi_House1", "wait 0.5");
 					Assert.Equal("InGameMenu", Menu());
 					Assert.Equal(EBlockType.GreyBrick, Game.world.GetBlock(brick).type);
+					Assert.Equal(EBlockType.Ground, Game.world.GetBlock(hole).type);
 
 					// Saved again with a second brick beside: the next load gives both.
 					Do("click Slot1", "tap", "wait 0.5", "click Pause", "click SaveEditor", "type Name House1", "click CreateNew", "click Yes");
@@ -296,7 +300,7 @@ namespace Tests
 		[Fact]
 		public void Job8_GraphicsSettingsAreSavedReadBackAndABrokenFileGivesDefaults()
 		{
-			string file = Path.Combine(Application.streamingAssetsPath, "Graphics.json");
+			string file = Path.Combine(Application.persistentDataPath, "Graphics.json");
 			File.Delete(file);
 			try
 			{

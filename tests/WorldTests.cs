@@ -178,6 +178,23 @@ namespace Tests
 			Assert.True(world.GetHighestBlockHeight(x, z) >= height);
 		}
 
+		/// <summary>
+		/// A new stretch of land draws its biome by the weights (Field 1, Desert 10, Tundra 10), and
+		/// never the biome it leaves.
+		/// </summary>
+		[Fact]
+		public void BiomePick_FollowsTheWeightsAndLeavesOutTheBiomeLeft()
+		{
+			var counts = new Dictionary<EBiomeType, int> { { EBiomeType.Field, 0 }, { EBiomeType.Desert, 0 }, { EBiomeType.Tundra, 0 } };
+			for (int i = 0; i < 2100; i++)
+			{
+				counts[CConfigTerrain.GetRandomBiomeGenerator().generatorType]++;
+				Assert.NotEqual(EBiomeType.Desert, CConfigTerrain.GetRandomBiomeGenerator(EBiomeType.Desert).generatorType);
+			}
+			Assert.InRange(counts[EBiomeType.Field], 40, 160);
+			Assert.InRange(counts[EBiomeType.Tundra], 850, 1150);
+		}
+
 		#region Helpers
 		/// <summary>
 		/// A CWorld component on a prefab (so it never wakes and has no queues): it only answers the

@@ -36,8 +36,9 @@ namespace SolvoTix
 				localpos.y += shakeOffsets [i].y;
 			}
 
-			// With no active shakes the camera eases back to rest rather than snapping.
-			if( shakeOffsets.Count == 0 )
+			// With no active shakes the camera eases back to rest rather than snapping; a fire shake
+			// starts from rest each frame, so its offsets do not pile up.
+			if( shakeOffsets.Count == 0 && fireInfo == null )
 			  localpos = Vector3.Lerp(trans.localPosition, originalPosition, Time.deltaTime * 10.0f);
 
 			Vector2 shakeFireOffset = GetFireShake ();
@@ -50,8 +51,8 @@ namespace SolvoTix
 			if( shakeRotation )
 			{
 				Vector3 angles = trans.localEulerAngles;
-				// Roll follows the horizontal offset, e.g. 0.01 x 100 gives about 1 degree.
-				angles.z = Mathf.LerpAngle( angles.z, localpos.x * rotationModificator, Time.deltaTime * 10.0f );
+				// Roll follows the horizontal offset from rest, e.g. 0.01 x 100 gives about 1 degree.
+				angles.z = Mathf.LerpAngle( angles.z, ( localpos.x - originalPosition.x ) * rotationModificator, Time.deltaTime * 10.0f );
 				trans.localEulerAngles = angles;
 			}
 		}

@@ -53,11 +53,11 @@ namespace SolvoTix
                     id = poolId.GetId();
                     if (id != 0)
                     {
-                        // A duplicate id is only logged; the Add below then throws
-                        // ArgumentException and the remaining prefabs are never pooled.
+                        // A duplicate id is logged and skipped like an id of 0.
                         if (poolDatabase.ContainsKey(id))
                         {
                             Debug.LogError(string.Format("Duplicitní klíč v poolu {0} - {1}", poolHolder.name, id));
+                            id = 0;
                         }
                     } else
                     {

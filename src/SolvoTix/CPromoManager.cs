@@ -284,6 +284,7 @@ namespace SolvoTix
             }
           }
         }
+        www.Dispose();
       }
     }
       
@@ -312,9 +313,9 @@ namespace SolvoTix
 
       AndroidJavaObject launchIntent = null;
       try {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ;
-        AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject manager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+        using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer") ;
+        using AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject manager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
 Debug.Log( " ********LaunchOtherApp " );
 
@@ -330,6 +331,7 @@ Debug.Log( " ********LaunchOtherApp " );
         return false;
       }
 
+      launchIntent.Dispose();
       return true;
     }
 
@@ -507,12 +509,14 @@ Debug.Log( " ********LaunchOtherApp " );
           // The size is only a starting value; LoadImage resizes the texture to the PNG it reads.
           var texture = new Texture2D( 740, 330, TextureFormat.RGB24, false );
           var imageBytes = File.ReadAllBytes( imageFilePath );
-          texture.LoadImage( imageBytes );
+          if( !texture.LoadImage( imageBytes ) )
+            throw new IOException( "Not a picture: " + imageFilePath );
           return texture;
         }
         catch
         {
-          // A file that cannot be read is removed so the failure does not repeat on every start.
+          // A file that cannot be read or decoded is removed so the failure does not repeat on
+          // every start.
           File.Delete( imageFilePath );
         }
       }

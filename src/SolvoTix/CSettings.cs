@@ -70,9 +70,9 @@ namespace SolvoTix
 
 	private string GetPathToConfigFile()
 	{
-	   // The config lives under the streaming assets path, which is read-only on some platforms,
-	   // so the write can throw there.
-	   var pathToFolder = Application.streamingAssetsPath;
+	   // The config lives in the writable persistent data folder; streaming assets are read-only
+	   // on some platforms.
+	   var pathToFolder = Application.persistentDataPath;
 
 	   var path = Path.Combine(pathToFolder, configFileName);
 

@@ -139,8 +139,7 @@ namespace SolvoTix.Menu {
 
 		public void DisableMenu() {
 			MenuState = EMenuState.Closing;
-			// Any coroutine still stored here, open or close, counts as an interruption, because
-			// currentCoroutine is never cleared after it finishes.
+			// A coroutine still stored here is an open or close that has not finished yet.
 			bool closeInterupted = false;
 			if (currentCoroutine != null) {
 				StopCoroutine(currentCoroutine);
@@ -155,6 +154,7 @@ namespace SolvoTix.Menu {
 			yield return TryPlayMechanimAnim(true);
 
 			MenuState = EMenuState.Opened;
+			currentCoroutine = null;
 			OnOpen();
 		}
 
@@ -164,6 +164,7 @@ namespace SolvoTix.Menu {
 			SetMenuActive(false);
 
 			MenuState = EMenuState.Closed;
+			currentCoroutine = null;
 			OnClose(pCloseInterupted);
 		}
 

@@ -84,10 +84,10 @@ namespace SolvoTix.Menu {
 			if(selectedAction == null) {
 				onClose();
 			} else {
-				// selectedAction is never reset, so a later close of a reused dialog runs the last
-				// pressed button's action again.
 				selectedAction();
 			}
+			// Cleared, so a later close of a reused dialog without a button press runs onClose.
+			selectedAction = null;
 			return base.Close(pCloseInterupted);
 		}
 
