@@ -49,10 +49,10 @@ namespace CraftingDead {
 		public void ShowButton() {
 			// A running check or an already visible button blocks a second coroutine.
 			if(coroutine != null || gameObject.activeSelf) return;
-			// The button shows only when health is below maximum, but the check coroutine starts
-			// either way.
+			// The button shows only when health is below maximum, and only a shown button runs the
+			// check coroutine.
 			gameObject.SetActive(playerDamageHandler.health < playerDamageHandler.maxHealth);
-			coroutine = StartCoroutine (CheckCoroutine ());
+			if (gameObject.activeSelf) coroutine = StartCoroutine (CheckCoroutine ());
 		}
 
 		//Coroutine

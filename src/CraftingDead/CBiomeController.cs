@@ -64,14 +64,14 @@ namespace CraftingDead
         this.actualSize = this.minimalSize;
         EBiomeType generatorType = this.actualGenerator.generatorType;
         // This repeats until the type differs from the current one. A null result stops it and
-        // falls back to Field.
+        // falls back to Field, which stays the current generator.
         while (generatorType == this.actualGenerator.generatorType)
         {
           this.actualGenerator = CConfigTerrain.GetRandomBiomeGenerator(this.actualGenerator.generatorType);
           if (this.actualGenerator == null)
           {
             CDebug.LogError((object) "Spatne definovane biomy (EBiomeType) - nedostatecny pocet");
-            return this.GetGenerator(EBiomeType.Field);
+            return this.actualGenerator = this.GetGenerator(EBiomeType.Field);
           }
         }
       }

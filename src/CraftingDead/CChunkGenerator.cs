@@ -149,9 +149,9 @@ namespace CraftingDead
         else
           this.storage.LoadChunkFromSave(this.world, pChunkPos, pSource, this.world.SupportBinnarySave);
       }
-      catch
+      catch (System.Exception e)
       {
-        CDebug.Log((object) ("Nepodarilo sa nacitat chunk " + (object) pChunkPos + ", nacitanie sa zopakuje"));
+        CDebug.Log((object) ("Nepodarilo sa nacitat chunk " + (object) pChunkPos + ", nacitanie sa zopakuje: " + e.Message));
         this.world.AddPositionToGenerateQueue(pChunkPos, pSource);
         return;
       }

@@ -159,10 +159,6 @@ namespace CraftingDead
 
         #region Helper
 
-        /// <summary>
-        /// Camel is missing from both lists, so it falls through to None, even though it is in the
-        /// friendly spawn tables.
-        /// </summary>
         public static ENpcCategory   GetCategory(ENpcType pType) {
             switch (pType)
             {
@@ -172,6 +168,7 @@ namespace CraftingDead
                 case ENpcType.Chicken:
                 case ENpcType.Pig:
                 case ENpcType.Doe:
+                case ENpcType.Camel:
                     return  ENpcCategory.Friendly;
 
                 case ENpcType.ZombieFatBoy:

@@ -130,7 +130,7 @@ namespace CraftingDead
 			Vector3 offset = transform.right * 0.05f;
 			Vector3 playerDirection = playerManager.bottomPosition - transform.position;
 
-			if (npcType != ENpcType.Skeleton && (playerDirection.y < -1.5f && playerDirection.y > size.y)) {
+			if (npcType != ENpcType.Skeleton && (playerDirection.y < -1.5f || playerDirection.y > size.y)) {
 				hit = CUtility.emptyHit;
 				return false;
 			}
@@ -457,7 +457,7 @@ namespace CraftingDead
 				if (distance > damageRange) {
 					if (!OnPlayerOutOfDamageWhileFollowing()) return;
 				}
-				else if(!PlayerIsCloseWhileFollowing()) return;
+				else if(PlayerIsCloseWhileFollowing()) return;
 
 				if (pathfindingState == 10 || pathfindingState == -10) {
 					StopPathfinding(false);
@@ -832,9 +832,9 @@ namespace CraftingDead
 		{
 			if (pReverse) {
 				Vector3 position = this.playerTransform.position;
-				// Negates the world x and z of the player, not a mirror around this NPC.
-				position.x = -position.x;
-				position.z = -position.z;
+				// The player's position mirrored around this NPC, so it looks away from him.
+				position.x = 2 * transform.position.x - position.x;
+				position.z = 2 * transform.position.z - position.z;
 				SetLookingDirection(position);
 			} else {
 				SetLookingDirection(this.playerTransform.position);

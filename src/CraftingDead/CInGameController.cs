@@ -388,6 +388,7 @@ namespace CraftingDead {
             craftingDead.LoadMainMenuScene();
             AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.crazy.craft.Ads");
             cls_UnityPlayer.CallStatic("showInterstitial", "intersTomain");
+            cls_UnityPlayer.Dispose();
         }
 
         void Update() {

@@ -68,7 +68,7 @@ namespace CraftingDead {
         public void SetParams(SProduct pProduct, int pAmount = 1) {
             this.ProduceTime = pProduct.produceTime;
             this.itemIcon.sprite = CConfigBlocks.GetBlockSprite(pProduct.product.blockType);
-            int decs = (int) ((this.time - (int) this.time) * 100);
+            int decs = (int) ((this.ProduceTime - (int) this.ProduceTime) * 100);
 
             this.timeText.text = ((int) this.ProduceTime).ToString("00") + ":" + decs.ToString("00");
 

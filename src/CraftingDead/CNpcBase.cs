@@ -540,9 +540,9 @@ namespace CraftingDead
 			if (damageHandler.dead)
 				return true;
 
-			audioHandle.PlaySound(EPlayerSound.NpcKilled);
-
 			damageHandler.Damage(pDamageInfo);
+			if (damageHandler.dead)
+				audioHandle.PlaySound(EPlayerSound.NpcKilled);
 			return damageHandler.dead;
 		}
 
@@ -569,6 +569,7 @@ namespace CraftingDead
 				{
 					arrows[h].gameObject.SetActive(false);
 				}
+				arrows.Clear();
 			}
 		}
 

@@ -473,7 +473,7 @@ namespace CraftingDead
             {
                 CNpcBase craftingDeadNpc = npcList[i];
                 Vector3 npcPos = craftingDeadNpc.transform.position;
-                if (npcPos.x >= pChunkPos.x && npcPos.x < chunkPeek.x && npcPos.z > pChunkPos.z && npcPos.z < chunkPeek.z && npcPos.y >= pChunkPos.y)
+                if (npcPos.x >= pChunkPos.x && npcPos.x < chunkPeek.x && npcPos.z >= pChunkPos.z && npcPos.z < chunkPeek.z && npcPos.y >= pChunkPos.y)
                 {
                     craftingDeadNpc.Remove();
                 }

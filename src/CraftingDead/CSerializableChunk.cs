@@ -279,12 +279,10 @@ namespace CraftingDead {
                 }
             }
 
+            SaveToJson(pFilePath);
+
             // Chunk je uložený, zmeníme status.
             chunk.saveState = CChunk.SaveState.Saved;
-
-            // The state is marked Saved before the JSON write, so a failing write still leaves it
-            // marked Saved.
-            SaveToJson(pFilePath);
         }
         #endregion Functions
     }

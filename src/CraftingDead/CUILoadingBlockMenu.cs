@@ -140,7 +140,7 @@ namespace CraftingDead
         private void ReloadButtons(int pStartIndex) {
             int count = buttons.Count;
 
-            buttons[pStartIndex].SetActive(false);
+            Destroy(buttons[pStartIndex]);
 
             for (int i = pStartIndex + 1; i < count; ++i)
             {

@@ -86,6 +86,7 @@ namespace CraftingDead
             #if UNITY_ANDROID
             AndroidJavaClass _jo = new AndroidJavaClass("com.crazy.craft.Ads");
             _jo.CallStatic("showInterstitial", "intersOption");
+            _jo.Dispose();
             #endif
         }
 
