@@ -27,7 +27,7 @@ namespace CraftingDead
     /// </summary>
     public CChunkGenerator Init(int pMinimalNumChunks, int pMinimalBiomeSize, EBiomeType pBiomeType, float pChanceToBiotopChange)
     {
-      this.minimalSizeBiome = (float) pMinimalBiomeSize * 10f;
+      this.minimalSizeBiome = pMinimalBiomeSize * 10f;
       this.minimalSize = pMinimalNumChunks;
       this.actualSize = pMinimalNumChunks;
       this.chanceToBiotopChange = pChanceToBiotopChange;
@@ -42,9 +42,9 @@ namespace CraftingDead
 
     public CChunkGenerator GetGenerator(EBiomeType pBiomeType)
     {
-      CChunkGenerator pGenerator = (CChunkGenerator) null;
-      CConfigTerrain.chunkGenerators.TryGetValue(pBiomeType, out pGenerator);
-      return pGenerator;
+      CChunkGenerator generator = null;
+      CConfigTerrain.chunkGenerators.TryGetValue(pBiomeType, out generator);
+      return generator;
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ namespace CraftingDead
         --this.actualSize;
         return this.actualGenerator;
       }
-      if ((double) UnityEngine.Random.value <= (double) this.chanceToBiotopChange && (double) CPosition3.Distance3D(this.chunkposBiomeChange, pChunkPos) > (double) this.minimalSizeBiome)
+      if (UnityEngine.Random.value <= this.chanceToBiotopChange && CPosition3.Distance3D(this.chunkposBiomeChange, pChunkPos) > this.minimalSizeBiome)
       {
         this.chunkposBiomeChange = pChunkPos;
         this.actualSize = this.minimalSize;
@@ -70,7 +70,7 @@ namespace CraftingDead
           this.actualGenerator = CConfigTerrain.GetRandomBiomeGenerator(this.actualGenerator.generatorType);
           if (this.actualGenerator == null)
           {
-            CDebug.LogError((object) "Spatne definovane biomy (EBiomeType) - nedostatecny pocet");
+            CDebug.LogError("Spatne definovane biomy (EBiomeType) - nedostatecny pocet");
             return this.actualGenerator = this.GetGenerator(EBiomeType.Field);
           }
         }

@@ -52,20 +52,20 @@ namespace CraftingDead
             return this;
         }
 
-        public static implicit operator CBitField64(int num)
+        public static implicit operator CBitField64(int pValue)
         {
             // A negative int is sign-extended, so -1 sets all 64 bits.
-            return (ulong)num;
+            return (ulong)pValue;
         }
 
-        public static implicit operator CBitField64(ulong num)
+        public static implicit operator CBitField64(ulong pValue)
         {
-            return new CBitField64() { value = num };
+            return new CBitField64() { value = pValue };
         }
 
-        public static implicit operator ulong(CBitField64 num)
+        public static implicit operator ulong(CBitField64 pField)
         {
-            return num.value;
+            return pField.value;
         }
 
         public override string ToString()

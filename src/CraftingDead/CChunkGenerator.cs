@@ -51,7 +51,7 @@ namespace CraftingDead
       this.storage = CSingleton<CCraftingDead>.Instance.storage;
       this.world = CSingleton<CInGameController>.Instance.world;
       this.npcManager = CSingleton<CInGameController>.Instance.npcManager;
-      this.terrainGenerator = new CDynamicTerrainGenerator(5, 64, UnityEngine.Random.Range(1, 1024));
+      this.terrainGenerator = new CDynamicTerrainGenerator(CConfigTerrain.C_GEN_MIN_HEIGHT, CConfigTerrain.C_GEN_MAX_HEIGHT, UnityEngine.Random.Range(1, 1024));
       this.totalRareBlocksProbability = 0.0f;
       for (int index = 0; index < CConfigTerrain.blocksRareGeneratorData.Count; ++index)
         this.totalRareBlocksProbability += CConfigTerrain.blocksRareGeneratorData[index].Item2;
@@ -64,21 +64,21 @@ namespace CraftingDead
       CPosition2 key = new CPosition2(x / 10, z / 10);
       if (!this.world.currentProcessedChunks2D.Add(key))
         return;
-      CBitField64 pBitField = (CBitField64) 0UL;
-      bool found = this.world.allProcessedChunks2D.TryGetValue(key, out pBitField);
+      CBitField64 bitField = 0UL;
+      bool found = this.world.allProcessedChunks2D.TryGetValue(key, out bitField);
       // A nonzero bit field means chunks of this column were saved earlier, so they are loaded
       // instead of generated.
-      if (found && (ulong) pBitField > 0UL)
+      if (found && (ulong) bitField > 0UL)
       {
         switch (pSource)
         {
           case ESource.InitWorldGenerator:
           case ESource.InitDiskLoader:
           case ESource.RespawnLoader:
-            this.storage.LoadVerticalChunks(x, z, pBitField, this.world, pSource, this.world.SupportBinnarySave, true);
+            this.storage.LoadVerticalChunks(x, z, bitField, this.world, pSource, this.world.SupportBinnarySave, true);
             break;
           default:
-            this.LoadVerticalChunks(x, z, pBitField);
+            this.LoadVerticalChunks(x, z, bitField);
             break;
         }
       }
@@ -86,19 +86,19 @@ namespace CraftingDead
       {
         // A zero entry records the column as seen. The chunks are created from the highest chunk
         // that holds terrain down to y=0.
-        this.world.allProcessedChunks2D[key] = (CBitField64) 0;
+        this.world.allProcessedChunks2D[key] = 0;
         int maxHeight = this.GetMax(x, z);
-        for (CPosition3 pPosition3 = new CPosition3(x, CWorld.GetClosestChunkCoord(maxHeight), z); pPosition3.y >= 0; pPosition3.y -= 10)
+        for (CPosition3 chunkPos = new CPosition3(x, CWorld.GetClosestChunkCoord(maxHeight), z); chunkPos.y >= 0; chunkPos.y -= 10)
         {
           switch (pSource)
           {
             case ESource.InitWorldGenerator:
             case ESource.InitDiskLoader:
             case ESource.RespawnLoader:
-              this.CreateChunkContent(pPosition3, pSource);
+              this.CreateChunkContent(chunkPos, pSource);
               continue;
             default:
-              this.world.AddPositionToGenerateQueue(pPosition3, ESource.WorldGenerator);
+              this.world.AddPositionToGenerateQueue(chunkPos, ESource.WorldGenerator);
               continue;
           }
         }
@@ -117,21 +117,21 @@ namespace CraftingDead
     private void LoadVerticalChunksOld(int pChunkPosX, int pChunkPosZ)
     {
       int y = this.world.MaxWorldSizeBlocks.y;
-      for (CPosition3 pPosition3 = new CPosition3(pChunkPosX, 0, pChunkPosZ); pPosition3.y < y; pPosition3.y += 10)
-        this.world.AddPositionToGenerateQueue(pPosition3, ESource.DiskLoader);
+      for (CPosition3 chunkPos = new CPosition3(pChunkPosX, 0, pChunkPosZ); chunkPos.y < y; chunkPos.y += 10)
+        this.world.AddPositionToGenerateQueue(chunkPos, ESource.DiskLoader);
     }
 
     private void LoadVerticalChunksNew(int pChunkPosX, int pChunkPosZ, CBitField64 pChunksMap)
     {
-      CPosition3 pPosition3 = new CPosition3(pChunkPosX, 0, pChunkPosZ);
+      CPosition3 chunkPos = new CPosition3(pChunkPosX, 0, pChunkPosZ);
       // The loop goes from the top down and includes MaxWorldSizeChunks.y itself, queuing only
       // chunks whose bit is set.
       for (int chunkY = this.world.MaxWorldSizeChunks.y; chunkY >= 0; --chunkY)
       {
         if (pChunksMap.GetBit(chunkY))
         {
-          pPosition3.y = chunkY * 10;
-          this.world.AddPositionToGenerateQueue(pPosition3, ESource.DiskLoader);
+          chunkPos.y = chunkY * 10;
+          this.world.AddPositionToGenerateQueue(chunkPos, ESource.DiskLoader);
         }
       }
     }
@@ -151,7 +151,7 @@ namespace CraftingDead
       }
       catch (System.Exception e)
       {
-        CDebug.Log((object) ("Nepodarilo sa nacitat chunk " + (object) pChunkPos + ", nacitanie sa zopakuje: " + e.Message));
+        CDebug.Log("Nepodarilo sa nacitat chunk " + pChunkPos + ", nacitanie sa zopakuje: " + e.Message);
         this.world.AddPositionToGenerateQueue(pChunkPos, pSource);
         return;
       }
@@ -189,18 +189,18 @@ namespace CraftingDead
       Vector2 point = new Vector2();
       for (int x = minX; x <= maxX; ++x)
       {
-        point.x = (float) x;
+        point.x = x;
         for (int z = minZ; z <= maxZ; ++z)
         {
-          point.y = (float) z;
+          point.y = z;
           if (!pChunkRect.Contains(point))
           {
             int randomHeight = this.terrainGenerator.GetRandomHeight(x, z);
             if (randomHeight <= pPoiPosition.y)
             {
               for (int y = randomHeight; y < pPoiPosition.y; ++y)
-                this.world.CreateBlock(EBlockType.GroundDark, x, y, z, SDirectionInfo.defaultDirection, ESource.PoiTerrainGenerator, (CChunk) null, (short) 0);
-              this.world.CreateBlock(EBlockType.Sand, x, pPoiPosition.y, z, SDirectionInfo.defaultDirection, ESource.PoiTerrainGenerator, (CChunk) null, (short) 0);
+                this.world.CreateBlock(EBlockType.GroundDark, x, y, z, SDirectionInfo.defaultDirection, ESource.PoiTerrainGenerator, null, 0);
+              this.world.CreateBlock(EBlockType.Sand, x, pPoiPosition.y, z, SDirectionInfo.defaultDirection, ESource.PoiTerrainGenerator, null, 0);
             }
           }
         }
@@ -219,7 +219,7 @@ namespace CraftingDead
       {
         Tuple<EBlockType, float> generatorDatum = CConfigTerrain.blocksRareGeneratorData[index];
         cumulative += generatorDatum.Item2;
-        if ((double) pRandomValue <= (double) cumulative)
+        if (pRandomValue <= cumulative)
           return generatorDatum.Item1;
       }
       return EBlockType.Stones;

@@ -33,53 +33,53 @@ namespace CraftingDead
       // This is rolled once per chunk, so cactus density stays even within a chunk but differs
       // between chunks, anywhere from 0 up to 1.6% per column.
       float cactusProbability = UnityEngine.Random.Range(0.0f, 0.016f);
-      SPoiPosInfo pPoiPosInfo = SPoiPosInfo.empty;
-      int pMaxHeight = 0;
-      Rect pPoiRectangle = this.emptyRect;
-      bool pPoiExists = false;
+      SPoiPosInfo poiPosInfo = SPoiPosInfo.empty;
+      int poiHeight = 0;
+      Rect poiRectangle = this.emptyRect;
+      bool poiExists = false;
       CPosition3 poiPosition = CPosition3.zero;
-      CChunk pParentChunk = world.GetChunkByChunkPosition(pChunkPos);
-      if ((bool) pParentChunk)
+      CChunk parentChunk = world.GetChunkByChunkPosition(pChunkPos);
+      if (parentChunk)
       {
         // A poiY of -1 marks a chunk that has no building. A stored value means a building was
         // placed earlier, so no new one is placed here.
-        if (pParentChunk.poiY > (short) -1)
+        if (parentChunk.poiY > -1)
         {
-          pPoiExists = true;
-          poiPosition.y = pChunkPos.y + (int) pParentChunk.poiY;
+          poiExists = true;
+          poiPosition.y = pChunkPos.y + parentChunk.poiY;
         }
       }
       else
       {
-        pParentChunk = CSingleton<CInGameController>.Instance.chunkRecycler.ReceiveNewChunk(pChunkPos);
-        if (!(bool) pParentChunk)
+        parentChunk = CSingleton<CInGameController>.Instance.chunkRecycler.ReceiveNewChunk(pChunkPos);
+        if (!parentChunk)
         {
-          CDebug.LogError((object) ("Cannot generate chunk in " + (object) pChunkPos + ", " + (object) pSource));
+          CDebug.LogError("Cannot generate chunk in " + pChunkPos + ", " + pSource);
           return;
         }
       }
-      if (!pPoiExists)
+      if (!poiExists)
       {
         // Range(2, 8) excludes 8, so the building anchor sits 2..7 blocks inside the chunk on each
         // horizontal axis.
-        int pChunkPosX = pChunkPos.x + UnityEngine.Random.Range(2, 8);
-        int pChunkPosZ = pChunkPos.z + UnityEngine.Random.Range(2, 8);
-        int randomHeight = this.terrainGenerator.GetRandomHeight(pChunkPosX, pChunkPosZ);
+        int poiX = pChunkPos.x + UnityEngine.Random.Range(2, 8);
+        int poiZ = pChunkPos.z + UnityEngine.Random.Range(2, 8);
+        int randomHeight = this.terrainGenerator.GetRandomHeight(poiX, poiZ);
         // The anchor height must fall inside this chunk's vertical span, excluding the top layer.
         // For a chunk at y=20 that is 20..28.
         if (randomHeight >= bottomY && randomHeight < maxY && !CScriptableSingleton<CConfigDebug>.Instance.noGeneratePOI)
         {
           string randomPoi = CConfigTerrain.GetRandomPoi(EBiomeType.Desert);
-          poiPosition.x = pChunkPosX;
+          poiPosition.x = poiX;
           poiPosition.y = randomHeight;
-          poiPosition.z = pChunkPosZ;
-          if (randomPoi != null && this.poiGenerator.SetPoi(poiPosition, randomPoi, out pPoiPosInfo))
+          poiPosition.z = poiZ;
+          if (randomPoi != null && this.poiGenerator.SetPoi(poiPosition, randomPoi, out poiPosInfo))
           {
-            pMaxHeight = randomHeight;
-            pPoiExists = true;
+            poiHeight = randomHeight;
+            poiExists = true;
             // limitMin and limitMax are inclusive offsets from the anchor, hence the +1. Limits of
             // -2..3 on x give a footprint 6 wide.
-            pPoiRectangle = new Rect((float) (pChunkPosX + pPoiPosInfo.limitMin.x), (float) (pChunkPosZ + pPoiPosInfo.limitMin.y), (float) (pPoiPosInfo.limitMax.x - pPoiPosInfo.limitMin.x + 1), (float) (pPoiPosInfo.limitMax.y - pPoiPosInfo.limitMin.y + 1));
+            poiRectangle = new Rect(poiX + poiPosInfo.limitMin.x, poiZ + poiPosInfo.limitMin.y, poiPosInfo.limitMax.x - poiPosInfo.limitMin.x + 1, poiPosInfo.limitMax.y - poiPosInfo.limitMin.y + 1);
           }
         }
       }
@@ -93,45 +93,45 @@ namespace CraftingDead
           if (height >= bottomY)
           {
             int fillStartY = bottomY;
-            bool isUnderPoi = pPoiExists && pPoiRectangle.Contains(new Vector2((float) x, (float) z));
+            bool isUnderPoi = poiExists && poiRectangle.Contains(new Vector2(x, z));
             // Columns under the building are levelled to its anchor height so it rests on flat
             // ground.
             if (isUnderPoi)
-              surfaceY = pMaxHeight;
+              surfaceY = poiHeight;
             else
               surfaceY = Math.Min(height, maxY);
             if (isBottomChunk)
             {
-              world.CreateBlock(EBlockType.Bedrock, x, 0, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+              world.CreateBlock(EBlockType.Bedrock, x, 0, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               // Perlin noise lies in 0..1, so the stone top is 4..9 (noise*6 truncated, plus 4).
               // Stone never rises above the surface.
-              int stoneHeight = (int) ((double) Mathf.PerlinNoise((float) x * 0.1f, (float) z * 0.1f) * 6.0) + 4;
-              int pToY = Mathf.Min(stoneHeight, surfaceY);
-              for (int index = 1; index < pToY; ++index)
+              int stoneHeight = (int) (Mathf.PerlinNoise(x * 0.1f, z * 0.1f) * 6.0) + 4;
+              int stoneTopY = Mathf.Min(stoneHeight, surfaceY);
+              for (int index = 1; index < stoneTopY; ++index)
               {
-                EBlockType pBlockType = EBlockType.SandStones;
+                EBlockType blockType = EBlockType.SandStones;
                 float randomValue = UnityEngine.Random.value;
                 // One draw both decides whether the block is rare and picks which rare block.
                 // GetRareBlock walks the same cumulative weights, so a draw below the total always
                 // maps to an entry.
-                if ((double) randomValue < (double) rareBlocksProbability)
-                  pBlockType = this.GetRareBlock(randomValue);
-                world.CreateBlock(pBlockType, x, index, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                if (randomValue < rareBlocksProbability)
+                  blockType = this.GetRareBlock(randomValue);
+                world.CreateBlock(blockType, x, index, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               }
-              fillStartY = pToY;
+              fillStartY = stoneTopY;
             }
             // This fill runs from the stone top up to just below the surface. The surface block
             // goes in only when the stone did not already reach it.
             if (fillStartY < topY)
             {
               for (int y = fillStartY; y < surfaceY; ++y)
-                world.CreateBlock(EBlockType.Water, x, y, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                world.CreateBlock(EBlockType.Water, x, y, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               if (fillStartY <= surfaceY)
               {
                 // Both branches give Sand. The test is kept in the same form as the other
                 // landscapes, where it picks between two types.
-                EBlockType pBlockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Sand : EBlockType.Sand;
-                world.CreateBlock(pBlockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                EBlockType blockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Sand : EBlockType.Sand;
+                world.CreateBlock(blockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               }
             }
             // Decorations only go on columns whose terrain peaks inside this chunk, so upper
@@ -140,14 +140,14 @@ namespace CraftingDead
             {
               // At most one character per chunk. The flag is cleared only when spawning actually
               // succeeds.
-              if (canSpawnNpc && (double) UnityEngine.Random.value < 0.00075000002421438694)
+              if (canSpawnNpc && UnityEngine.Random.value < 0.00075f)
               {
-                if ((UnityEngine.Object) this.npcManager.GenerateRandomNPC(new Vector3((float) x, (float) surfaceY + 0.6f, (float) z), true, true, false))
+                if ((UnityEngine.Object) this.npcManager.GenerateRandomNPC(new Vector3(x, surfaceY + 0.6f, z), true, true, false))
                   canSpawnNpc = false;
               }
               else if (UnityEngine.Random.value < 0.06f)
                 this.GenerateRandomPlant(x, surfaceY + 1, z);
-              else if (!pPoiExists && (double) UnityEngine.Random.value < (double) cactusProbability)
+              else if (!poiExists && UnityEngine.Random.value < cactusProbability)
                 this.GenerateRandomCactus(x, surfaceY + 1, z);
             }
           }
@@ -155,15 +155,15 @@ namespace CraftingDead
       }
       // This is stored relative to the chunk so that regenerating the chunk finds the building
       // again, as checked at the start.
-      if (pPoiExists)
-        pParentChunk.poiY = (short) (poiPosition.y - pChunkPos.y);
+      if (poiExists)
+        parentChunk.poiY = (short) (poiPosition.y - pChunkPos.y);
       else
-        pParentChunk.poiY = (short) -1;
+        parentChunk.poiY = -1;
       // This levels the terrain under the parts of the footprint that spill outside this chunk.
       // Columns inside the chunk were already levelled in the loop above.
-      if (pPoiExists)
-        this.SetTerrainUnderPoi(poiPosition, new Rect((float) pChunkPos.x, (float) pChunkPos.z, 10f, 10f), pPoiPosInfo, 0);
-      pParentChunk.biomeType = EBiomeType.Desert;
+      if (poiExists)
+        this.SetTerrainUnderPoi(poiPosition, new Rect(pChunkPos.x, pChunkPos.z, 10f, 10f), poiPosInfo, 0);
+      parentChunk.biomeType = EBiomeType.Desert;
       // 5 is the same value passed by every landscape type here.
       world.SetProcessedAllVerticalChunks(pChunkPos, 5);
     }
@@ -173,7 +173,7 @@ namespace CraftingDead
       // Range(0, 1) with ints always returns 0, so this never returns early.
       if (UnityEngine.Random.Range(0, 1) != 0)
         return;
-      world.CreateBlock(EBlockType.GreenBush, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+      world.CreateBlock(EBlockType.GreenBush, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
     }
 
     private void GenerateMushroom(int x, int y, int z)
@@ -184,10 +184,10 @@ namespace CraftingDead
       {
         case 0:
         case 1:
-          world.CreateBlock(EBlockType.Mushroom1, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+          world.CreateBlock(EBlockType.Mushroom1, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
           break;
         case 2:
-          world.CreateBlock(EBlockType.Mushroom2, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+          world.CreateBlock(EBlockType.Mushroom2, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
           break;
       }
     }
@@ -200,11 +200,11 @@ namespace CraftingDead
     {
       if (CScriptableSingleton<CConfigDebug>.Instance.noGenerateTrees)
         return;
-      world.CreateBlock(EBlockType.Cactus, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+      world.CreateBlock(EBlockType.Cactus, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
       for (int index = 1; index < 3; ++index)
       {
-        if ((double) UnityEngine.Random.value < 0.5)
-          world.CreateBlock(EBlockType.Cactus, x, y + index, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+        if (UnityEngine.Random.value < 0.5f)
+          world.CreateBlock(EBlockType.Cactus, x, y + index, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
         else
           break;
       }

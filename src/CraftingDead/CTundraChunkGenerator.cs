@@ -31,49 +31,49 @@ namespace CraftingDead
       bool canSpawnNpc = true;
       // This is rolled once per chunk and gives a tree chance of 0 to 1.6% per column.
       float treeProbability = UnityEngine.Random.Range(0.0f, 0.016f);
-      SPoiPosInfo pPoiPosInfo = SPoiPosInfo.empty;
-      int pMaxHeight = 0;
-      Rect pPoiRectangle = this.emptyRect;
-      bool pPoiExists = false;
+      SPoiPosInfo poiPosInfo = SPoiPosInfo.empty;
+      int poiHeight = 0;
+      Rect poiRectangle = this.emptyRect;
+      bool poiExists = false;
       CPosition3 poiPosition = CPosition3.zero;
-      CChunk pParentChunk = world.GetChunkByChunkPosition(pChunkPos);
-      if ((bool) pParentChunk)
+      CChunk parentChunk = world.GetChunkByChunkPosition(pChunkPos);
+      if (parentChunk)
       {
-        if (pParentChunk.poiY > (short) -1)
+        if (parentChunk.poiY > -1)
         {
-          pPoiExists = true;
-          poiPosition.y = pChunkPos.y + (int) pParentChunk.poiY;
+          poiExists = true;
+          poiPosition.y = pChunkPos.y + parentChunk.poiY;
         }
       }
       else
       {
-        pParentChunk = CSingleton<CInGameController>.Instance.chunkRecycler.ReceiveNewChunk(pChunkPos);
-        if (!(bool) pParentChunk)
+        parentChunk = CSingleton<CInGameController>.Instance.chunkRecycler.ReceiveNewChunk(pChunkPos);
+        if (!parentChunk)
         {
-          CDebug.LogError((object) ("Cannot generate chunk in " + (object) pChunkPos + ", " + (object) pSource));
+          CDebug.LogError("Cannot generate chunk in " + pChunkPos + ", " + pSource);
           return;
         }
       }
       // A new building is tried only when none is stored for this chunk. Its anchor sits 2..7
       // blocks in from the chunk edge.
-      if (!pPoiExists)
+      if (!poiExists)
       {
-        int pChunkPosX = pChunkPos.x + UnityEngine.Random.Range(2, 8);
-        int pChunkPosZ = pChunkPos.z + UnityEngine.Random.Range(2, 8);
-        int randomHeight = this.terrainGenerator.GetRandomHeight(pChunkPosX, pChunkPosZ);
+        int poiX = pChunkPos.x + UnityEngine.Random.Range(2, 8);
+        int poiZ = pChunkPos.z + UnityEngine.Random.Range(2, 8);
+        int randomHeight = this.terrainGenerator.GetRandomHeight(poiX, poiZ);
         if (randomHeight >= bottomY && randomHeight < maxY && !CScriptableSingleton<CConfigDebug>.Instance.noGeneratePOI)
         {
           string randomPoi = CConfigTerrain.GetRandomPoi(EBiomeType.Tundra);
-          poiPosition.x = pChunkPosX;
+          poiPosition.x = poiX;
           poiPosition.y = randomHeight;
-          poiPosition.z = pChunkPosZ;
-          if (randomPoi != null && this.poiGenerator.SetPoi(poiPosition, randomPoi, out pPoiPosInfo))
+          poiPosition.z = poiZ;
+          if (randomPoi != null && this.poiGenerator.SetPoi(poiPosition, randomPoi, out poiPosInfo))
           {
-            pMaxHeight = randomHeight;
-            pPoiExists = true;
+            poiHeight = randomHeight;
+            poiExists = true;
             // The footprint spans the inclusive limits around the anchor, so the size is max - min
             // + 1.
-            pPoiRectangle = new Rect((float) (pChunkPosX + pPoiPosInfo.limitMin.x), (float) (pChunkPosZ + pPoiPosInfo.limitMin.y), (float) (pPoiPosInfo.limitMax.x - pPoiPosInfo.limitMin.x + 1), (float) (pPoiPosInfo.limitMax.y - pPoiPosInfo.limitMin.y + 1));
+            poiRectangle = new Rect(poiX + poiPosInfo.limitMin.x, poiZ + poiPosInfo.limitMin.y, poiPosInfo.limitMax.x - poiPosInfo.limitMin.x + 1, poiPosInfo.limitMax.y - poiPosInfo.limitMin.y + 1);
           }
         }
       }
@@ -87,45 +87,45 @@ namespace CraftingDead
           if (height >= bottomY)
           {
             int fillStartY = bottomY;
-            bool isUnderPoi = pPoiExists && pPoiRectangle.Contains(new Vector2((float) x, (float) z));
+            bool isUnderPoi = poiExists && poiRectangle.Contains(new Vector2(x, z));
             if (isUnderPoi)
-              surfaceY = pMaxHeight;
+              surfaceY = poiHeight;
             else
               surfaceY = Math.Min(height, maxY);
             if (isBottomChunk)
             {
-              world.CreateBlock(EBlockType.Bedrock, x, 0, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+              world.CreateBlock(EBlockType.Bedrock, x, 0, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               // Perlin noise in 0..1 gives a stone top of 4..9.
-              int stoneHeight = (int) ((double) Mathf.PerlinNoise((float) x * 0.1f, (float) z * 0.1f) * 6.0) + 4;
-              int pToY = Mathf.Min(stoneHeight, surfaceY);
-              for (int index = 1; index < pToY; ++index)
+              int stoneHeight = (int) (Mathf.PerlinNoise(x * 0.1f, z * 0.1f) * 6.0) + 4;
+              int stoneTopY = Mathf.Min(stoneHeight, surfaceY);
+              for (int index = 1; index < stoneTopY; ++index)
               {
-                EBlockType pBlockType = EBlockType.Stones;
+                EBlockType blockType = EBlockType.Stones;
                 float randomValue = UnityEngine.Random.value;
-                if ((double) randomValue < (double) rareBlocksProbability)
-                  pBlockType = this.GetRareBlock(randomValue);
-                world.CreateBlock(pBlockType, x, index, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                if (randomValue < rareBlocksProbability)
+                  blockType = this.GetRareBlock(randomValue);
+                world.CreateBlock(blockType, x, index, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               }
-              fillStartY = pToY;
+              fillStartY = stoneTopY;
             }
             if (fillStartY < topY)
             {
               for (int y = fillStartY; y < surfaceY; ++y)
-                world.CreateBlock(EBlockType.GroundDark, x, y, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                world.CreateBlock(EBlockType.GroundDark, x, y, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               if (fillStartY <= surfaceY)
               {
                 // A column capped at the chunk top, or one with a block above it, gets Ground, so
                 // snow ground shows only on an exposed top.
-                EBlockType pBlockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Ground : EBlockType.SnowGround;
-                world.CreateBlock(pBlockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, pParentChunk, (short) 0);
+                EBlockType blockType = height > topY || world.GetBlock(new CPosition3(x, surfaceY + 1, z), true) != null ? EBlockType.Ground : EBlockType.SnowGround;
+                world.CreateBlock(blockType, x, surfaceY, z, SDirectionInfo.defaultDirection, pSource, parentChunk, 0);
               }
             }
             if (height < topY && !isUnderPoi)
             {
               // One character per chunk at most, with a 0.075% chance per column.
-              if (canSpawnNpc && (double) UnityEngine.Random.value < 0.00075000002421438694)
+              if (canSpawnNpc && UnityEngine.Random.value < 0.00075f)
               {
-                if ((UnityEngine.Object) this.npcManager.GenerateRandomNPC(new Vector3((float) x, (float) surfaceY + 0.6f, (float) z), true, true, false))
+                if ((UnityEngine.Object) this.npcManager.GenerateRandomNPC(new Vector3(x, surfaceY + 0.6f, z), true, true, false))
                   canSpawnNpc = false;
               }
               else if (UnityEngine.Random.value < 0.0025f)
@@ -136,20 +136,20 @@ namespace CraftingDead
               {
                 if (UnityEngine.Random.value < 0.06f)
                   this.GenerateRandomPlant(x, surfaceY + 1, z);
-                else if (!pPoiExists && (double) UnityEngine.Random.value < (double) treeProbability)
+                else if (!poiExists && UnityEngine.Random.value < treeProbability)
                   this.treeGenerator.GenerateRandomTree(x, surfaceY + 1, z, EBiomeType.Tundra);
               }
             }
           }
         }
       }
-      if (pPoiExists)
-        pParentChunk.poiY = (short) (poiPosition.y - pChunkPos.y);
+      if (poiExists)
+        parentChunk.poiY = (short) (poiPosition.y - pChunkPos.y);
       else
-        pParentChunk.poiY = (short) -1;
-      if (pPoiExists)
-        this.SetTerrainUnderPoi(poiPosition, new Rect((float) pChunkPos.x, (float) pChunkPos.z, 10f, 10f), pPoiPosInfo, 0);
-      pParentChunk.biomeType = EBiomeType.Tundra;
+        parentChunk.poiY = -1;
+      if (poiExists)
+        this.SetTerrainUnderPoi(poiPosition, new Rect(pChunkPos.x, pChunkPos.z, 10f, 10f), poiPosInfo, 0);
+      parentChunk.biomeType = EBiomeType.Tundra;
       world.SetProcessedAllVerticalChunks(pChunkPos, 5);
     }
 
@@ -159,10 +159,10 @@ namespace CraftingDead
       switch (UnityEngine.Random.Range(0, 2))
       {
         case 0:
-          this.world.CreateBlock(EBlockType.WinterWeeds, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+          this.world.CreateBlock(EBlockType.WinterWeeds, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
           break;
         case 1:
-          this.world.CreateBlock(EBlockType.WinterGrass, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+          this.world.CreateBlock(EBlockType.WinterGrass, x, y, z, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
           break;
       }
     }
@@ -176,16 +176,16 @@ namespace CraftingDead
     {
       for (int dx = 0; dx < 3; ++dx)
       {
-        if ((double) UnityEngine.Random.value >= 0.34999999403953552)
+        if (UnityEngine.Random.value >= 0.35f)
         {
           for (int dz = 0; dz < 3; ++dz)
           {
-            if ((double) UnityEngine.Random.value >= 0.34999999403953552)
+            if (UnityEngine.Random.value >= 0.35f)
             {
               for (int dy = -1; dy < 2; ++dy)
               {
-                if ((double) UnityEngine.Random.value >= 0.5)
-                  this.world.CreateBlock(EBlockType.SnowTree, dx + pX, dy + pY, dz + pZ, SDirectionInfo.defaultDirection, ESource.BushGenerator, (CChunk) null, (short) 0);
+                if (UnityEngine.Random.value >= 0.5f)
+                  this.world.CreateBlock(EBlockType.SnowTree, dx + pX, dy + pY, dz + pZ, SDirectionInfo.defaultDirection, ESource.BushGenerator, null, 0);
                 else
                   break;
               }
