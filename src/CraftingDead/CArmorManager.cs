@@ -98,7 +98,7 @@ namespace CraftingDead {
             float itemSize = ((RectTransform) this.armorItemPrefab.transform).sizeDelta.x;
 
             // One column is taken off the number that fits. For example, 400 width minus 10 end
-            // gap, with an 80 wide item, gives 4 columns.
+            // gap, with an 80 wide item, gives 3 columns.
             this.columns = (int) (width / itemSize) - 1;
             this.wasWindowSet = true;
         }

@@ -130,7 +130,7 @@ namespace CraftingDead
 
         /// <summary>
         /// Walks the entries for this biome and subtracts each chance from the random value, so the
-        /// chances add up. E.g. Field adds to about 0.035, so about 96.5% of calls return null, as
+        /// chances add up. E.g. Field adds to about 0.031, so about 97% of calls return null, as
         /// do biomes with no entries.
         /// </summary>
         public static string                GetRandomPoi(EBiomeType pBiomeType)

@@ -39,7 +39,7 @@ namespace CraftingDead
             // Hide load menu
             gameController.inGameManager.CloseActualMenu();
 
-            // Hide death menu
+            // Hide pause menu
             gameController.inGameManager.CloseActualMenu();
         }
     }

@@ -12,7 +12,7 @@ namespace CraftingDead
 		/// <summary>A hard block (stone, ore) is hit.</summary>
 		DestroyBlockHard = 2,
 		PlayerDamaged = 3,
-		/// <summary>Played on every hit an NPC takes.</summary>
+		/// <summary>Played when a hit kills an NPC.</summary>
 		NpcKilled = 4,
 		EatFood = 5,
 		BuildBlock = 6,
