@@ -85,7 +85,7 @@ namespace Tests
 
 			// A tap on a chest opens the chest menu this way (CHandPicker); Escape closes it and
 			// gives movement back.
-			Game.chestMenu.ToogleMenu();
+			Game.chestMenu.ToggleMenu();
 			Assert.Equal("ChestMenu", Menu());
 			Assert.False(Game.firstPersonController.enabled);
 			Do("key Escape");

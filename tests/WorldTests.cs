@@ -74,7 +74,7 @@ namespace Tests
 					Assert.Equal(short.MaxValue, data.maxHealth);
 				}
 				Assert.True(Enum.IsDefined(typeof(EDamageType), CConfigBlocks.GetDamageType(type)));
-				Assert.True(Enum.IsDefined(typeof(EWeaponMaterial), CConfigBlocks.GetWeaponType(type)));
+				Assert.True(Enum.IsDefined(typeof(EWeaponMaterial), CConfigBlocks.GetWeaponMaterial(type)));
 				Assert.Equal(category == EBlockCategory.Food, CConfigBlocks.GetFoodData(type) != 0);
 				Assert.Equal(category != EBlockCategory.Block && category != EBlockCategory.Weapon, CConfigBlocks.IsBlockBillboard(category));
 				Assert.Equal(data is CGameObjectBlockData, CConfigBlocks.HasBlockGameobjectModel(type));
@@ -85,7 +85,7 @@ namespace Tests
 			Assert.True(CConfigBlocks.IsBlockSpikes(EBlockType.WoodSpikes));
 			Assert.True(CConfigBlocks.IsBlockPlantOrMushroom(EBlockType.Mushroom2));
 			Assert.False(CConfigBlocks.IsBlockPlantOrMushroom(EBlockType.Grass));
-			Assert.Equal(EWeaponMaterial.Diamond, CConfigBlocks.GetWeaponType(EBlockType.DiaPickAxe));
+			Assert.Equal(EWeaponMaterial.Diamond, CConfigBlocks.GetWeaponMaterial(EBlockType.DiaPickAxe));
 			Assert.True(CConfigBlocks.GetFoodData(EBlockType.RottenFlesh) < 0);
 			Assert.Equal(EDamageType.DamageNone, CConfigBlocks.GetDamageType(EBlockType.Bedrock));
 			Assert.Equal(new[] { CPosition3.zero, CPosition3.up }, ((CGameObjectBlockData)CConfigBlocks.GetBlockData(EBlockType.DoorWood)).blockPositions);

@@ -74,7 +74,7 @@ namespace CraftingDead
 
 			if( isV4vcAvailable )
 			{
-				// When the offer path is taken the flag stays false, so WaitFor4VCClose returns at
+				// When the offer path is taken the flag stays false, so WaitForV4VCClose returns at
 				// once.
 				if( offerV4VCBeforePlay )
 					AdColony.OfferV4VC( showPopUpAfter, v4vcZoneId );
@@ -89,7 +89,7 @@ namespace CraftingDead
 				yield return null;
 		}
 
-		public IEnumerator WaitFor4VCClose()
+		public IEnumerator WaitForV4VCClose()
 		{
 			while( isShowingV4VC )
 				yield return null;

@@ -124,7 +124,7 @@ namespace CraftingDead
 
         IEnumerator ShowAdForHealthCoroutine()
         {
-            var waitClose = adColony.WaitFor4VCClose();
+            var waitClose = adColony.WaitForV4VCClose();
 
             while (waitClose.MoveNext())
             {
@@ -222,7 +222,7 @@ namespace CraftingDead
             CSingleton<CInGameController>.Instance.commercialBreakScreen.Hide();
         }
 
-        void AnalyticsSendAdEvent(string pAddName)
+        void AnalyticsSendAdEvent(string pAdName)
         {
         }
     }

@@ -16,7 +16,7 @@ namespace CraftingDead {
 		private Text healthText; 
 
 		private CDamageEnemyHandler playerDamageHandler;
-		private float delayAdHealthButton;
+		private float lastAdHealthTime;
 
 		private Coroutine coroutine; //Courutina
 
@@ -27,7 +27,7 @@ namespace CraftingDead {
 		public void Init() {
 			// Starting at -20 makes CanShow true from the first frame, since the cooldown is 20
 			// seconds.
-			delayAdHealthButton = -20f;
+			lastAdHealthTime = -20f;
 			healthText.text = "+" + 50;
 			playerDamageHandler = CSingleton<CInGameController>.Instance.playerManager.damageHandler;
 		}
@@ -35,7 +35,7 @@ namespace CraftingDead {
 		//Funkce vracejici True/False podle toho, zda uz uplynula doba od posledniho zhlednuti reklamy
 		private bool CanShow() {
 			// The button becomes usable only after more than 20 seconds since the last reward.
-			return delayAdHealthButton + 20f < Time.time;
+			return lastAdHealthTime + 20f < Time.time;
 		}
 
 		//Skryti tlacitka
@@ -78,7 +78,7 @@ namespace CraftingDead {
 		public void ButtonShowAdAction() {
 			CSingleton<CCraftingDead>.Instance.adController.ShowAdForHealth(() => {
 				CSingleton<CInGameController>.Instance.playerManager.GainHealth(50);		
-				delayAdHealthButton = Time.time;
+				lastAdHealthTime = Time.time;
 				
 				// After the reward the button stays visible but disabled for 20 seconds if health
 				// is still below maximum.

@@ -38,7 +38,7 @@ namespace CraftingDead {
 
         public EBlockType Type;
         /// <summary>
-        /// Never set in the code shown, so it stays false unless set from outside.
+        /// True for the four worn body slots, false for the pieces in the grid.
         /// </summary>
         public bool IsEquiped = false;
 
@@ -152,8 +152,8 @@ namespace CraftingDead {
                 return false;
             }
 
-            CArmorItemComponent otherCrossItem = (CArmorItemComponent) obj;
-            return otherCrossItem.Type == this.Type;
+            CArmorItemComponent otherArmorItem = (CArmorItemComponent) obj;
+            return otherArmorItem.Type == this.Type;
         }
 
         public override int GetHashCode() {

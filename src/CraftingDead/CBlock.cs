@@ -380,31 +380,31 @@ namespace CraftingDead {
 			localPos.y += y;
 			localPos.z += z;
 
-			if (localPos.x >= 0 && localPos.x < 10 && localPos.y >= 0 && localPos.y < 10 && localPos.z >= 0 && localPos.z < 10) {
+			if (localPos.x >= 0 && localPos.x < CChunk.SIZE && localPos.y >= 0 && localPos.y < CChunk.SIZE && localPos.z >= 0 && localPos.z < CChunk.SIZE) {
 				return chunk.GetBlock(localPos, false);
 			} else {
-				if (localPos.x == 10 && pChunkNeighbours.right) {
+				if (localPos.x == CChunk.SIZE && pChunkNeighbours.right) {
 					localPos.x = 0;
 					return pChunkNeighbours.right.GetBlock(localPos, false);
 				}
 				if (localPos.x == -1 && pChunkNeighbours.left) {
-					localPos.x = 9;
+					localPos.x = CChunk.SIZE - 1;
 					return pChunkNeighbours.left.GetBlock(localPos, false);
 				}
-				if (localPos.y == 10 && pChunkNeighbours.up) {
+				if (localPos.y == CChunk.SIZE && pChunkNeighbours.up) {
 					localPos.y = 0;
 					return pChunkNeighbours.up.GetBlock(localPos, false);
 				}
 				if (localPos.y == -1 && pChunkNeighbours.down) {
-					localPos.y = 9;
+					localPos.y = CChunk.SIZE - 1;
 					return pChunkNeighbours.down.GetBlock(localPos, false);
 				}
-				if (localPos.z == 10 && pChunkNeighbours.forward) {
+				if (localPos.z == CChunk.SIZE && pChunkNeighbours.forward) {
 					localPos.z = 0;
 					return pChunkNeighbours.forward.GetBlock(localPos, false);
 				}
 				if (localPos.z == -1 && pChunkNeighbours.back) {
-					localPos.z = 9;
+					localPos.z = CChunk.SIZE - 1;
 					return pChunkNeighbours.back.GetBlock(localPos, false);
 				}
 			}
@@ -426,7 +426,7 @@ namespace CraftingDead {
 				// Light is computed at most once per block, and only when at least one face is
 				// visible.
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Up;
 				// When collider geometry differs from the visual, the face is drawn without a
@@ -440,7 +440,7 @@ namespace CraftingDead {
 			}
 			if (blockHasEmptySpaces || (block = GetBlockWithRotation(0, -1, 0, pChunkNeighbours)) == null || block.type == EBlockType.None || block.hasEmptySpaces || (nonTraversalWater && block.type == EBlockType.Water01)) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Down;
 				if (blockData.hasSameColliderGeometry) {
@@ -452,7 +452,7 @@ namespace CraftingDead {
 			}
 			if (blockHasEmptySpaces || (block = GetBlockWithRotation(0, 0, -1, pChunkNeighbours)) == null || block.type == EBlockType.None || block.hasEmptySpaces || (nonTraversalWater && block.type == EBlockType.Water01)) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Front;
 				if (blockData.hasSameColliderGeometry) {
@@ -464,7 +464,7 @@ namespace CraftingDead {
 			}
 			if (blockHasEmptySpaces || (block = GetBlockWithRotation(0, 0, 1, pChunkNeighbours)) == null || block.type == EBlockType.None || block.hasEmptySpaces || (nonTraversalWater && block.type == EBlockType.Water01)) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Back;
 				if (blockData.hasSameColliderGeometry) {
@@ -476,7 +476,7 @@ namespace CraftingDead {
 			}
 			if (blockHasEmptySpaces || (block = GetBlockWithRotation(1, 0, 0, pChunkNeighbours)) == null || block.type == EBlockType.None || block.hasEmptySpaces || (nonTraversalWater && block.type == EBlockType.Water01)) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Right;
 				if (blockData.hasSameColliderGeometry) {
@@ -488,7 +488,7 @@ namespace CraftingDead {
 			}
 			if (blockHasEmptySpaces || (block = GetBlockWithRotation(-1, 0, 0, pChunkNeighbours)) == null || block.type == EBlockType.None || block.hasEmptySpaces || (nonTraversalWater && block.type == EBlockType.Water01)) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				directions.textureDirection = EDirection.Left;
 				if (blockData.hasSameColliderGeometry) {
@@ -501,7 +501,7 @@ namespace CraftingDead {
 			// Blocks with empty spaces also get the four diagonal cross quads.
 			if (blockHasEmptySpaces) {
 				if (light < 0) {
-					light = CUtility.ComputeLight(pos, pMeshData.currentChunk, pMeshData.nearLights);
+					light = CUtility.ComputeLight(pos, pMeshData.currentChunkPosition, pMeshData.nearLights);
 				}
 				blockData.FaceDataLeftFrontDiagonal(pos, pMeshData, ref directions, blockHasMeshCollider, light);
 				blockData.FaceDataLeftBackDiagonal(pos, pMeshData, ref directions, blockHasMeshCollider, light);
@@ -623,7 +623,7 @@ namespace CraftingDead {
 
 			// Torches are always drawn at full brightness because they are themselves the light
 			// source.
-			var light = type != EBlockType.Torch ? CUtility.ComputeLight(localVector, pMeshData.currentChunk, pMeshData.nearLights) : 1.0f;
+			var light = type != EBlockType.Torch ? CUtility.ComputeLight(localVector, pMeshData.currentChunkPosition, pMeshData.nearLights) : 1.0f;
 			pMeshData.AddUVs(mesh.uv, ((CGameObjectBlockData) blockData).UVOffset, false, light);
 		}
 

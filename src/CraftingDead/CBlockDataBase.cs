@@ -55,9 +55,9 @@ namespace CraftingDead
                 hasMeshCollider = pHasMeshCollider;
                 return this;
             }
-            public SBlockInfo HasSameColliderGeometry(Boolean pHasSameColliderGeometryCollider)
+            public SBlockInfo HasSameColliderGeometry(Boolean pHasSameColliderGeometry)
             {
-                hasSameColliderGeometry = pHasSameColliderGeometryCollider;
+                hasSameColliderGeometry = pHasSameColliderGeometry;
                 return this;
             }
             public SBlockInfo HasBoxCollider(Boolean pHasBoxCollider)

@@ -35,8 +35,8 @@ namespace CraftingDead
 
         private EBlockType[] barItems;
         /// <summary>
-        /// Bar loops use this count while barItems is created with 7 entries in Awake; both must
-        /// stay equal, and the Inspector arrays need at least this many entries.
+        /// Bar loops use this count and barItems is created with it in Awake; the Inspector arrays
+        /// need at least this many entries.
         /// </summary>
         private readonly int C_BOTTOMBAR_ITEMS = 7;
 
@@ -59,8 +59,8 @@ namespace CraftingDead
             craftingManager = inGameController.crossMenu.GetCraftManager();
             fusionManager = inGameController.crossMenu.GetFusionManager();
 
-            barItems = new EBlockType[7];
-            sourceSearchRadius = 8;
+            barItems = new EBlockType[C_BOTTOMBAR_ITEMS];
+            sourceSearchRadius = CConfigPlayer.C_CRAFT_SOURCE_RANGE;
         }
 
         public void Init(IList<EBlockType> pBackpackItems)
@@ -69,7 +69,7 @@ namespace CraftingDead
             Init(pBackpackItems, SelectedIndex);
         }
 
-        public void Init(IList<EBlockType> pBackpackItems, int pSelectedItem)
+        public void Init(IList<EBlockType> pBackpackItems, int pSelectedIndex)
         {
             // Index i maps straight to a slot, so more than 7 entries would overflow barItems.
             // Entries that are None or not in inventory leave the old slot value.
@@ -93,7 +93,7 @@ namespace CraftingDead
             }
 
             ReloadGUI();
-            SelectItem(pSelectedItem);
+            SelectItem(pSelectedIndex);
         }
 
         public void ReloadGUI()
@@ -200,7 +200,7 @@ namespace CraftingDead
             fusionManager.IsNearFurnace = craftingManager.IsNearFurnace;
 
             inGameController.handPicker.OnHandMove(0);
-            inGameController.crossMenu.ToogleMenu();
+            inGameController.crossMenu.ToggleMenu();
 
             // Calls a static Java method through Unity's JNI bridge to show an interstitial ad;
             // this only works on Android.
@@ -209,7 +209,7 @@ namespace CraftingDead
 
         private void CloseCrossMenu()
         {
-            inGameController.crossMenu.ToogleMenu();
+            inGameController.crossMenu.ToggleMenu();
         }
 
         public void SelectItem(int pIndex)

@@ -39,7 +39,7 @@ namespace CraftingDead
 		}
 
 		/// <summary>Opens the menu on the current chest, or closes it when open.</summary>
-		public void ToogleMenu()
+		public void ToggleMenu()
 		{
 			if (inGameController.inGameManager.GetActualMenu() == C_MENU_NAME)
 			{

@@ -468,7 +468,7 @@ namespace CraftingDead
 			registeredToUpdate = false;
 
 			meshData.Clear();
-			meshData.currentChunk = transform.position;
+			meshData.currentChunkPosition = transform.position;
 			CollectNearLights(meshData.nearLights);
 
 			neighbours.left = world.GetChunkByChunkPosition(position, CPosition3.left);

@@ -33,9 +33,9 @@ namespace CraftingDead {
     /// <summary>
     /// Both the opaque and transparent renderers follow the sphere's visibility together.
     /// </summary>
-    private void CullingEvent(CullingGroupEvent pSphere) {
-      this.meshRenderer.enabled = pSphere.isVisible;
-      this.meshRendererTransparent.enabled = pSphere.isVisible;
+    private void CullingEvent(CullingGroupEvent pEvent) {
+      this.meshRenderer.enabled = pEvent.isVisible;
+      this.meshRendererTransparent.enabled = pEvent.isVisible;
     }
 
     void OnDisable() {

@@ -28,18 +28,18 @@ namespace CraftingDead
 
 		private void Awake ()
 		{
-			var infoController = CInGameController.Instance;
-			world = infoController.world;
-			playerTransform = infoController.playerTransform;
+			var inGameController = CInGameController.Instance;
+			world = inGameController.world;
+			playerTransform = inGameController.playerTransform;
 			chunksQueue = new Queue<CChunk>();
 			biomeController = new CBiomeController();
 			chunksToRemove = new List<CChunk>();
 
 			ActualChunkGenerator = biomeController.Init(
-				pMinimalNumChunks: 150,
-				pMinimalBiomeSize: 15,
-				pBiomeType: CScriptableSingleton<CConfigDebug>.Instance.biome.enabled ? CScriptableSingleton<CConfigDebug>.Instance.biome.type : EBiomeType.Field,
-				pChanceToBiotopChange: 0.003f
+				pMinimalNumChunks: CConfigTerrain.MINIMAL_CHUNKS_BIOME,
+				pMinimalBiomeSize: CConfigTerrain.MINIMAL_BIOME_SIZE,
+				pBiomeType: CScriptableSingleton<CConfigDebug>.Instance.biome.enabled ? CScriptableSingleton<CConfigDebug>.Instance.biome.type : CConfigTerrain.INITIAL_BIOME_TYPE,
+				pChanceToBiotopChange: CConfigTerrain.CHANCE_TO_BIOTOP_CHANGE
 				);
 
 			CAssert.AutoCheck(this);

@@ -315,7 +315,7 @@ namespace CraftingDead
 		/// Material of a weapon or tool (it picks the model and the arrows of a bow). Wooden for
 		/// wooden things and for everything that is no weapon.
 		/// </summary>
-		public static EWeaponMaterial GetWeaponType(EBlockType pType)
+		public static EWeaponMaterial GetWeaponMaterial(EBlockType pType)
 		{
 			if (pType == EBlockType.None)
 			{

@@ -15,7 +15,7 @@ namespace CraftingDead
         public const float              C_NPC_PROBABILITY_PER_CHUNK             = 0.075f;           //Pravdepodobnost vygenerovania NPC v danom chunku (POZOR / vysoka hodnota bude casto volat NPC generator (aj tak uz bola pred tym)
         public const float              C_NPC_PROBABILITY_PER_BLOCK		        = 0.00075f;         //Pravdepodobnost vygenerovania npc na block
         /// <summary>
-        /// The cap is this fraction of the per-block chance times the 16 x 16 blocks of a chunk.
+        /// The cap is this fraction of the per-chunk chance times the 16 x 16 blocks of a chunk.
         /// </summary>
         public const float              C_MAX_NPC_COUNT_PER_CHUNK	            = 0.70f;            //Maximalny pocet NPC na chunk, vztiahnuty k C_NPC_PROBABILITY_PER_CHUNK (takze 0.075 * 16 * 16 * 0.7 = cca. 13 NPC)
         public const float              C_MIN_SPAWNING_DISTANCE_FROM_BED        = 8.0f;             //Minimalna vzdialenost od kazdeho Player_Spawn POI pre generovanie npc
@@ -143,16 +143,16 @@ namespace CraftingDead
         /// </summary>
         static CConfigNPC()
         {
-            int sum = 2;
+            int baseCount = 2;
             for (int i=1; i<99; i++) 
             {
-                int tmp = i / 7;
-                int cur = i-1 - tmp * 5;
+                int week = i / 7;
+                int enemyCount = i-1 - week * 5;
                 if (i % 7 == 0) {
-                    cur += 7*tmp;
+                    enemyCount += 7*week;
                 }
-                cur += sum; 
-                enemyWaveManager.Add(i, cur);
+                enemyCount += baseCount; 
+                enemyWaveManager.Add(i, enemyCount);
             }
         }
 

@@ -54,7 +54,7 @@ namespace CraftingDead
 
         CCraftingManager craftingManager;
         Image image;
-        static Vector3 timeVector1 = new Vector3(0, 20f, 0);
+        static Vector3 noSourceTimeOffset = new Vector3(0, 20f, 0);
 
 
         public bool IsFavorite { get; set; }
@@ -132,7 +132,7 @@ namespace CraftingDead
                 // its space.
                 default:
                     sourceIcon.enabled = false;
-                    timeTransform.localPosition += timeVector1;
+                    timeTransform.localPosition += noSourceTimeOffset;
                     break;
             }
 

@@ -16,11 +16,11 @@ namespace CraftingDead
         public EBlockType ProductType { get; private set; }
 
 
-        public void SetParams(ECraftingCombo pCraftCombo, SProduct pProduct, int pAmount = 1)
+        public void SetParams(ECraftingCombo pCraftCombo, SProduct pProduct, int pMultiplier = 1)
         {
             CraftCombo = pCraftCombo;
             ProductType = pProduct.product.blockType;
-            base.SetParams(pProduct, pAmount);
+            base.SetParams(pProduct, pMultiplier);
         }
 
         public void SetItem(CCraftingItemWaiting item)
@@ -33,11 +33,11 @@ namespace CraftingDead
         /// <summary>
         /// Clears the recipe and product to None before the base timer reset.
         /// </summary>
-        public void ResetTimer(bool pResetTimer = true)
+        public void ResetTimer(bool pStopCoroutine = true)
         {
             CraftCombo = ECraftingCombo.None;
             ProductType = EBlockType.None;
-            base.ResetTimer(pResetTimer);
+            base.ResetTimer(pStopCoroutine);
         }
     }
 }

@@ -56,18 +56,18 @@ namespace CraftingDead {
         private void Awake() {
             CAssert.AutoCheck(this);
 
-            float screenWidth;
+            float extraWidth;
 
             // Every tab is widened by how much wider the HUD is than the reference resolution, so
             // the tabs stretch on wide screens.
-            screenWidth = this.hudRectTransform.sizeDelta.x - this.hudCanvasScaler.referenceResolution.x;
+            extraWidth = this.hudRectTransform.sizeDelta.x - this.hudCanvasScaler.referenceResolution.x;
 
             for (int i = 0; i < this.tabsObject.Length; i++) {
                 RectTransform rectTransform = (RectTransform) this.tabsObject[i].transform;
 
                 // Width
-                ((RectTransform) this.tabsObject[i].transform).sizeDelta = new Vector2(
-                    rectTransform.sizeDelta.x + screenWidth, rectTransform.sizeDelta.y
+                rectTransform.sizeDelta = new Vector2(
+                    rectTransform.sizeDelta.x + extraWidth, rectTransform.sizeDelta.y
                 );
             }
 
@@ -172,7 +172,7 @@ namespace CraftingDead {
         /// The flag passed to SetPauseMovement is the opposite of open: closing passes true,
         /// opening passes false.
         /// </summary>
-        public void ToogleMenu() {
+        public void ToggleMenu() {
             if (this.inGameManager.GetActualMenu() == "CrossMenu") {
                 this.inGameManager.CloseActualMenu(true);
                 CSingleton<CInGameController>.Instance.SetPauseMovement(true);
@@ -191,7 +191,7 @@ namespace CraftingDead {
 
         public void Close() {
             if (this.inGameManager.GetActualMenu() == "CrossMenu") {
-                this.inGameController.TooglePauseMovement();
+                this.inGameController.TogglePauseMovement();
                 this.inGameManager.CloseActualMenu(true);
             }
         }

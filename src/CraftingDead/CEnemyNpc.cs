@@ -176,12 +176,12 @@ namespace CraftingDead
 			Vector3 horizontalOffset = transform.right;
 			Vector3 position = centerPosition;
 
-			bool left = body.Raycast(position, forwardOffset + horizontalOffset, 1.25f, LayerMasks.Collidable, QueryTriggerInteraction.Ignore, 0.01f);
-			bool right = body.Raycast(position, forwardOffset - horizontalOffset, 1.25f, LayerMasks.Collidable, QueryTriggerInteraction.Ignore, 0.01f);
+			bool rightBlocked = body.Raycast(position, forwardOffset + horizontalOffset, 1.25f, LayerMasks.Collidable, QueryTriggerInteraction.Ignore, 0.01f);
+			bool leftBlocked = body.Raycast(position, forwardOffset - horizontalOffset, 1.25f, LayerMasks.Collidable, QueryTriggerInteraction.Ignore, 0.01f);
 
-			if (left && right) return ECompositeDirection.Front;
-			else if (left) return ECompositeDirection.Left;
-			else if (right) return ECompositeDirection.Right;
+			if (rightBlocked && leftBlocked) return ECompositeDirection.Front;
+			else if (rightBlocked) return ECompositeDirection.Left;
+			else if (leftBlocked) return ECompositeDirection.Right;
 			else return ECompositeDirection.Left | ECompositeDirection.Right;
 		}
 		
@@ -274,7 +274,7 @@ namespace CraftingDead
 		{
 			ResetStuckState();
 			attackingTarget = null;
-			aiUpdateTimer = 0.25f;
+			aiUpdateTimer = AI_UPDATE_TIMER;
 			if (pChangeBehaviour) {
 				// Breaking a block was only a way to reach the player, so following resumes;
 				// otherwise the NPC wanders.
@@ -316,7 +316,7 @@ namespace CraftingDead
 		{
 			StopPathfinding(true);
 			ResetStuckState();
-			this.aiUpdateTimer = 0.25f;
+			this.aiUpdateTimer = AI_UPDATE_TIMER;
 			MakeRandomDecision(true);
 		}
 		
@@ -706,7 +706,7 @@ namespace CraftingDead
 			if (!IsColliderInFront()) {
 				// After ten or more front-object hits, the NPC gives up and idles instead of
 				// turning.
-				if (frontObjectCounter >= 10f) {
+				if (frontObjectCounter >= FRONT_OBJECT_COUNTER_MAX) {
 					SetIdle();
 				}
 				else if (isPathFindingActive) {

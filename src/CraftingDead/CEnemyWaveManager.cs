@@ -60,10 +60,10 @@ namespace CraftingDead
             {
                 // Normalizing gives a unit direction; a zero vector from the circle's centre would
                 // normalize to zero and put the enemy on the player.
-                Vector2 randomPos = Random.insideUnitCircle.normalized;
+                Vector2 randomDirection = Random.insideUnitCircle.normalized;
                 Vector3 randomPosition = playerPosition;
-                randomPosition.x += randomPos.x * distance;
-                randomPosition.z += randomPos.y * distance;
+                randomPosition.x += randomDirection.x * distance;
+                randomPosition.z += randomDirection.y * distance;
 
                 CBlock highestBlock = world.GetHighestBlock((int)randomPosition.x, (int)randomPosition.z);
                 if (highestBlock == null)

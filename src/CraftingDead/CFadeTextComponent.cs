@@ -43,9 +43,9 @@ namespace CraftingDead {
         }
 
         void SetTextAlpha(float pAlpha) {
-            Color imageColor = text.color;
-            imageColor.a = pAlpha;
-            text.color = imageColor;
+            Color textColor = text.color;
+            textColor.a = pAlpha;
+            text.color = textColor;
         }
     }
 }

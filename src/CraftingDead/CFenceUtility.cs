@@ -131,7 +131,7 @@ namespace CraftingDead
                                     {
                                         // Probes z+1 to decide which way the new three-way piece
                                         // should face.
-                                        var b2 = pWorld.GetBlock(pPos + new CPosition3(0, 0, 1));
+                                        var b2 = pWorld.GetBlock(pPos + CPosition3.forward);
                                         if (b2 != null && b2.type == EBlockType.Fence01)
                                             b.directions.blockDirection = EDirection.Front;
                                         else
@@ -166,7 +166,7 @@ namespace CraftingDead
                                     if (blockData.ThreeSide == newMesh)
                                     {
                                         // Probes x+1 for the same decision.
-                                        var b2 = pWorld.GetBlock(pPos + new CPosition3(1, 0, 0));
+                                        var b2 = pWorld.GetBlock(pPos + CPosition3.right);
                                         if (b2 != null && b2.type == EBlockType.Fence01)
                                             b.directions.blockDirection = EDirection.Right;
                                         else
@@ -193,7 +193,7 @@ namespace CraftingDead
                                 case EDirection.Front:
                                     if (blockData.ThreeSide == newMesh)
                                     {
-                                        var b2 = pWorld.GetBlock(pPos + new CPosition3(-1, 0, 0));
+                                        var b2 = pWorld.GetBlock(pPos + CPosition3.left);
                                         if (b2 != null && b2.type == EBlockType.Fence01)
                                             b.directions.blockDirection = EDirection.Right;
                                         else
@@ -236,22 +236,22 @@ namespace CraftingDead
                     case EDirection.Right:
                         // Arguments are the probe offset and the direction picked in each branch
                         // of ComputeDirAndModelSub, in the order that method reads them.
-                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, new CPosition3(0, 0, 1), EDirection.Right,
+                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, CPosition3.forward, EDirection.Right,
                                               EDirection.Back, EDirection.Back, EDirection.Back, EDirection.Front, EDirection.Right);
                         break;
 
                     case EDirection.Front:
-                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, new CPosition3(1, 0, 0), EDirection.Right,
+                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, CPosition3.right, EDirection.Right,
                                               EDirection.Front, EDirection.Right, EDirection.Right, EDirection.Right, EDirection.Front);
                         break;
 
                     case EDirection.Left:
-                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, new CPosition3(0, 0, -1), EDirection.Left,
+                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, CPosition3.back, EDirection.Left,
                                               EDirection.Front, EDirection.Back, EDirection.Front, EDirection.Back, EDirection.Left);
                         break;
 
                     case EDirection.Back:
-                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, new CPosition3(-1, 0, 0), EDirection.Left,
+                        ComputeDirAndModelSub(pWorld, ref pPos, ref newMesh, ref blockData, ref b, CPosition3.left, EDirection.Left,
                                               EDirection.Back, EDirection.Right, EDirection.Left, EDirection.Left, EDirection.Back);
                         break;
                 }

@@ -27,8 +27,8 @@ namespace CraftingDead {
     /// <summary>Reference na svet</summary>
     private CWorld world;
 
-    /// <summary>Pozice hrace</summary>
-    private Transform playerPos;
+    /// <summary>Transform hrace</summary>
+    private Transform playerTransform;
 
     /// <summary>
     /// When false, Update does nothing at all; only Reset sets it back to true in this class.
@@ -49,7 +49,7 @@ namespace CraftingDead {
       // since both are cached once and never refreshed.
       this.AutoCheck(EObjectsToCheck.All);
       this.world = CSingleton<CInGameController>.Instance.world;
-      this.playerPos = CSingleton<CInGameController>.Instance.playerTransform;
+      this.playerTransform = CSingleton<CInGameController>.Instance.playerTransform;
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ namespace CraftingDead {
       }
       // Samples the block one unit above the player's local position, roughly head height, so only
       // a submerged head turns the filter on.
-      CBlock block = this.world.GetBlock(((CPosition3) this.playerPos.localPosition).Append(0, 1, 0), true);
+      CBlock block = this.world.GetBlock(((CPosition3) this.playerTransform.localPosition).Append(0, 1, 0), true);
       // POKUD NENI FILTR AKTIVNI
       if (!this.isFilterActive) {
         if (block != null && block.type == EBlockType.Water01) {

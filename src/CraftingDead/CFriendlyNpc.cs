@@ -41,11 +41,11 @@ namespace CraftingDead
 				runningAway = true;
 				this.Timer(StopRunningAway, RUNNING_AWAY_TIME, true);
 
-				Vector3 pAttackerPosition = pDamageInfo.source.attacker.position;
+				Vector3 attackerPosition = pDamageInfo.source.attacker.position;
 				SetMovingState(EMovingState.Running);
 
-				if (this.transform.position.Distance3D(pAttackerPosition) < MAX_DISTANCE_TO_RUN)
-					SetLookingDirection(2f * this.transform.position - pAttackerPosition);
+				if (this.transform.position.Distance3D(attackerPosition) < MAX_DISTANCE_TO_RUN)
+					SetLookingDirection(2f * this.transform.position - attackerPosition);
 				else
 					SetRandomLookingDirection();
 
@@ -144,8 +144,8 @@ namespace CraftingDead
 
 		protected override void MakeRandomDecision(bool pForced = false)
 		{
-			// A forced decision draws only from [0, 0.004), so one of the branches below always
-			// acts; a normal tick mostly does nothing.
+			// A forced decision draws only from [0, 0.004), so a standing, walking or running
+			// animal always acts; a normal tick mostly does nothing.
 			var rand = !pForced ? UnityEngine.Random.value : UnityEngine.Random.Range(0f, 0.004f);
 			switch (movingState)
 			{

@@ -14,7 +14,7 @@ namespace CraftingDead {
 		public CGameObjectComponent FourSide { get; private set; }
 		public CGameObjectComponent TwoSide90 { get; private set; }
 
-		public CGameObjectFenceData(CPosition2 pSpritePos, Vector2 pUVOffset, string pNoSide, string pOneSide, string pTwoSides, string pThreeSides, string pFourSides, string pTwoSides90, SBlockInfo pBlockInfo, CPosition3[] pBbockPositions, int pMainBlockIndex = 0) : base(pSpritePos, pUVOffset, pNoSide, pBlockInfo, pBbockPositions, pMainBlockIndex) {
+		public CGameObjectFenceData(CPosition2 pSpritePos, Vector2 pUVOffset, string pNoSide, string pOneSide, string pTwoSides, string pThreeSides, string pFourSides, string pTwoSides90, SBlockInfo pBlockInfo, CPosition3[] pBlockPositions, int pMainBlockIndex = 0) : base(pSpritePos, pUVOffset, pNoSide, pBlockInfo, pBlockPositions, pMainBlockIndex) {
 			// Each prefab must exist under Resources/Prefabs and carry a CGameObjectComponent,
 			// otherwise loading throws here.
 			NoSide = Resources.Load<GameObject>("Prefabs/" + pNoSide).GetComponent<CGameObjectComponent>();

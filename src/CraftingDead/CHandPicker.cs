@@ -323,15 +323,15 @@ namespace CraftingDead
                     return true;
                 case EBlockType.Chest:
                     CObjectChest currentChest = world.currentChest;
-                    CObjectChest tmpChest = world.GetChest(block.globalPosition);
+                    CObjectChest tappedChest = world.GetChest(block.globalPosition);
 
                     // The menu is toggled every time, but the items are only reloaded when a
                     // different chest is tapped. Tapping the same chest again closes it and does
                     // not reload.
-                    inGameController.chestMenu.ToogleMenu();
-                    if (currentChest != tmpChest)
+                    inGameController.chestMenu.ToggleMenu();
+                    if (currentChest != tappedChest)
                     {
-                        world.currentChest = tmpChest;
+                        world.currentChest = tappedChest;
                         world.currentChest.LoadItemsToMenu();
                     }
                     return true;
@@ -355,17 +355,17 @@ namespace CraftingDead
         /// </summary>
         bool TryToEatFood()
         {
-            int dataByBlock = CConfigBlocks.GetFoodData(getHandedBlock);
-            if (dataByBlock != 0)
+            int foodValue = CConfigBlocks.GetFoodData(getHandedBlock);
+            if (foodValue != 0)
             {
                 PlayDamageEffect(playerManager.transform.localPosition + playerManager.transform.forward, handBlock.texture);
                 InfoPlayerManager.PulseHealth();
                 OnHandUsed(true);
                 playerManager.audioHandle.PlaySound(EPlayerSound.EatFood, false, false);
-                if (playerManager.damageHandler.health != playerManager.damageHandler.maxHealth && dataByBlock > 0)
-                    playerManager.GainHealth(dataByBlock);
-                else if (dataByBlock < 0)
-                    playerManager.GainHealth(dataByBlock);
+                if (playerManager.damageHandler.health != playerManager.damageHandler.maxHealth && foodValue > 0)
+                    playerManager.GainHealth(foodValue);
+                else if (foodValue < 0)
+                    playerManager.GainHealth(foodValue);
                 inGameController.crossMenu.GetBlockManager().RemoveItem(getHandedBlock, 1);
                 return true;
             }
@@ -408,9 +408,9 @@ namespace CraftingDead
             CDebug.DrawBox(blockPositionBuild, halfExtents, Quaternion.identity, Color.red);
             // A living creature, such as the player or an NPC, in the target cell blocks the
             // placement, unless the block is replacing a rebuildable one.
-            var nameOverlapBox = Physics.OverlapBox(blockPositionBuild, halfExtents, Quaternion.identity, LayerMasks.Living, QueryTriggerInteraction.Ignore);
+            var livingInCell = Physics.OverlapBox(blockPositionBuild, halfExtents, Quaternion.identity, LayerMasks.Living, QueryTriggerInteraction.Ignore);
 
-            if (rebuildable || nameOverlapBox.Length == 0)
+            if (rebuildable || livingInCell.Length == 0)
             {
                 SDirectionInfo dirInfo;
                 // Game-object blocks face the player's view direction and are never rotated. Other
@@ -602,9 +602,9 @@ namespace CraftingDead
         {
             if (pHit.transform.gameObject.layer == Layer.NPC)
             {
-                CNpcBase tmpNpc = pHit.transform.gameObject.GetComponent<CNpcBase>();
-                if (tmpNpc.alive)
-                    healthSlider.ShowSlider(tmpNpc.damageHandler);
+                CNpcBase npc = pHit.transform.gameObject.GetComponent<CNpcBase>();
+                if (npc.alive)
+                    healthSlider.ShowSlider(npc.damageHandler);
                 else
                     healthSlider.HideSlider();
                 HideGreenBox();
@@ -774,7 +774,7 @@ namespace CraftingDead
         /// </summary>
         public bool TryShoot()
         {
-            EBlockType typeArrow = CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponType(handWeapon.GetHandedWeapon()));
+            EBlockType typeArrow = CConfigWeapons.GetArrowType(CConfigBlocks.GetWeaponMaterial(handWeapon.GetHandedWeapon()));
             if (playerManager.GetAmountItem(typeArrow) > 0)
             {
                 playerManager.RemoveItem(typeArrow, 1);
@@ -803,8 +803,8 @@ namespace CraftingDead
 
         /// <summary>
         /// Rotates the chosen side by the camera yaw in 90° sectors centred on 0, 90, 180 and 270.
-        /// For example, a yaw of 100 turns Front into Right. A yaw of exactly 45 or 315 falls into
-        /// the unrotated sector.
+        /// For example, a yaw of 100 turns Front into Right. A yaw of exactly 45 falls into the
+        /// unrotated sector, and one of exactly 315 into the 270 sector.
         /// </summary>
         public EDirection ComputeBlockDirection(EDirection pDirection)
         {

@@ -386,9 +386,9 @@ namespace CraftingDead {
             // The world is saved before the scene is unloaded.
             OnWorldEnding();
             craftingDead.LoadMainMenuScene();
-            AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.crazy.craft.Ads");
-            cls_UnityPlayer.CallStatic("showInterstitial", "intersTomain");
-            cls_UnityPlayer.Dispose();
+            AndroidJavaClass adsClass = new AndroidJavaClass("com.crazy.craft.Ads");
+            adsClass.CallStatic("showInterstitial", "intersTomain");
+            adsClass.Dispose();
         }
 
         void Update() {
@@ -470,11 +470,11 @@ namespace CraftingDead {
         /// Aplikuje nastaveni senzitivy y ovladani
         /// </summary>
         public void ApplySensitivity() {
-            CMouseLook ml = firstPersonController.m_MouseLook;
+            CMouseLook mouseLook = firstPersonController.m_MouseLook;
             // TouchSensitivity s maps to (1.5s + 10) * 0.75: s = 10 gives 18.75. Only the X axis
             // is set.
-            ml.XSensitivity = craftingDead.settings.TouchSensitivity * 1.5f + 10.0f;
-            ml.XSensitivity = ml.XSensitivity * 0.75f;
+            mouseLook.XSensitivity = craftingDead.settings.TouchSensitivity * 1.5f + 10.0f;
+            mouseLook.XSensitivity = mouseLook.XSensitivity * 0.75f;
         }
 
         /// <summary>
@@ -499,17 +499,16 @@ namespace CraftingDead {
             }
         }
 
-        public void TooglePauseMovement() {
+        public void TogglePauseMovement() {
             SetPauseMovement(!firstPersonController.enabled);
         }
 
         /// <summary>
-        /// The parameter means enabled, despite its name: true turns movement on and false turns it
-        /// off.
+        /// True turns movement on and false turns it off.
         /// </summary>
-        public void SetPauseMovement(bool pPause) {
-            firstPersonController.enabled = pPause;
-            if (!pPause) {
+        public void SetPauseMovement(bool pEnableMovement) {
+            firstPersonController.enabled = pEnableMovement;
+            if (!pEnableMovement) {
                 // Touch input is reset on disable so a held touch is not replayed when movement
                 // resumes.
                 firstPersonController.touchController.Reset();

@@ -127,7 +127,7 @@ namespace CraftingDead
 
 			CPlayerManager playerManager = CSingleton<CInGameController>.Instance.playerManager;
 			meshData.Clear();
-			meshData.currentChunk = Vector3.zero;
+			meshData.currentChunkPosition = Vector3.zero;
 
 			CGameObjectBlockData model = blockData as CGameObjectBlockData;
 			if (model != null)

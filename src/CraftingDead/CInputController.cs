@@ -37,7 +37,7 @@ namespace CraftingDead {
                         inGameManager.CloseActualMenu(true);
                         // Toggles movement back after the chest closes; this relies on movement
                         // having been off while the chest was open.
-                        inGameController.TooglePauseMovement();
+                        inGameController.TogglePauseMovement();
                     }
                     else if (!inGameController.inGameManager.IsInDeathMenu) {
                         inGameManager.CloseActualMenu(true);

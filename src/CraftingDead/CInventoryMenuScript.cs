@@ -193,7 +193,7 @@ namespace CraftingDead
             if (wasWindowSet && needToReloadGUI)
             {
                 int y = -1;
-                int row = 0;
+                int placedCount = 0;
                 for (int i = 0; i < inventoryItemList.Count; i++)
                 {
                     CInventoryItemComponent item = inventoryItemList[i];
@@ -220,10 +220,10 @@ namespace CraftingDead
                         continue;
                     }
 
-                    // row counts only items laid out; every columns items start a new row. Example
-                    // with 11 columns: the 12th item gets x 0, y 1.
-                    int x = row % columns;
-                    row++;
+                    // placedCount counts only items laid out; every columns items start a new row.
+                    // Example with 11 columns: the 12th item gets x 0, y 1.
+                    int x = placedCount % columns;
+                    placedCount++;
 
                     if (x == 0)
                     {

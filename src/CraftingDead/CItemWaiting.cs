@@ -23,7 +23,7 @@ namespace CraftingDead {
         [SerializeField]
         private Text multiplier;
 
-        private float time;
+        private float startTime;
         private Coroutine coroutine;
 
         public float ProduceTime {
@@ -42,7 +42,7 @@ namespace CraftingDead {
             CAssert.AutoCheck(this);
             this.coroutine = null;
             this.ProduceTime = 0F;
-            this.time = 0F;
+            this.startTime = 0F;
             this.multiplier.text = string.Empty;
             this.timeText.text = "00:00";
         }
@@ -51,7 +51,7 @@ namespace CraftingDead {
             if (this.coroutine != null) {
                 // Time left = the start time plus the duration, minus now. Once it reaches zero
                 // the text keeps the last value shown.
-                float fTime = this.time + this.ProduceTime - Time.time;
+                float fTime = this.startTime + this.ProduceTime - Time.time;
 
                 if (fTime > 0) {
                     // Shows whole seconds and hundredths. For example, 12.345 is shown as "12:34".
@@ -65,7 +65,7 @@ namespace CraftingDead {
 
         #region PUBLIC
 
-        public void SetParams(SProduct pProduct, int pAmount = 1) {
+        public void SetParams(SProduct pProduct, int pMultiplier = 1) {
             this.ProduceTime = pProduct.produceTime;
             this.itemIcon.sprite = CConfigBlocks.GetBlockSprite(pProduct.product.blockType);
             int decs = (int) ((this.ProduceTime - (int) this.ProduceTime) * 100);
@@ -75,7 +75,7 @@ namespace CraftingDead {
             // The multiplier is set only on an empty slot, so another SetParams call keeps the
             // queued count.
             if (this.multiplier.text == string.Empty) {
-                this.multiplier.text = pAmount + "x";
+                this.multiplier.text = pMultiplier + "x";
             }
 
             this.Amount = pProduct.product.amount;
@@ -87,12 +87,12 @@ namespace CraftingDead {
                 CSingleton<CInGameController>.Instance.playerManager.StopCoroutine(this.coroutine, false);
             }
 
-            this.time = Time.time;
+            this.startTime = Time.time;
             this.coroutine = pCoroutine;
         }
 
         public bool IsTimerDone() {
-            return (this.time + this.ProduceTime - Time.time > 0F) == false;
+            return (this.startTime + this.ProduceTime - Time.time > 0F) == false;
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace CraftingDead {
             this.coroutine = item.coroutine;
             this.Amount = item.Amount;
             this.ProduceTime = item.ProduceTime;
-            this.time = item.time;
+            this.startTime = item.startTime;
             this.itemIcon.sprite = item.itemIcon.sprite;
             this.timeText.text = item.timeText.text;
             this.multiplier.text = item.multiplier.text;
@@ -146,15 +146,15 @@ namespace CraftingDead {
         /// With false the coroutine is only forgotten, not stopped. The caller then owns a
         /// coroutine that may still be running.
         /// </summary>
-        public void ResetTimer(bool pResetTimer = true) {
+        public void ResetTimer(bool pStopCoroutine = true) {
             if (this.coroutine != null) {
-                if (pResetTimer) {
+                if (pStopCoroutine) {
                     CSingleton<CInGameController>.Instance.playerManager.StopCoroutine(this.coroutine, false);
                 }
             }
 
             this.coroutine = null;
-            this.time = Time.time;
+            this.startTime = Time.time;
             this.ProduceTime = 0F;
             this.itemIcon.sprite = this.itemDefaultIcon;
             this.timeText.text = "00:00";

@@ -45,9 +45,9 @@ namespace CraftingDead
 
 		private void Start ()
 		{
-			CInGameController infoController = CInGameController.Instance;
-			world = infoController.world;
-			chunkGenerator = infoController.chunkRecycler.ActualChunkGenerator;
+			CInGameController inGameController = CInGameController.Instance;
+			world = inGameController.world;
+			chunkGenerator = inGameController.chunkRecycler.ActualChunkGenerator;
 
 			if(world.gameMode == CCraftingDead.EGameMode.EditorPoi || world.gameMode == CCraftingDead.EGameMode.EditorMap)
 			{
@@ -159,14 +159,14 @@ namespace CraftingDead
 			int currentJob = 0;
 
 			// Half-width of the generated area in blocks, since each chunk spans 10 blocks.
-			int c = 10 * chunksVisibility;
+			int halfWidth = 10 * chunksVisibility;
 
 			CPosition3 closestChunkPos = CWorld.GetClosestChunkPosition(centerX, 0, centerZ);				//Vsechny vlevo dole
 
-			int startX = -c + closestChunkPos.x;
-			int endX = c + closestChunkPos.x;
-			int startZ = -c + closestChunkPos.z;
-			int endZ = c + closestChunkPos.z;
+			int startX = -halfWidth + closestChunkPos.x;
+			int endX = halfWidth + closestChunkPos.x;
+			int startZ = -halfWidth + closestChunkPos.z;
+			int endZ = halfWidth + closestChunkPos.z;
 
 			for (int x = startX; x <= endX; x += 10)
 			{
@@ -192,8 +192,8 @@ namespace CraftingDead
 			}
 			else
 			{
-				sizeX = 30;
-				sizeZ = 30;
+				sizeX = CConfigTerrain.C_PLAIN_WORLD_SIZE;
+				sizeZ = CConfigTerrain.C_PLAIN_WORLD_SIZE;
 				sizeY = 1;
 			}
 
@@ -238,26 +238,26 @@ namespace CraftingDead
 			}
 			else
 			{
-				sizeX = 30;
-				sizeZ = 30;
+				sizeX = CConfigTerrain.C_PLAIN_WORLD_SIZE;
+				sizeZ = CConfigTerrain.C_PLAIN_WORLD_SIZE;
 			}
 
 
 			// The block range is clamped to -size..size inclusive, so a chunk that straddles the
 			// map edge fills only its inside part.
-			int extremeLToSave = (pChunkPosX < -sizeX) ? -sizeX : pChunkPosX;
-			int totalChunkLength = Mathf.Min(pChunkPosX + 10, sizeX + 1);
+			int startX = (pChunkPosX < -sizeX) ? -sizeX : pChunkPosX;
+			int endX = Mathf.Min(pChunkPosX + 10, sizeX + 1);
 			
-			int extremeHToSave = (pChunkPosZ < -sizeZ) ? -sizeZ : pChunkPosZ;
-			int totalChunkHeight = Mathf.Min(pChunkPosZ + 10, sizeZ + 1);
+			int startZ = (pChunkPosZ < -sizeZ) ? -sizeZ : pChunkPosZ;
+			int endZ = Mathf.Min(pChunkPosZ + 10, sizeZ + 1);
 
 			// The top layer goes at pHeight-1: inside blocks fill from 0 below it, and height 1
 			// gives only a single top layer.
 			pHeight--;
 
-			for (int x = extremeLToSave; x < totalChunkLength; x++)
+			for (int x = startX; x < endX; x++)
 			{
-				for (int z = extremeHToSave; z < totalChunkHeight; z++)
+				for (int z = startZ; z < endZ; z++)
 				{
 					for (int y = 0; y < pHeight; y++)
 					{

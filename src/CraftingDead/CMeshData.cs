@@ -15,7 +15,7 @@ namespace CraftingDead
 	{
 		#region Variables
 		/// <summary>World position of the chunk; block positions are local to it.</summary>
-		public Vector3 currentChunk;
+		public Vector3 currentChunkPosition;
 		/// <summary>World positions of the torch lights that can reach the blocks being meshed.</summary>
 		public List<Vector3> nearLights = new List<Vector3>();
 

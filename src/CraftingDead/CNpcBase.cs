@@ -392,9 +392,8 @@ namespace CraftingDead
 				switch (size.x)
 				{
 					case 1:
-						// AI_UPDATE_TIMER is reused here as a 0.25 sideways ray offset.
-						Physics.Raycast(frontPosition + right * AI_UPDATE_TIMER, forward, out raycastHits[0, h], RAY_LENGTH, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore);
-						Physics.Raycast(frontPosition - right * AI_UPDATE_TIMER, forward, out raycastHits[1, h], RAY_LENGTH, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore);
+						Physics.Raycast(frontPosition + right * 0.25f, forward, out raycastHits[0, h], RAY_LENGTH, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore);
+						Physics.Raycast(frontPosition - right * 0.25f, forward, out raycastHits[1, h], RAY_LENGTH, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore);
 						break;
 					case 2:
 						Physics.Raycast(frontPosition + right * 0.8f, forward, out raycastHits[0, h], RAY_LENGTH, LayerMasks.NotPlayer, QueryTriggerInteraction.Ignore);
@@ -731,16 +730,16 @@ namespace CraftingDead
 
 		public List<SReward> GetRewards()
 		{
-			List<SReward> droped = new List<SReward>();
+			List<SReward> dropped = new List<SReward>();
 			foreach (SReward reward in rewards)
 			{
 				if (UnityEngine.Random.value < reward.probability)
 				{
-					droped.Add(reward);
+					dropped.Add(reward);
 				}
 			}
 
-			return droped;
+			return dropped;
 		}
 
 		public virtual CSerializedNPC Save()
@@ -756,30 +755,30 @@ namespace CraftingDead
 			return serializedNpc;
 		}
 
-		protected bool CastRays(Vector3 pPosition, Vector3 pDirecton)
+		protected bool CastRays(Vector3 pPosition, Vector3 pDirection)
 		{
 			var rightVec = transform.right;
 			switch (size.x)
 			{
 				case 1:
-					return !Physics.Raycast(pPosition + rightVec * AI_UPDATE_TIMER, pDirecton, RAY_LENGTH,
+					return !Physics.Raycast(pPosition + rightVec * 0.25f, pDirection, RAY_LENGTH,
 						       LayerMasks.Collidable, QueryTriggerInteraction.Ignore) 
-					       && !Physics.Raycast(pPosition - rightVec * AI_UPDATE_TIMER, pDirecton, RAY_LENGTH,
+					       && !Physics.Raycast(pPosition - rightVec * 0.25f, pDirection, RAY_LENGTH,
 						       LayerMasks.Collidable, QueryTriggerInteraction.Ignore);
 				case 2:
-					return !Physics.Raycast(pPosition + rightVec * 0.8f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					return !Physics.Raycast(pPosition + rightVec * 0.8f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore) 
-					       && !Physics.Raycast(pPosition, pDirecton, RAY_LENGTH, LayerMasks.Collidable, QueryTriggerInteraction.Ignore)
-					       && !Physics.Raycast(pPosition - rightVec * 0.8f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					       && !Physics.Raycast(pPosition, pDirection, RAY_LENGTH, LayerMasks.Collidable, QueryTriggerInteraction.Ignore)
+					       && !Physics.Raycast(pPosition - rightVec * 0.8f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore);
 				case 3:
-					return !Physics.Raycast(pPosition + rightVec * 1.35f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					return !Physics.Raycast(pPosition + rightVec * 1.35f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore) 
-					       && !Physics.Raycast(pPosition + rightVec * 0.45f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					       && !Physics.Raycast(pPosition + rightVec * 0.45f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore) 
-					       && !Physics.Raycast(pPosition - rightVec * 0.45f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					       && !Physics.Raycast(pPosition - rightVec * 0.45f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore) 
-					       && !Physics.Raycast(pPosition - rightVec * 1.35f, pDirecton, RAY_LENGTH, LayerMasks.Collidable,
+					       && !Physics.Raycast(pPosition - rightVec * 1.35f, pDirection, RAY_LENGTH, LayerMasks.Collidable,
 						       QueryTriggerInteraction.Ignore);
 			}
 

@@ -56,7 +56,7 @@ namespace CraftingDead
         /// Reused on every Save, so a caller that keeps the returned object sees it overwritten by
         /// the next save.
         /// </summary>
-        private SerializedNPCs serializedNpCs;
+        private SerializedNPCs serializedNpcs;
 
         //Cache
         private CDayController dayController;
@@ -114,7 +114,7 @@ namespace CraftingDead
             npcGeneratorData = new Dictionary<ENpcType, SNpcGeneratorData>(CConfigNPC.npcGeneratorData, new ENpcTypeComparer());
             npcToActivate = new MultiValueDictionary<CPosition2, CNpcBase>(new CPosition2Comparer());
             probabilityTable = new List<KeyValuePair<ENpcType, float>>();
-            serializedNpCs = new SerializedNPCs().Init();
+            serializedNpcs = new SerializedNPCs().Init();
 
             dayController = CSingleton<CInGameController>.Instance.dayController;
 
@@ -145,16 +145,16 @@ namespace CraftingDead
         {
             if (npcList.Count == 0) return;
 
-            SetCanAttackAtPlayerToAllZombies(false);
+            SetCanAttackAtPlayerToAllEnemies(false);
             CTimerExtensionsForMonoBehaviour.Timer(this, StopIgnoringPlayer, pDuration, true);
         }
 
         public void StopIgnoringPlayer()
         {
-            SetCanAttackAtPlayerToAllZombies(true);
+            SetCanAttackAtPlayerToAllEnemies(true);
         }
 
-        private void SetCanAttackAtPlayerToAllZombies(bool pValue)
+        private void SetCanAttackAtPlayerToAllEnemies(bool pValue)
         {
             // Only live enemies are switched, so an enemy spawned or revived later keeps its own
             // value.
@@ -235,8 +235,8 @@ namespace CraftingDead
         public CNpcBase GenerateRandomNPC(ENpcCategory pCategory, Vector3 pPosition, bool pCheckDistances = true, bool pCheckDownBlocks = true, bool pFixHeight = false)
         {
             // Outside loaded chunks the biome falls back to Plain.
-            CChunk c = world.GetChunkByWorldPosition(pPosition);
-            EBiomeType biomeType = (c != null) ? c.biomeType : EBiomeType.Plain;
+            CChunk chunk = world.GetChunkByWorldPosition(pPosition);
+            EBiomeType biomeType = (chunk != null) ? chunk.biomeType : EBiomeType.Plain;
             bool success = CConfigNPC.npcCategoriesData.TryGetValue(pCategory, out var typesByBiome);
             if (!success || !typesByBiome.TryGetValue(biomeType, out var npcTypes))
             {
@@ -349,8 +349,7 @@ namespace CraftingDead
                                 break;
                             }
 
-                            CPosition3 targetBlockGlobalPosition = downBlock.globalPosition;
-                            downPos.y = targetBlockGlobalPosition.y - 1;
+                            downPos.y = downBlock.globalPosition.y - 1;
                         }
                     }
                     else
@@ -363,11 +362,11 @@ namespace CraftingDead
 
             // From here the NPC is taken from the pool and spawned before the free-space test; a
             // failed test removes it again.
-            CNpcPoolId npcGO = poolManager.Get<CNpcPoolId>((int)pNpcType);
-            Transform m_Transform = npcGO.transform;
-            m_Transform.position = pPosition;
-            m_Transform.rotation = pRotation;
-            CNpcBase npc = npcGO.GetComponent<CNpcBase>();
+            CNpcPoolId npcPoolId = poolManager.Get<CNpcPoolId>((int)pNpcType);
+            Transform npcTransform = npcPoolId.transform;
+            npcTransform.position = pPosition;
+            npcTransform.rotation = pRotation;
+            CNpcBase npc = npcPoolId.GetComponent<CNpcBase>();
             npc.Spawn(pMovingState, pVelocity, pHealth, pArmor, pClimbing);
 
             bool successfullyGenerated = true;
@@ -382,7 +381,7 @@ namespace CraftingDead
                 }
                 else
                 {
-                    npcGO.gameObject.SetActive(false);
+                    npcPoolId.gameObject.SetActive(false);
                 }
             }
             else
@@ -399,7 +398,7 @@ namespace CraftingDead
                     // Parked disabled NPCs still count against the cap and are added to npcList;
                     // OnChunkLoaded wakes them.
                     npcToActivate.Add(new CPosition2(chunkPosition.x, chunkPosition.z), npc);
-                    npcGO.gameObject.SetActive(false);
+                    npcPoolId.gameObject.SetActive(false);
                 }
             }
 
@@ -467,13 +466,13 @@ namespace CraftingDead
         /// </summary>
         public void RemoveNpcsAtChunk(CPosition3 pChunkPos)
         {
-            CPosition3 chunkPeek = (CPosition3)new Vector3(pChunkPos.x + 10, pChunkPos.y + 10, pChunkPos.z + 10);
+            CPosition3 chunkEnd = new CPosition3(pChunkPos.x + 10, pChunkPos.y + 10, pChunkPos.z + 10);
 
             for (int i = npcList.Count - 1; i >= 0; i--)
             {
                 CNpcBase craftingDeadNpc = npcList[i];
                 Vector3 npcPos = craftingDeadNpc.transform.position;
-                if (npcPos.x >= pChunkPos.x && npcPos.x < chunkPeek.x && npcPos.z >= pChunkPos.z && npcPos.z < chunkPeek.z && npcPos.y >= pChunkPos.y)
+                if (npcPos.x >= pChunkPos.x && npcPos.x < chunkEnd.x && npcPos.z >= pChunkPos.z && npcPos.z < chunkEnd.z && npcPos.y >= pChunkPos.y)
                 {
                     craftingDeadNpc.Remove();
                 }
@@ -610,18 +609,18 @@ namespace CraftingDead
         /// </summary>
         public SerializedNPCs Save()
         {
-            serializedNpCs.npcs.Clear();
+            serializedNpcs.npcs.Clear();
 
             for (int i = 0; i < npcList.Count; i++)
             {
                 CNpcBase npc = npcList[i];
                 if (npc.isActive)
                 {
-                    serializedNpCs.npcs.Add(npc.Save());
+                    serializedNpcs.npcs.Add(npc.Save());
                 }
             }
 
-            return serializedNpCs;
+            return serializedNpcs;
         }
     }
 }

@@ -114,7 +114,7 @@ namespace CraftingDead {
         /// current game mode; a mode with no case here leaves both untouched.
         /// </summary>
         public void Init(bool pRespawned = false) {
-            InitHealth(100, 0);
+            InitHealth(CConfigPlayer.C_START_HEALTH, CConfigPlayer.C_START_ARMOR);
             healthAdButtonController.Init();
             this.liveCoroutines.gameObject.SetActive(true);
 
@@ -465,7 +465,7 @@ namespace CraftingDead {
         /// is cleared. Health goes back to 100 and armour to 0.
         /// </summary>
         public void Respawn() {
-            InitHealth(100, 0);
+            InitHealth(CConfigPlayer.C_START_HEALTH, CConfigPlayer.C_START_ARMOR);
             painHud.HudDamageStop();
             hudFilterController.Reset();
             handChunk.RemoveBlock();
@@ -626,8 +626,7 @@ namespace CraftingDead {
             if (null != pBlock && pBlock.isSpikes) {
                 audioHandle.PlaySound(EOthersSound.Spikes, false, false);
 
-                WeaponInfo worldDamage = pBlock.weaponInfo;
-                GetDamage(worldDamage.CreateDamageInfo());
+                GetDamage(pBlock.weaponInfo.CreateDamageInfo());
 
                 pBlock.GetDamage(spikesDamageInfo);
 

@@ -35,13 +35,13 @@ namespace CraftingDead
 			return GeneratePoi(pWorld, pBlockPosition, pPoiName, out info);
 		}
 
-		public bool SetPoi(CPosition3 pPosition, string poi, out SPoiPosInfo limits)
+		public bool SetPoi(CPosition3 pPosition, string pPoiName, out SPoiPosInfo pLimits)
 		{
-			if(GeneratePoi(world, pPosition, poi, out limits))
+			if(GeneratePoi(world, pPosition, pPoiName, out pLimits))
 			{
 				// Equal min and max limits mean the placed point of interest has no extent, so the
 				// placement counts as failed.
-				if(limits.limitMin.x == limits.limitMax.x && limits.limitMin.y == limits.limitMax.y)
+				if(pLimits.limitMin.x == pLimits.limitMax.x && pLimits.limitMin.y == pLimits.limitMax.y)
 				{
 					return false;
 				}
@@ -56,8 +56,8 @@ namespace CraftingDead
 
 		public void LoadMap(string pName)
 		{
-			var infoController = CInGameController.Instance;
-			foreach(var keyValue in infoController.world.currentChunks)
+			var inGameController = CInGameController.Instance;
+			foreach(var keyValue in inGameController.world.currentChunks)
 			{
 				// Old chunks are disabled before loading so the loaded map does not overlap
 				// terrain that is still visible.
@@ -65,11 +65,11 @@ namespace CraftingDead
 			}
 			CCraftingDead.Instance.storage.LoadWorld(pName, false);
 			// The world is now a map from the map folder, so its chunks are read from there too.
-			infoController.world.StartGenerate(true);
+			inGameController.world.StartGenerate(true);
 
-			int sizeX = infoController.world.EditorMapSize.x;
-			int sizeZ = infoController.world.EditorMapSize.z;
-			int sizeY = infoController.world.EditorMapSize.y;
+			int sizeX = inGameController.world.EditorMapSize.x;
+			int sizeZ = inGameController.world.EditorMapSize.z;
+			int sizeY = inGameController.world.EditorMapSize.y;
 
 			CPosition3 start = CWorld.GetClosestChunkPosition(-sizeX, 0, -sizeZ);
 			CPosition3 end = CWorld.GetClosestChunkPosition(sizeX, 0, sizeZ);
@@ -78,38 +78,38 @@ namespace CraftingDead
 			{
 				for (int z = start.z; z <= end.z; z += 10)
 				{
-					infoController.levelGenerator.GeneratePlainVerticalChunks(x, z, sizeY);
+					inGameController.levelGenerator.GeneratePlainVerticalChunks(x, z, sizeY);
 				}
 			}
-			infoController.levelGenerator.SetEditorHelpers();
+			inGameController.levelGenerator.SetEditorHelpers();
 		}
 
 		public void LoadPoi(string pName)
 		{
-			var infoController = CInGameController.Instance;
-			int visibility = infoController.levelGenerator.chunksVisibility;
-			foreach(KeyValuePair<CPosition3, CChunk> pair in infoController.world.currentChunks)
+			var inGameController = CInGameController.Instance;
+			int visibility = inGameController.levelGenerator.chunksVisibility;
+			foreach(KeyValuePair<CPosition3, CChunk> pair in inGameController.world.currentChunks)
 			{
 				CChunk chunk = pair.Value;
 
 				// The ground fill is clamped to the range -visibility..visibility around the
 				// origin; it fills the chunk's row 0 at local x,z.
-				int extremeLToGenerate = Math.Abs((chunk.position.x < -visibility) ? chunk.position.x + visibility : 0);
-				int totalChunkLength = (chunk.position.x + 10 <= visibility) ? 10 : extremeLToGenerate + (visibility - chunk.position.x);
+				int startX = Math.Abs((chunk.position.x < -visibility) ? chunk.position.x + visibility : 0);
+				int endX = (chunk.position.x + 10 <= visibility) ? 10 : startX + (visibility - chunk.position.x);
 				
-				int extremeHToGenerate = Math.Abs((chunk.position.z < -visibility) ? chunk.position.z + visibility : 0);
-				int totalChunkHeight = (chunk.position.z + 10 <= visibility) ? 10 : extremeHToGenerate + (visibility - chunk.position.z);
+				int startZ = Math.Abs((chunk.position.z < -visibility) ? chunk.position.z + visibility : 0);
+				int endZ = (chunk.position.z + 10 <= visibility) ? 10 : startZ + (visibility - chunk.position.z);
 
-				for (int x = extremeLToGenerate; x < totalChunkLength; x++)
+				for (int x = startX; x < endX; x++)
 				{
-					for (int z = extremeHToGenerate; z < totalChunkHeight; z++)
+					for (int z = startZ; z < endZ; z++)
 					{
 						var block = chunk.GetBlock(x, 0, z);
 						// Any block other than grass, and any empty cell, is replaced with ground
 						// so the point of interest rests on a full floor.
 						if(block == null || block.type != EBlockType.Grass)
 						{
-							infoController.world.CreateBlock(EBlockType.Ground, chunk.position.x + x, chunk.position.y, chunk.position.z + z, SDirectionInfo.defaultDirection, ESource.PoiGenerator);
+							inGameController.world.CreateBlock(EBlockType.Ground, chunk.position.x + x, chunk.position.y, chunk.position.z + z, SDirectionInfo.defaultDirection, ESource.PoiGenerator);
 						}
 					}
 				}
@@ -143,7 +143,7 @@ namespace CraftingDead
 			// The point of interest is read from its file (it may be new since the cache was
 			// filled) and placed at the origin after the area has been cleared.
 			UpdatePoi(pName);
-			GeneratePoi(infoController.world, CPosition3.zero, pName);
+			GeneratePoi(inGameController.world, CPosition3.zero, pName);
 		}
 
 	}

@@ -23,9 +23,9 @@ namespace CraftingDead {
 
         #region PUBLIC
 
-        public void OnScrollButtonClick(bool isButtonDown) {
+        public void OnScrollButtonClick(bool pIsDownButton) {
             // Down lowers the value. Unity's Scrollbar clamps the value to 0–1.
-            if (isButtonDown) {
+            if (pIsDownButton) {
                 this.scrollBar.value -= 0.1f;
             }
             else {

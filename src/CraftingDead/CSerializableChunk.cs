@@ -114,7 +114,7 @@ namespace CraftingDead {
         /// <returns></returns>
         private static CSerializedChunk LoadBinnary(string pFilePath) {
             try {
-                var CSerializedChunk = new CSerializedChunk();
+                var serializedChunk = new CSerializedChunk();
 
                 // Prečítanie všetkých bytov zo súboru
                 var data = File.ReadAllBytes(pFilePath);
@@ -125,21 +125,21 @@ namespace CraftingDead {
                 // blocks and a flag.
                 var blockCount = extra != 1 ? data.Length / BLOCK_SIZE : (data.Length - 1) / BLOCK_SIZE;
 
-                CSerializedChunk.k = new List<CPosition3>(blockCount);
-                CSerializedChunk.v = new List<SBlockInfo>(blockCount);
+                serializedChunk.k = new List<CPosition3>(blockCount);
+                serializedChunk.v = new List<SBlockInfo>(blockCount);
                
                 // Prechod celým data
                 int index = 0;
                 for (int i = 0; i < blockCount; i++) {
                     // Rekonstrukcia polohy bloku
-                    CSerializedChunk.k.Add(new CPosition3() {
+                    serializedChunk.k.Add(new CPosition3() {
                         x = data[index] | data[index + 1] << 8,
                         y = data[index + 2] | data[index + 3] << 8,
                         z = data[index + 4] | data[index + 5] << 8
                     });
 
                     // Rekonštrucka informácii o bloku (enumy, rotácie a health)
-                    CSerializedChunk.v.Add(new SBlockInfo() {
+                    serializedChunk.v.Add(new SBlockInfo() {
                         t = (EBlockType)data[index + 6],
                         f = (EDirection)data[index + 7],
                         y = (EDirection)data[index + 8],
@@ -153,10 +153,10 @@ namespace CraftingDead {
                 // If there is a byte to be read after the block data,
                 // This is a boolean flag indicating NPCs in chunk
                 if (extra == 1) {
-                    CSerializedChunk.p = data[index] == 1;
+                    serializedChunk.p = data[index] == 1;
                 }
 
-                return CSerializedChunk;
+                return serializedChunk;
             }
             catch (Exception ex) {
                 CDebug.LogError(ex.Message);
@@ -190,14 +190,14 @@ namespace CraftingDead {
                 CPosition3 pos = CPosition3.zero;
                 // The walk order is x, then y, then z. Empty blocks are skipped, so each record
                 // carries its own position.
-                for (pos.x = 0; pos.x < 10; pos.x++) {
-                    for (pos.y = 0; pos.y < 10; pos.y++) {
-                        for (pos.z = 0; pos.z < 10; pos.z++) {
+                for (pos.x = 0; pos.x < CChunk.SIZE; pos.x++) {
+                    for (pos.y = 0; pos.y < CChunk.SIZE; pos.y++) {
+                        for (pos.z = 0; pos.z < CChunk.SIZE; pos.z++) {
 #region Blocks
                             var tempBlock = blocks[pos.x][pos.y][pos.z];
 
                             // Ak je blok(teda jeho ID) rovné nule, tak sa o ňom nic nehovorí a pokračuje sa ďalej, pretože null block sa nemusí nikam ukladať.
-                            if ((byte)tempBlock.type == 0) continue;
+                            if (tempBlock.type == EBlockType.None) continue;
 
                             // Ukladanie informácií pre daný blok.
                             // Do tohoto kusu kódu bolo ľahko implementované, že podporuje do 655,36 metra, čo je dostatočne veľa pre tento príklad.
@@ -218,17 +218,17 @@ namespace CraftingDead {
                             data[index + 8] = (byte)tempBlock.directions.textureDirection;
 
                             // Rotation and Health
-                            Int16 shortTempChunk = (short)(int)tempBlock.directions.blockRotationX;
-                            data[index + 9] = (byte)shortTempChunk;
-                            data[index + 10] = (byte)(((uint)shortTempChunk >> 8) & 0x00FF);
+                            Int16 shortValue = (short)tempBlock.directions.blockRotationX;
+                            data[index + 9] = (byte)shortValue;
+                            data[index + 10] = (byte)(((uint)shortValue >> 8) & 0x00FF);
 
-                            shortTempChunk = (short)(int)tempBlock.directions.blockRotationZ;
-                            data[index + 11] = (byte)shortTempChunk;
-                            data[index + 12] = (byte)(((uint)shortTempChunk >> 8) & 0x00FF);
+                            shortValue = (short)tempBlock.directions.blockRotationZ;
+                            data[index + 11] = (byte)shortValue;
+                            data[index + 12] = (byte)(((uint)shortValue >> 8) & 0x00FF);
 
-                            shortTempChunk = tempBlock.health;
-                            data[index + 13] = (byte)shortTempChunk;
-                            data[index + 14] = (byte)(((uint)shortTempChunk >> 8) & 0x00FF);
+                            shortValue = tempBlock.health;
+                            data[index + 13] = (byte)shortValue;
+                            data[index + 14] = (byte)(((uint)shortValue >> 8) & 0x00FF);
 
                             index += BLOCK_SIZE;
 #endregion
@@ -261,14 +261,14 @@ namespace CraftingDead {
             // Ak je počet blockov vačší ako nula, tak prechod celého chunku a sukladanie si daného bloku do serializovaného chunku.
             if (chunk.currentBlocks.Count > 0) {
                 CPosition3 pos = CPosition3.zero;
-                for (pos.x = 0; pos.x < 10; pos.x++) {
-                    for (pos.y = 0; pos.y < 10; pos.y++) {
-                        for (pos.z = 0; pos.z < 10; pos.z++) {
+                for (pos.x = 0; pos.x < CChunk.SIZE; pos.x++) {
+                    for (pos.y = 0; pos.y < CChunk.SIZE; pos.y++) {
+                        for (pos.z = 0; pos.z < CChunk.SIZE; pos.z++) {
 #region Blocks
                             CBlock tempBlock = blocks[pos.x][pos.y][pos.z];
 
                             // Ak je blok rovný null, tak sa o ňom nebude nič hovoriť
-                            if ((byte)tempBlock.type == 0) continue;
+                            if (tempBlock.type == EBlockType.None) continue;
 
                             // Táto informácia sa uloží v rovnakom poradí ako vo funkcií, nightmareJob inak sa totalne rozhadzu
                             k.Add(pos);

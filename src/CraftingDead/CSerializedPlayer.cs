@@ -86,7 +86,7 @@ namespace CraftingDead {
         public CSerializedPlayer Init() {
             inventoryItemsKeys = new List<EBlockType>();
             inventoryItemsValues = new List<SInventoryItem>();
-            bottomBarItems = new EBlockType[7];
+            bottomBarItems = new EBlockType[CConfigPlayer.C_BOTTOM_BAR_ITEM_COUNT];
             return this;
         }
 

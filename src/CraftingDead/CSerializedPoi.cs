@@ -38,7 +38,7 @@ namespace CraftingDead {
         }
 
         public CSerializedPoi(List<Dictionary<CPosition3, CBlock>> pBlocks, List<CPosition3> pChunkPos) : this() {
-            List<CPosition3> tKTemp = new List<CPosition3>();
+            List<CPosition3> tPositions = new List<CPosition3>();
             List<SBlockInfo> tBlocksInfoTemp = new List<SBlockInfo>();
 
             int tMaxX = int.MinValue, tMaxY = int.MinValue, tMaxZ = int.MinValue;
@@ -52,7 +52,7 @@ namespace CraftingDead {
                     CPosition3 tGlobalPosition = pairPosBlock.Value.globalPosition;
 
                     // Blocks at global height 0 and empty blocks are left out of the structure.
-                    if (tGlobalPosition.y == 0 || (byte)pairPosBlock.Value.type == 0) {
+                    if (tGlobalPosition.y == 0 || pairPosBlock.Value.type == EBlockType.None) {
                         continue;
                     }
 
@@ -66,19 +66,19 @@ namespace CraftingDead {
                     if (tMinY > position.y) tMinY = position.y;
                     if (tMinZ > position.z) tMinZ = position.z;
 
-                    tKTemp.Add(position);
+                    tPositions.Add(position);
                     tBlocksInfoTemp.Add(pairPosBlock.Value.blockInfo);
                 }
             }
 
             // The bounds go in at the front with empty block info, keeping _k and _v aligned.
-            tKTemp.Insert(0, new CPosition3(tMinX, tMinY, tMinZ));
+            tPositions.Insert(0, new CPosition3(tMinX, tMinY, tMinZ));
             tBlocksInfoTemp.Insert(0, new SBlockInfo());
 
-            tKTemp.Insert(1, new CPosition3(tMaxX, tMaxY, tMaxZ));
+            tPositions.Insert(1, new CPosition3(tMaxX, tMaxY, tMaxZ));
             tBlocksInfoTemp.Insert(1, new SBlockInfo());
 
-            _k = tKTemp.ToArray();
+            _k = tPositions.ToArray();
             _v = tBlocksInfoTemp.ToArray();
         }
 

@@ -91,7 +91,7 @@ namespace CraftingDead
         map2D.Add(v.Key);
         // The bit mask is stored as a plain ulong; LoadVerticalChunks treats a mask of 0 as the
         // older per-height loading path.
-        map2D_chunkBitArray.Add((ulong)v.Value);
+        map2D_chunkBitArray.Add(v.Value);
       }
       
       //ulozenie informacie o otvoreni uzkych dveri

@@ -33,16 +33,16 @@ namespace CraftingDead
 
 		private void ShootArrow()
 		{
-			var arrowPositon = transform.position + transform.forward;
-			arrowPositon.y += damageHeight;
+			var arrowPosition = transform.position + transform.forward;
+			arrowPosition.y += damageHeight;
 
-			var rotation = Quaternion.LookRotation(playerTransform.position - arrowPositon);
+			var rotation = Quaternion.LookRotation(playerTransform.position - arrowPosition);
 
 			// Random spread: up to 1.9 degrees sideways and an upward tilt of up to 18 degrees.
 			rotation *= Quaternion.Euler(CVector3.up * Random.Range(-1.9f, 1.9f));
 			rotation *= Quaternion.Euler(CVector3.left * Random.Range(-2f, 18f));
 
-			CInGameController.Instance.handItemController.ShootArrow(transform, arrowPositon, rotation, default(Vector2));
+			CInGameController.Instance.handItemController.ShootArrow(transform, arrowPosition, rotation, default(Vector2));
 
 			audioHandle.PlaySound(EWeaponType.Bow);
 		}

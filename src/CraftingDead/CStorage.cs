@@ -82,20 +82,20 @@ namespace CraftingDead
     /// </summary>
     private static readonly WaitCallback renameWorldCallback = delegate(object args)
 		{
-          RenameWorldArgs newArgs = (RenameWorldArgs)args;
-          newArgs.storage.SetWorldName(newArgs.newName);
+          RenameWorldArgs renameArgs = (RenameWorldArgs)args;
+          renameArgs.storage.SetWorldName(renameArgs.newName);
 
-          if (newArgs.oldName == newArgs.storage.actualWorldFolderName)
+          if (renameArgs.oldName == renameArgs.storage.actualWorldFolderName)
           {
             return;
           }
 
           CDebug.Log("World renaming begin");
-          Directory.Move(newArgs.oldName, newArgs.storage.actualWorldFolderName);
+          Directory.Move(renameArgs.oldName, renameArgs.storage.actualWorldFolderName);
           worldRenamed = true;
           // The flag is cleared by a later queued callback, so saves already queued during the
           // move still get redirected.
-          newArgs.storage.threadManager.AddToAsyncThread(renamedFinished, null);
+          renameArgs.storage.threadManager.AddToAsyncThread(renamedFinished, null);
 		};
 
     private static readonly WaitCallback renamedFinished = (args) =>
@@ -255,11 +255,10 @@ namespace CraftingDead
       if (Directory.Exists(worldFolder))
       {
         DirectoryInfo worldInfo = new DirectoryInfo(worldFolder);
-        FileInfo[] chunkInfo = worldInfo.GetFiles("chunk_*");
-        foreach (var chunk in chunkInfo)
+        FileInfo[] chunkFiles = worldInfo.GetFiles("chunk_*");
+        foreach (var chunkFile in chunkFiles)
         {
-          CSerializedChunk serializedChunk = CSerializedChunk.Load(chunk.FullName, pBinnary);
-          result.Add(serializedChunk);
+          result.Add(CSerializedChunk.Load(chunkFile.FullName, pBinnary));
         }
       }
       
@@ -456,19 +455,19 @@ namespace CraftingDead
 
     public void CreateWorldFolder(string pWorldName, bool isSave = true)
     {
-      string fileName;
+      string folderName;
       if (isSave)
       {
-        fileName = actualWorldFolderName;
+        folderName = actualWorldFolderName;
       }
       else
       {
-        fileName = GetMapFolderName(pWorldName);
+        folderName = GetMapFolderName(pWorldName);
       }
 
-      if (!Directory.Exists(fileName))
+      if (!Directory.Exists(folderName))
       {
-        Directory.CreateDirectory(fileName);
+        Directory.CreateDirectory(folderName);
       }
     }
 
@@ -802,9 +801,7 @@ namespace CraftingDead
 
     public void SavePoi(CSerializedPoi pData, string pPoiName)
     {
-      var data = pData;
-
-      string suffix = data.binnary ? ".bytes" : ".txt";
+      string suffix = pData.binnary ? ".bytes" : ".txt";
       SaveSerializableData(savePOIFolderName + pPoiName + suffix, pData, false);
     }
     
@@ -834,7 +831,7 @@ namespace CraftingDead
       }
     }
 
-    void SaveSerializableData(string pSaveFile, JsonSerializableBase pClass, bool pAsync = true)
+    void SaveSerializableData(string pSaveFile, JsonSerializableBase pData, bool pAsync = true)
 		{
 			// A null path silently skips the save.
 			if (pSaveFile == null)
@@ -845,7 +842,7 @@ namespace CraftingDead
 			{
 				var saveArgs = new SaveArgs()
         {
-          data = pClass,
+          data = pData,
           fileName = pSaveFile
         };
 				if (pAsync)

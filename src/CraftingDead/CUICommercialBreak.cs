@@ -23,9 +23,9 @@ namespace CraftingDead{
 			}
 		}
 
-		public void SetText(int pText) {
+		public void SetText(int pNumber) {
 			try {
-				this.numberText.text = "" + pText;
+				this.numberText.text = "" + pNumber;
 			} catch (Exception e) {
 				Debug.LogError ("SetText: " + e.Message);
 			}

@@ -96,19 +96,19 @@ namespace CraftingDead
         /// Nastavi viditelnost specificke casti HUDu.
         /// </summary>
         /// <param name="pObject">Cast HUDu.</param>
-        /// <param name="pToogle">Zda bude cast viditelna nebo ne.</param>
-        public void SetHudObject(GameObject pObject, bool pToogle)
+        /// <param name="pVisible">Zda bude cast viditelna nebo ne.</param>
+        public void SetHudObject(GameObject pObject, bool pVisible)
         {
             // false maps to Invisible and true to Visible, so this overload never stores NotSet.
-            SetHudObject(pObject, !pToogle ? EVisibleState.Invisible : EVisibleState.Visible);
+            SetHudObject(pObject, !pVisible ? EVisibleState.Invisible : EVisibleState.Visible);
         }
 
         /// <summary>
         /// Nastavi viditelnost specificke casti HUDu.
         /// </summary>
         /// <param name="pObject">Cast HUDu.</param>
-        /// <param name="pToggle">Ma byt cast viditelna? Muze byt taky si pamatovat nastaveni.</param>
-        public void SetHudObject(GameObject pObject, EVisibleState pToggle)
+        /// <param name="pVisibleState">Ma byt cast viditelna? Muze byt taky si pamatovat nastaveni.</param>
+        public void SetHudObject(GameObject pObject, EVisibleState pVisibleState)
         {
             // Objects not listed in hudObjects are ignored. The new state is also stored so that
             // LoadHudState can restore it later.
@@ -116,8 +116,8 @@ namespace CraftingDead
             {
                 if (pObject == hudObjects[i])
                 {
-                    pObject.SetActive(ConvertEVisibleStateToBool(pObject.activeSelf, pToggle));
-                    hudObjectsState[i] = pToggle;
+                    pObject.SetActive(ConvertEVisibleStateToBool(pObject.activeSelf, pVisibleState));
+                    hudObjectsState[i] = pVisibleState;
                 }
             }
         }

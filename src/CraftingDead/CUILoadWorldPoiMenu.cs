@@ -125,17 +125,17 @@ namespace CraftingDead
             loadButton.transform.SetParent(containerTransform, false);
 
             // Two columns: even indices go left of startPosition and odd indices go right.
-            float row0Xlocation = startPosition.x + (pPoiIndex % 2 != 0 ? buttonXPosition : -buttonXPosition);
+            float xLocation = startPosition.x + (pPoiIndex % 2 != 0 ? buttonXPosition : -buttonXPosition);
             // Two buttons per row. For example, index 5 is in row 2, so y = startPosition.y - 180.
-            float row0Ylocation = startPosition.y - ((int)(pPoiIndex / 2) * BUTTON_HEIGHT);
-            loadButton.transform.localPosition = new Vector3(row0Xlocation, row0Ylocation);
+            float yLocation = startPosition.y - (pPoiIndex / 2 * BUTTON_HEIGHT);
+            loadButton.transform.localPosition = new Vector3(xLocation, yLocation);
 
             CUILoadWorldPoiButton loadButtonComponent = loadButton.GetComponent<CUILoadWorldPoiButton>();
             loadButtonComponent.SetPoi(pPoiName);
             Vector2 containerSize = containerTransform.sizeDelta;
             // The container height grows with the row of the latest button, so after the loop it
             // matches the last row.
-            containerSize.y = ((int)(pPoiIndex / 2) * BUTTON_HEIGHT) + ((RectTransform)containerTransform.parent).rect.y - BUTTON_HEIGHT; //y = 0. Odecteni vysky
+            containerSize.y = (pPoiIndex / 2 * BUTTON_HEIGHT) + ((RectTransform)containerTransform.parent).rect.y - BUTTON_HEIGHT; //y = 0. Odecteni vysky
             containerTransform.sizeDelta = containerSize;
 
             buttons[pPoiIndex] = loadButton;

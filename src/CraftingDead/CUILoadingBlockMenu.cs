@@ -144,11 +144,11 @@ namespace CraftingDead
 
             for (int i = pStartIndex + 1; i < count; ++i)
             {
-                var tempRef = buttons[i];
+                var movedButton = buttons[i];
 
                 float x = startPosition.x + ((pStartIndex % 2 != 0) ? buttonXPosition : -buttonXPosition);
                 float y = startPosition.y - ((pStartIndex / 2) * BUTTON_HEIGHT);
-                tempRef.transform.localPosition = new Vector3(x, y);
+                movedButton.transform.localPosition = new Vector3(x, y);
 
                 if (pStartIndex % 2 == 0)
                 {
@@ -159,8 +159,8 @@ namespace CraftingDead
                     containerAnchoredY = Math.Max(containerVec.y - 2 * 120 - containerAnchoredDeltaY, 0);
                 }
 
-                tempRef.GetComponent<CUILoadGameButton>().ButtonIndex--;
-                buttons[pStartIndex] = tempRef;
+                movedButton.GetComponent<CUILoadGameButton>().ButtonIndex--;
+                buttons[pStartIndex] = movedButton;
 
                 pStartIndex++;
             }

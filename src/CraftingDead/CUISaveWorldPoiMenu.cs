@@ -117,24 +117,24 @@ namespace CraftingDead
         /// <param name="pPoiIndex">Index v poli tlacitek.</param>
         private void CreateButton(string pPoiName, int pPoiIndex)
         {
-            GameObject loadButton = Instantiate(saveButtonPrefab);
-            loadButton.name = "ButtonSavePOI_" + pPoiName;
-            loadButton.transform.SetParent(containerTransform, false);
+            GameObject saveButton = Instantiate(saveButtonPrefab);
+            saveButton.name = "ButtonSavePOI_" + pPoiName;
+            saveButton.transform.SetParent(containerTransform, false);
 
-            float row0Xlocation = startPosition.x + (pPoiIndex % 2 != 0 ? buttonXPosition : -buttonXPosition);
+            float xLocation = startPosition.x + (pPoiIndex % 2 != 0 ? buttonXPosition : -buttonXPosition);
             // Index 1 is in row 0 on the right, and index 2 starts row 1 on the left, 120 lower.
-            float row0Ylocation = startPosition.y - ((int)(pPoiIndex / 2) * BUTTON_HEIGHT);
-            loadButton.transform.localPosition = new Vector3(row0Xlocation, row0Ylocation);
+            float yLocation = startPosition.y - (pPoiIndex / 2 * BUTTON_HEIGHT);
+            saveButton.transform.localPosition = new Vector3(xLocation, yLocation);
 
-            CUISaveWorldPoiButton loadButtonComponent = loadButton.GetComponent<CUISaveWorldPoiButton>();
-            loadButtonComponent.SetPoi(pPoiName, poiNameInputField);
+            CUISaveWorldPoiButton saveButtonComponent = saveButton.GetComponent<CUISaveWorldPoiButton>();
+            saveButtonComponent.SetPoi(pPoiName, poiNameInputField);
             Vector2 containerSize = containerTransform.sizeDelta;
             // Integer division: (index + 1) / 2 rows. For example, index 3 gives 2 rows, which is
             // 240.
             containerSize.y = ((pPoiIndex + 1) / 2 * BUTTON_HEIGHT) + ((RectTransform)containerTransform.parent).rect.y - BUTTON_HEIGHT; //y = 0. Odecteni vysky
             containerTransform.sizeDelta = containerSize;
 
-            buttons[pPoiIndex] = loadButton;
+            buttons[pPoiIndex] = saveButton;
         }
 
         /// <summary>

@@ -150,8 +150,7 @@ namespace CraftingDead {
     /// <returns>Rotovaný vektor</returns>
     public static Vector3 RotateWithOffset(Vector3 offSet, float x, float y, float z, SDirectionInfo pDirectionInfo) {
       // The offset is added after rotating, so it is never turned itself.
-      EDirection pdirection = pDirectionInfo.blockDirection;
-      switch (pdirection) {
+      switch (pDirectionInfo.blockDirection) {
         case EDirection.Right: {
           Vector3 vector = Quaternion.Euler(new Vector3((int) pDirectionInfo.blockRotationX, 90f, (int) pDirectionInfo.blockRotationZ)) * new Vector3(x, y, z);
           vector.x += offSet.x;
@@ -504,11 +503,11 @@ namespace CraftingDead {
       // equality.
       if (pKeys.Length != pValues.Length)
         throw new System.Exception("Key count not equal to value count");
-      System.Collections.Generic.Dictionary<TKey, TValue> Dictionary = new System.Collections.Generic.Dictionary<TKey, TValue>(pEqualityComparer);
+      System.Collections.Generic.Dictionary<TKey, TValue> dictionary = new System.Collections.Generic.Dictionary<TKey, TValue>(pEqualityComparer);
       // Filling runs from the last index to the first; this does not change the result.
-      for (int _i = pKeys.Length - 1; _i >= 0; --_i)
-        Dictionary.Add(pKeys[_i], pValues[_i]);
-      return Dictionary;
+      for (int i = pKeys.Length - 1; i >= 0; --i)
+        dictionary.Add(pKeys[i], pValues[i]);
+      return dictionary;
     }
 
     /// <summary>Vytvoří Dictionary z dvou listů</summary>
@@ -521,10 +520,10 @@ namespace CraftingDead {
     public static System.Collections.Generic.Dictionary<TKey, TValue> CreateDictionary<TKey, TValue>(System.Collections.Generic.IList<TKey> pKeys, System.Collections.Generic.IList<TValue> pValues, System.Collections.Generic.IEqualityComparer<TKey> pEqualityComparer = null) {
       if (pKeys.Count != pValues.Count)
         throw new System.Exception("Key count not equal to value count");
-      System.Collections.Generic.Dictionary<TKey, TValue> Dictionary = new System.Collections.Generic.Dictionary<TKey, TValue>(pEqualityComparer);
-      for (int _i = pKeys.Count - 1; _i >= 0; --_i)
-        Dictionary.Add(pKeys[_i], pValues[_i]);
-      return Dictionary;
+      System.Collections.Generic.Dictionary<TKey, TValue> dictionary = new System.Collections.Generic.Dictionary<TKey, TValue>(pEqualityComparer);
+      for (int i = pKeys.Count - 1; i >= 0; --i)
+        dictionary.Add(pKeys[i], pValues[i]);
+      return dictionary;
     }
 
     /// <summary>Zapiše klíče Dictionary do jednoho pole a jeho hodnoty do druhého</summary>
@@ -646,10 +645,10 @@ namespace CraftingDead {
     /// <summary>
     /// Prevede typ damage na zvuk
     /// </summary>
-    /// <param name="pBlockType">Typ damage</param>
+    /// <param name="pDamageType">Typ damage</param>
     /// <returns>Zvuk</returns>
-    public static EPlayerSound ConvertDamageTypeToSound(EDamageType pBlockType) {
-      switch (pBlockType) {
+    public static EPlayerSound ConvertDamageTypeToSound(EDamageType pDamageType) {
+      switch (pDamageType) {
         case EDamageType.DamageSoft: {
           return EPlayerSound.DestroyBlockSoft;
         }

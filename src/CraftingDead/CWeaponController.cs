@@ -32,7 +32,7 @@ namespace CraftingDead {
         }
 
         public void SwitchType(EBlockType pWeaponType) {
-            EWeaponMaterial weaponMaterial = CConfigBlocks.GetWeaponType(pWeaponType);
+            EWeaponMaterial weaponMaterial = CConfigBlocks.GetWeaponMaterial(pWeaponType);
             int index;
 
             // A material missing from the table leaves the index at 0, which selects the wooden

@@ -198,7 +198,7 @@ namespace CraftingDead
             for (int i = 0; i < length; ++i)
             {
                 EBlockType blockType = (EBlockType)values.GetValue(i);
-                this.blocksCache[(int)(byte)blockType] = CConfigBlocks.GetBlockData(blockType);
+                this.blocksCache[(byte)blockType] = CConfigBlocks.GetBlockData(blockType);
             }
         }
 
@@ -423,7 +423,7 @@ namespace CraftingDead
             Vector3 playerPos = this.playerTransform.position;
             SolvoTix.Tuple<CPosition3, ESource> closestChunkPos = null;
             float minDistance = float.MaxValue;
-            var tmpCurrentKey = CVector3.zero;
+            var chunkCenter = CVector3.zero;
             foreach (var kvp in this.chunksToLoad)
             {
                 if (kvp == null)
@@ -432,11 +432,11 @@ namespace CraftingDead
                     continue;
                 }
 
-                tmpCurrentKey.x = kvp.Item1.x + 5;
-                tmpCurrentKey.y = kvp.Item1.y + 5;
-                tmpCurrentKey.z = kvp.Item1.z + 5;
+                chunkCenter.x = kvp.Item1.x + 5;
+                chunkCenter.y = kvp.Item1.y + 5;
+                chunkCenter.z = kvp.Item1.z + 5;
 
-                var currentDistance = CVector3.Distance3D(playerPos, tmpCurrentKey);
+                var currentDistance = CVector3.Distance3D(playerPos, chunkCenter);
                 if (currentDistance < minDistance)
                 {
                     minDistance = currentDistance;
@@ -459,11 +459,11 @@ namespace CraftingDead
                     if (kvp == null || kvp.Item1 == failedChunkPos.Item1)
                         continue;
 
-                    tmpCurrentKey.x = kvp.Item1.x + 5;
-                    tmpCurrentKey.y = kvp.Item1.y + 5;
-                    tmpCurrentKey.z = kvp.Item1.z + 5;
+                    chunkCenter.x = kvp.Item1.x + 5;
+                    chunkCenter.y = kvp.Item1.y + 5;
+                    chunkCenter.z = kvp.Item1.z + 5;
 
-                    var currentDistance = CVector3.Distance3D(playerPos, tmpCurrentKey);
+                    var currentDistance = CVector3.Distance3D(playerPos, chunkCenter);
                     if (currentDistance < minDistance)
                     {
                         minDistance = currentDistance;
@@ -489,7 +489,7 @@ namespace CraftingDead
             Vector3 playerPos = this.playerTransform.position;
             SolvoTix.Tuple<CPosition3, ESource> closestChunkPos = null;
             float minDistance = float.MaxValue;
-            var tmpCurrentKey = CVector3.zero;
+            var chunkCenter = CVector3.zero;
             foreach (var key in this.chunksToGenerate)
             {
                 if (key == null)
@@ -498,11 +498,11 @@ namespace CraftingDead
                     continue;
                 }
 
-                tmpCurrentKey.x = key.Item1.x + 5;
-                tmpCurrentKey.y = key.Item1.y + 5;
-                tmpCurrentKey.z = key.Item1.z + 5;
+                chunkCenter.x = key.Item1.x + 5;
+                chunkCenter.y = key.Item1.y + 5;
+                chunkCenter.z = key.Item1.z + 5;
 
-                var currentDistance = CVector3.Distance3D(playerPos, tmpCurrentKey);
+                var currentDistance = CVector3.Distance3D(playerPos, chunkCenter);
                 if (currentDistance < minDistance)
                 {
                     minDistance = currentDistance;
