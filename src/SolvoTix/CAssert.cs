@@ -14,8 +14,7 @@ namespace SolvoTix
     {
       if( _obj == null )
       {
-        string msg = StackTrace();
-        Debug.LogError( msg, _transform );
+        Debug.LogError( StackTrace(), _transform );
       }
     }
 
@@ -23,8 +22,7 @@ namespace SolvoTix
     {
       if( _obj == null )
       {
-        string msg = StackTrace();
-        Debug.LogError( msg );
+        Debug.LogError( StackTrace() );
       }
     }
 
@@ -47,8 +45,7 @@ namespace SolvoTix
 
     private static string StackTrace()
     {
-      string msg = "Null reference in " + UnityEngine.StackTraceUtility.ExtractStackTrace();
-      return msg;
+      return "Null reference in " + UnityEngine.StackTraceUtility.ExtractStackTrace();
     }
   }
 }

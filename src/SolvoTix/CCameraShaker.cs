@@ -131,10 +131,10 @@ namespace SolvoTix
 			public float timer;
 			public float randomStart;
 
-			public CFireInfo( float pSpeed, float pMaginute, float pLoopDuration )
+			public CFireInfo( float pSpeed, float pMagnitude, float pLoopDuration )
 			{
 				speed = pSpeed;
-				magnitude = pMaginute;
+				magnitude = pMagnitude;
 				loopDuration = pLoopDuration;
 				ResetStartPos ();
 			}

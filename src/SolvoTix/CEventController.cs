@@ -7,7 +7,7 @@ namespace SolvoTix
 {
 	/// <summary>
 	/// Persistent countdown to an event: the moment the event is due is kept in PlayerPrefs under
-	/// <see cref="eventTimeData"/>, so it survives restarts. The countdown can be paused; while
+	/// <see cref="eventTimeKey"/>, so it survives restarts. The countdown can be paused; while
 	/// paused the remaining time stays as it was.
 	/// </summary>
 	public class CEventController : MonoBehaviour
@@ -23,7 +23,7 @@ namespace SolvoTix
 		/// <summary>
 		/// PlayerPrefs key of the moment the event is due (Unix seconds, UTC).
 		/// </summary>
-		protected string eventTimeData = "CEventControllerEventTime";
+		protected string eventTimeKey = "CEventControllerEventTime";
 
 		private bool paused;
 
@@ -159,13 +159,13 @@ namespace SolvoTix
 
 		private bool TryGetEventTime(out long pEventTime)
 		{
-			string t_Stored = PlayerPrefs.GetString(eventTimeData, string.Empty);
+			string t_Stored = PlayerPrefs.GetString(eventTimeKey, string.Empty);
 			return long.TryParse(t_Stored, NumberStyles.Integer, CultureInfo.InvariantCulture, out pEventTime);
 		}
 
 		private void SetEventTime(long pEventTime)
 		{
-			PlayerPrefs.SetString(eventTimeData, pEventTime.ToString(CultureInfo.InvariantCulture));
+			PlayerPrefs.SetString(eventTimeKey, pEventTime.ToString(CultureInfo.InvariantCulture));
 			PlayerPrefs.Save();
 		}
 

@@ -86,8 +86,7 @@ namespace SolvoTix
         /// </summary>
         public void Return(GameObject pChild, bool pReturnToPoolHolderParent = false)
         {
-            CPoolIdBase id = pChild.GetComponent<CPoolIdBase>();
-            Return(id, pReturnToPoolHolderParent);
+            Return(pChild.GetComponent<CPoolIdBase>(), pReturnToPoolHolderParent);
         }
 
         /// <summary>
@@ -138,8 +137,7 @@ namespace SolvoTix
             // instead.
             if (poolDatabase.TryGetValue(pIdentificator, out pool))
             {
-                T obj = pool.Get<T>();
-                return obj;
+                return pool.Get<T>();
             }
             Debug.LogError("Identifikátor '" + pIdentificator + "' ve seznamu poolů neexisuje, nebo je ve prázdný!");
             return null;

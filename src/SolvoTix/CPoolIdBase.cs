@@ -43,7 +43,7 @@ namespace SolvoTix {
 		/// </summary>
 		public void OnReturnToPool() {
 			for(int i = 0; i < poolables.Length; i++) {
-				poolables[i].OnReturToPool();
+				poolables[i].OnReturnToPool();
 			}	
 		}
 

@@ -21,8 +21,8 @@ namespace SolvoTix
     //------------------------------------------------------------------------//
 
     private bool _isPaused = false;
-    private string menuShownStringX = "CRateControllerRateMenuShown";
-    private string rateTimeDataX = "CRateControllerRateTime";
+    private string menuShownKey = "CRateControllerRateMenuShown";
+    private string rateTimeKey = "CRateControllerRateTime";
 
     ////////////////////////////////////////////////////////////////////////////
 
@@ -41,24 +41,24 @@ namespace SolvoTix
     {
       CAssert.AutoCheck( this );
       // Points the base event timer at this controller's own prefs key.
-      eventTimeData = rateTimeDataX;
+      eventTimeKey = rateTimeKey;
     }
 
     public bool StartTimer( bool pPause, Action pUserCallback = null )
     {
-      if( PlayerPrefs.GetInt( menuShownStringX, 0 ) >= MaxMenuShow )
+      if( PlayerPrefs.GetInt( menuShownKey, 0 ) >= MaxMenuShow )
         return false;
       StartEventTimer( pPause || IsPaused, () => {
         if( pUserCallback != null )
           pUserCallback();
-        PlayerPrefs.SetInt( menuShownStringX, PlayerPrefs.GetInt( menuShownStringX, 0 ) + 1 );
+        PlayerPrefs.SetInt( menuShownKey, PlayerPrefs.GetInt( menuShownKey, 0 ) + 1 );
         ResetEventTime( true );
         menuManager.ShowMenu( RateMenuName, HideParent );
       } );
       return true;
     }
 
-    public void StartTimer2( bool pResetAnyway )
+    public void ResetAndStartTimer( bool pResetAnyway )
     {
       // Resets the event time before starting, so the timer runs from the new time.
       ResetEventTime( pResetAnyway );

@@ -5,13 +5,13 @@ using System;
 
 namespace SolvoTix {
     /// <summary>
-    /// Pool based on load resources from HDD
+    /// Pool of inactive instances of one prefab
     /// </summary>
     public class CResourcesPool {
         /// <summary>
         /// Vlastně transform pro všechny poolové instance
         /// </summary>
-        private Transform parentSingleton;
+        private Transform poolHolder;
 
         public int InitialCacheSize { get; private set; }
 
@@ -33,11 +33,11 @@ namespace SolvoTix {
         /// </summary>
         /// <param name="pPrefab">Prefab.</param>
         /// <param name="pInitialCacheSize">Size of pool</param>
-        /// <param name="pParentSingleton">Parental transform for all pooled instances</param>
-        public CResourcesPool(GameObject pPrefab, int pInitialCacheSize, Transform pParentSingleton) {
+        /// <param name="pPoolHolder">Parental transform for all pooled instances</param>
+        public CResourcesPool(GameObject pPrefab, int pInitialCacheSize, Transform pPoolHolder) {
             InitialCacheSize = pInitialCacheSize;
             prefab = pPrefab;
-            parentSingleton = pParentSingleton;
+            poolHolder = pPoolHolder;
             CreateParentObject();
             // A size of 0 or less creates nothing up front; Get then fills the pool lazily.
             if (InitialCacheSize > 0) {
@@ -54,7 +54,7 @@ namespace SolvoTix {
             GameObject obj = new GameObject() {
                 name = prefab.GetComponent<CPoolIdBase>().GetId().ToString()
             };
-            obj.transform.SetParent(parentSingleton);
+            obj.transform.SetParent(poolHolder);
             ParentObject = obj.transform;
         }
 

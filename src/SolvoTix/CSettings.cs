@@ -63,8 +63,7 @@ namespace SolvoTix
 
     public void ResetCurrentChanges()
     {
-	  var tmp = this.CurrentChanges;
-      tmp.Clone(this.settingsData);
+      this.CurrentChanges.Clone(this.settingsData);
     }
 
 
@@ -72,11 +71,7 @@ namespace SolvoTix
 	{
 	   // The config lives in the writable persistent data folder; streaming assets are read-only
 	   // on some platforms.
-	   var pathToFolder = Application.persistentDataPath;
-
-	   var path = Path.Combine(pathToFolder, configFileName);
-
-		return path;
+		return Path.Combine(Application.persistentDataPath, configFileName);
 	}
 
 	public void InitDefaults(CSettingsDataBase pDataSet)
@@ -102,9 +97,7 @@ namespace SolvoTix
 	            var fileContent = File.ReadAllText(path);
 
 	            // On a parse failure the catch replaces the settings with defaults and saves them.
-	            var tmpData = JsonUtility.FromJson<TData>(fileContent);
-
-	            this.settingsData = tmpData;
+	            this.settingsData = JsonUtility.FromJson<TData>(fileContent);
 	        }
 	        catch (Exception e)
 	        {

@@ -85,8 +85,8 @@ namespace SolvoTix
 				SetScreenResolution(Width, Height, FullScreen);
 			}
 
-			AppyLightsQuality(Lights);
-			AppyShadowsQuality(Shadows);
+			ApplyLightsQuality(Lights);
+			ApplyShadowsQuality(Shadows);
 		}
 
 		public void SetAnisotropicFiltering(bool pValue)
@@ -138,15 +138,15 @@ namespace SolvoTix
 
 		private void SetDefaultResolution()
 		{
-			List<Resolution> t_LstAvalibleResolutions = CUtils.GetAvalibleResolutions();
+			List<Resolution> t_LstAvailableResolutions = CUtils.GetAvailableResolutions();
 			// Throws if the available list is empty; the last entry is used as the largest.
-			SetResolution(t_LstAvalibleResolutions[t_LstAvalibleResolutions.Count-1].width, t_LstAvalibleResolutions[t_LstAvalibleResolutions.Count-1].height);
+			SetResolution(t_LstAvailableResolutions[t_LstAvailableResolutions.Count-1].width, t_LstAvailableResolutions[t_LstAvailableResolutions.Count-1].height);
 		}
 
 		/// <summary>
 		/// Each level sets distance, cascade count and resolution together; None sets distance 0.
 		/// </summary>
-		private void AppyShadowsQuality(EShadowsQuality pQuality)
+		private void ApplyShadowsQuality(EShadowsQuality pQuality)
 		{
 			switch(pQuality)
 			{
@@ -184,7 +184,7 @@ namespace SolvoTix
 		/// <summary>
 		/// Pixel light count per level: 0, 2, 5, 10, 15.
 		/// </summary>
-		private void AppyLightsQuality(ELightsQuality pQuality)
+		private void ApplyLightsQuality(ELightsQuality pQuality)
 		{
 			switch(pQuality)
 			{

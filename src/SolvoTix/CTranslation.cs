@@ -166,7 +166,7 @@ namespace SolvoTix
 			modifier.modifier = TextShowModifier.none;
 			modifier.value = 0;
 
-			if(translationData != null && translationData.GetTextShowModififer(key, out modifier))
+			if(translationData != null && translationData.GetTextShowModifier(key, out modifier))
 			{
 				return true;
 			}
@@ -206,9 +206,9 @@ namespace SolvoTix
 			}
 		}
 
-		public List<string> GetSuppotedLanguages()
+		public List<string> GetSupportedLanguages()
 		{
-			List<string> supotedLanguages = new List<string>();
+			List<string> supportedLanguages = new List<string>();
 
 			// Each line of the build resource is taken as one language name; null when the
 			// resource is missing.
@@ -223,11 +223,11 @@ namespace SolvoTix
 				string line;
 				while((line = strReader.ReadLine()) != null)
 				{
-					supotedLanguages.Add(line);
+					supportedLanguages.Add(line);
 				}
 			}
 
-			return supotedLanguages;
+			return supportedLanguages;
 		}
 
 		protected override void OnDestroy()

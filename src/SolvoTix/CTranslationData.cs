@@ -49,15 +49,15 @@ namespace SolvoTix
 			// currentLang changes even when the file is missing and the old data stays.
 			currentLang = lang;
 
-			TextAsset text = Resources.Load<TextAsset>("Localizations/" + lang);
-			if(text == null)
+			TextAsset textAsset = Resources.Load<TextAsset>("Localizations/" + lang);
+			if(textAsset == null)
 			{
 				return;
 			}
 
-			Parse(text.text);
+			Parse(textAsset.text);
 
-			text = null;
+			textAsset = null;
 		}
 
 		private void Parse(string txt)
@@ -80,10 +80,10 @@ namespace SolvoTix
 					// the entry pattern.
 					if(!fontFound)
 					{
-						Match m_font = regFontName.Match(line);
-						if(m_font.Success)
+						Match fontMatch = regFontName.Match(line);
+						if(fontMatch.Success)
 						{
-							currentFont = m_font.Groups["fontName"].Value;
+							currentFont = fontMatch.Groups["fontName"].Value;
 							fontFound = true;
 							continue;
 						}
@@ -148,7 +148,7 @@ namespace SolvoTix
 			return data.ContainsKey(key);
 		}
 
-		public bool GetTextShowModififer(string key, out CTranslation.ShowModifier modifier)
+		public bool GetTextShowModifier(string key, out CTranslation.ShowModifier modifier)
 		{
 			modifier.modifier = CTranslation.TextShowModifier.none;
 			modifier.value = 0;

@@ -24,7 +24,7 @@ namespace SolvoTix
 		/// The screen's resolutions, one entry per size, smallest first, so the last is the largest.
 		/// Never empty: when the screen lists none, the current resolution is returned.
 		/// </summary>
-		public static List<Resolution> GetAvalibleResolutions()
+		public static List<Resolution> GetAvailableResolutions()
 		{
 			List<Resolution> t_Result = new List<Resolution>();
 			Resolution[] t_All = Screen.resolutions;

@@ -8,6 +8,6 @@ namespace SolvoTix
 		/// <summary>
 		/// Called before the pooled object is deactivated and returned to the pool.
 		/// </summary>
-		void OnReturToPool();
+		void OnReturnToPool();
 	}
 }

@@ -71,9 +71,8 @@ namespace SolvoTix.Audio {
                 // First use of this category: the inner dictionary is built with the default
                 // comparer, unlike the outer one.
                 source = GetNewSource();
-                Dictionary<int, List<AudioSource>> c = new Dictionary<int, List<AudioSource>>();
-                c.Add(pId, new List<AudioSource> { source });
-                catSource = c;
+                catSource = new Dictionary<int, List<AudioSource>>();
+                catSource.Add(pId, new List<AudioSource> { source });
                 sources.Add(pCategoryId, catSource);
                 PlaySound(source, pCategoryId, pId, pIs2D, pLoop);
                 return source;
@@ -81,8 +80,7 @@ namespace SolvoTix.Audio {
         }
 
         private AudioSource GetNewSource() {
-            var comp = soundSource.AddComponent<AudioSource>();
-            return comp;
+            return soundSource.AddComponent<AudioSource>();
         }
 
         /// <summary>

@@ -151,7 +151,7 @@ namespace SolvoTix.Menu {
 		}
 
 		public virtual IEnumerator Open() {
-			yield return TryPlayMechanimAnim(true);
+			yield return TryPlayMecanimAnim(true);
 
 			MenuState = EMenuState.Opened;
 			currentCoroutine = null;
@@ -159,7 +159,7 @@ namespace SolvoTix.Menu {
 		}
 
 		public virtual IEnumerator Close(bool pCloseInterupted) {
-			yield return TryPlayMechanimAnim(false);
+			yield return TryPlayMecanimAnim(false);
 
 			SetMenuActive(false);
 
@@ -214,7 +214,7 @@ namespace SolvoTix.Menu {
 		/// Yields nothing when there is no override controller, so Open and Close then complete
 		/// within their first step.
 		/// </summary>
-		protected IEnumerator TryPlayMechanimAnim(bool pOpen) {
+		protected IEnumerator TryPlayMecanimAnim(bool pOpen) {
 			if (overrideController) {
 				AnimatorStateInfo currentState = animatorComponent.GetCurrentAnimatorStateInfo(0);
 
