@@ -86,7 +86,7 @@ public class SensitiveWord
         // masked.
         for (int i = 0; i < strChar.Length; i++)
         {
-            int charUnicode = (int)strChar[i];
+            int charUnicode = strChar[i];
             // Both ends of the range are inclusive. HasChinese tests the same range, so keep the
             // two in step.
             if (charUnicode >= 0x4e00 && charUnicode <= 0x9fcb)

@@ -48,21 +48,21 @@ namespace Games.Pathfinding.AStar2DTest
 
 		public static void PrintSolution(ArrayList ASolution)
 		{
-			for (int y = 0; y < 10; y++) {
-				for (int x = 0; x < 10; x++) {
-					bool S = false;
+			for (int y = 0; y < AStarNode2D.C_GRID_SIZE; y++) {
+				for (int x = 0; x < AStarNode2D.C_GRID_SIZE; x++) {
+					bool onPath = false;
 
 					// A cell is marked S if any node in the solution has the same state as a fresh
 					// node built at (x, y).
-					foreach (AStarNode2D N in ASolution) {
-						AStarNode2D Test = new AStarNode2D(null, null, 0, x, y);
-						S = N.IsSameState(Test);
-						if (S) {
+					foreach (AStarNode2D node in ASolution) {
+						AStarNode2D cellNode = new AStarNode2D(null, null, 0, x, y);
+						onPath = node.IsSameState(cellNode);
+						if (onPath) {
 							break;	
 						}
 					}
 
-					if (S) {
+					if (onPath) {
 						Console.Write("S ");
 					}
 					else if (GetMap(x, y) == -1) {
@@ -81,7 +81,7 @@ namespace Games.Pathfinding.AStar2DTest
 		static void Main(string[] args)
 		{
 			Console.WriteLine("Starting...");
-			AStar AStar = new AStar();
+			AStar aStar = new AStar();
 
 			// Goal at (9, 9) and start at (0, 0) are opposite corners of the 10 by 10 printed
 			// grid.
@@ -90,8 +90,8 @@ namespace Games.Pathfinding.AStar2DTest
 
 			StartNode.GoalNode = GoalNode;
 
-			AStar.FindPath(StartNode, GoalNode);
-			PrintSolution(AStar.Solution);
+			aStar.FindPath(StartNode, GoalNode);
+			PrintSolution(aStar.Solution);
 			Console.ReadLine();
 
 		}
