@@ -38,7 +38,7 @@ namespace CraftingDead
         /// <summary>
         ///     Vypne napovedu sipky u vytvoreni nove hry.
         /// </summary>
-        public void DeactiveCreateNewGameArrowHelp()
+        public void DeactivateCreateNewGameArrowHelp()
         {
             // Persisted so the arrow hint stays off on later launches.
             CPlayerPrefsX.SetBool("1", true);

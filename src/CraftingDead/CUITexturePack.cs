@@ -92,7 +92,7 @@ namespace CraftingDead
             texturePackManager.ActualPackNext();
             AnimToNext();
 
-            CSingleton<CMainGameController>.Instance.helpController.DeactiveCreateNewGameArrowHelp();
+            CSingleton<CMainGameController>.Instance.helpController.DeactivateCreateNewGameArrowHelp();
         }
         #endregion
 

@@ -639,7 +639,7 @@ namespace CraftingDead
                 prevMultiBlock.SetMultiObject(multiBlockRoot, null);
 
             if(multiBlockRoot != null)
-                this.OnMultiBlocksSucceded(multiBlockRoot, pSource);
+                this.OnMultiBlocksSucceeded(multiBlockRoot, pSource);
 
             return multiBlockRoot;
         }
@@ -827,7 +827,7 @@ namespace CraftingDead
         /// Only doors placed by a player get an explicit closed state. Beds add a respawn point one
         /// block above the bed, and a position already in the list is not added twice.
         /// </summary>
-        private void OnMultiBlocksSucceded(CBlock pParentBlock, ESource pSource)
+        private void OnMultiBlocksSucceeded(CBlock pParentBlock, ESource pSource)
         {
             switch(pParentBlock.type)
             {
